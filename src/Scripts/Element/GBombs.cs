@@ -1,0 +1,674 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GBombs : GElement
+{
+	[HideInInspector]
+	public GIElement changeEle;
+
+	[HideInInspector]
+	public List<GIElement> vanishList = new List<GIElement>();
+
+	[HideInInspector]
+	public bool isbombing;
+
+	[HideInInspector]
+	public bool isTouchMagicBottle;
+
+	[HideInInspector]
+	public bool isNewBomb;
+
+	private bool isAddEffect;
+
+	[HideInInspector]
+	public float maxDis;
+
+	[HideInInspector]
+	public List<GameObject> ObjList = new List<GameObject>();
+
+	[HideInInspector]
+	public LineControl lineCtrl;
+
+	[HideInInspector]
+	public bool isChangedBomb;
+
+	[HideInInspector]
+	public bool lastResultBomb;
+
+	public GameObject idleSpine;
+
+	[HideInInspector]
+	public bool isStartVanish;
+
+	private void Awake()
+	{
+		this.gElement = base.gameObject.GetComponent<GElement>();
+		this.ReSetVarible();
+		this.animatorCtrl = base.gameObject.GetComponent<ElementAniCtrl>();
+		if (this.typeIndex == 0)
+		{
+			this.singleScore = 200;
+		}
+		else if (this.typeIndex == 1)
+		{
+			this.singleScore = 250;
+		}
+		else if (this.typeIndex == 2)
+		{
+			this.singleScore = 300;
+		}
+		else if (this.typeIndex == 3)
+		{
+			this.singleScore = 1000;
+		}
+	}
+
+	public void ReSetVarible()
+	{
+		base.transform.localScale = Vector3.one;
+		base.transform.localEulerAngles = Vector3.zero;
+		this.changeEle = null;
+		this.isbombing = false;
+		this.isTouchMagicBottle = false;
+		this.isBomb = true;
+		this.exchanged = true;
+		this.isAddEffect = false;
+		this.lineCtrl = null;
+		this.isChangedBomb = false;
+		this.ObjList.Clear();
+	}
+
+	public override void TouchProcess(GIElement element)
+	{
+		if (MgrGame.Instance.tutorialStatus == 1)
+		{
+			if (GGlobeVarible.Instance.levelIndex != 2 || MgrGame.Instance.tutorialTimes != 3 || this.row != 5 || this.column != 6)
+			{
+				if (GGlobeVarible.Instance.levelIndex != 3 || MgrGame.Instance.tutorialTimes != 3 || this.row != 8 || (this.column != 2 && this.column != 3))
+				{
+					return;
+				}
+			}
+		}
+		if (element == this)
+		{
+			if (this.typeIndex > 1)
+			{
+				return;
+			}
+			if (base.isTouched)
+			{
+				this.isbombing = true;
+				GUtils.LevelCountUpdate();
+				MgrGame.Instance.TimeModeBeginCounterAgain();
+				MgrGame.Instance.BeginVanish();
+				MgrGame.Instance.needToAnalysis = true;
+				if (MgrGame.Instance.tutorialStatus == 1)
+				{
+					if (GGlobeVarible.Instance.levelIndex == 2 || GGlobeVarible.Instance.levelIndex == 3)
+					{
+						MgrGame.Instance.CancelInvoke();
+						MgrGame.Instance.gTutorial.DestoryTutorial();
+					}
+				}
+				MgrGame.Instance.ResetButtlyRise();
+			}
+			else
+			{
+				base.isTouched = true;
+				MgrGame.Instance.selectBombElem = this;
+			}
+		}
+		else if (base.isTouched)
+		{
+			base.isTouched = false;
+		}
+		this.TouchEffect(base.isTouched);
+	}
+
+	public void SetBombRecove()
+	{
+		if (base.isTouched)
+		{
+			base.isTouched = false;
+			this.TouchEffect(base.isTouched);
+			MgrGame.Instance.selectBombElem = null;
+		}
+	}
+
+	private void RemoveBombInResultBombList(GIElement bomb)
+	{
+		if (MgrGame.Instance.bombList.Count > 0)
+		{
+			for (int i = 0; i < MgrGame.Instance.bombList.Count; i++)
+			{
+				if (MgrGame.Instance.bombList[i] == bomb)
+				{
+					MgrGame.Instance.bombList.RemoveAt(i);
+					return;
+				}
+			}
+		}
+	}
+
+	public void NormalBombProcess()
+	{
+		this.vanishList.Clear();
+		float num = (float)(this.typeIndex + 1) * 0.64f + 0.1f;
+		int num2 = 0;
+		for (int i = 0; i < 10; i++)
+		{
+			for (int j = 0; j < 9; j++)
+			{
+				List<GIElement> list = MgrGame.Instance.elements[i][j];
+				if (list != null && list.Count > 0)
+				{
+					GIElement gielement = list[0];
+					if (gielement != null)
+					{
+						float num3 = gielement.transform.position.x - base.transform.position.x;
+						float num4 = gielement.transform.position.y - base.transform.position.y;
+						float num5 = Mathf.Sqrt(num3 * num3 + num4 * num4);
+						bool flag = num5 <= num;
+						if (flag)
+						{
+							if (gielement.isBomb)
+							{
+								if (gielement.row != this.row || gielement.column != this.column)
+								{
+									GBombs component = gielement.GetComponent<GBombs>();
+									if (gielement.gElement.typeIndex < 2 && !component.isNewBomb && !component.isbombing)
+									{
+										component.isbombing = true;
+										if (MgrGame.Instance.isLevelResult)
+										{
+											this.RemoveBombInResultBombList(gielement);
+										}
+										else
+										{
+											num2++;
+										}
+									}
+									continue;
+								}
+							}
+							if (list[0].GetComponent<GWall>() != null && list.Count > 1 && list[1])
+							{
+								if (list[1].GetComponent<GChain>() != null || (list[1].GetComponent<GWoodIceSoil>() != null && list[1].GetComponent<GWoodIceSoil>().type == 1))
+								{
+									gielement = list[1];
+								}
+								else
+								{
+									gielement = list[0].GetMoveElement();
+								}
+							}
+							if (gielement != null)
+							{
+								if (this.isChangedBomb && gielement.gElement != null)
+								{
+									gielement.gElement.isShowClearParticle = false;
+								}
+								GDrinkBottle component2 = gielement.GetComponent<GDrinkBottle>();
+								if (component2 != null && !component2.isHitByBomb)
+								{
+									component2.isHitByBomb = true;
+								}
+								if (!gielement.vanishing)
+								{
+									this.vanishList.Add(gielement);
+									this.SetElementVanising(gielement);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	private void SetElementVanising(GIElement elem)
+	{
+		elem.vanishing = true;
+	}
+
+	public void CrossBombProcess()
+	{
+		this.vanishList.Clear();
+		int num = 0;
+		for (int i = 0; i < 10; i++)
+		{
+			for (int j = 0; j < 9; j++)
+			{
+				if (i == this.row || j == this.column)
+				{
+					List<GIElement> list = MgrGame.Instance.elements[i][j];
+					if (list != null && list.Count > 0)
+					{
+						GIElement gielement = list[0];
+						if (gielement != null)
+						{
+							if (gielement.isBomb)
+							{
+								if (gielement.row != this.row || gielement.column != this.column)
+								{
+									GBombs component = gielement.GetComponent<GBombs>();
+									if (gielement.gElement.typeIndex < 2 && !component.isNewBomb && !component.isbombing)
+									{
+										component.isbombing = true;
+										if (MgrGame.Instance.isLevelResult)
+										{
+											this.RemoveBombInResultBombList(gielement);
+										}
+										else
+										{
+											num++;
+										}
+									}
+									continue;
+								}
+							}
+							if (list[0].GetComponent<GWall>() != null && list.Count > 1 && list[1])
+							{
+								if (list[1].GetComponent<GChain>() != null || (list[1].GetComponent<GWoodIceSoil>() != null && list[1].GetComponent<GWoodIceSoil>().type == 1))
+								{
+									gielement = list[1];
+								}
+								else
+								{
+									gielement = list[0].GetMoveElement();
+								}
+							}
+							if (gielement != null && !gielement.vanishing)
+							{
+								GDrinkBottle component2 = gielement.GetComponent<GDrinkBottle>();
+								if (component2 != null && !component2.isHitByBomb)
+								{
+									component2.isHitByBomb = true;
+								}
+								if (!gielement.vanishing)
+								{
+									this.vanishList.Add(gielement);
+									this.SetElementVanising(gielement);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public void FlaskBombProcess()
+	{
+		this.vanishList.Clear();
+		int typeIndex = this.changeEle.gElement.typeIndex;
+		for (int i = 0; i < 10; i++)
+		{
+			for (int j = 0; j < 9; j++)
+			{
+				Transform transform = MgrGame.Instance.seats[i][j];
+				if (transform != null)
+				{
+					List<GIElement> list = MgrGame.Instance.elements[i][j];
+					if (list != null && list.Count > 0)
+					{
+						GIElement moveElement = list[0].GetMoveElement();
+						if (moveElement != null)
+						{
+							GElement gelement = moveElement.gElement;
+							if (!moveElement.isBomb && gelement != null && gelement.typeIndex == typeIndex)
+							{
+								if (list[0].GetComponent<GChain>() != null || (list[0].GetComponent<GWoodIceSoil>() != null && list[0].GetComponent<GWoodIceSoil>().type == 1))
+								{
+									this.vanishList.Add(list[0]);
+								}
+								else if (list[0].GetComponent<GWall>() != null)
+								{
+									bool flag = list.Count > 1 && list[1];
+									if (flag && (list[1].GetComponent<GChain>() != null || (list[1].GetComponent<GWoodIceSoil>() != null && list[1].GetComponent<GWoodIceSoil>().type == 1)))
+									{
+										this.vanishList.Add(list[1]);
+									}
+									else
+									{
+										this.vanishList.Add(moveElement);
+									}
+								}
+								else
+								{
+									this.vanishList.Add(moveElement);
+									int num = (int)((float)moveElement.singleScore * 2.5f);
+									moveElement.gElement.normalScore = num;
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	private void AddSerialBombEffect(int num)
+	{
+		if (num > 0)
+		{
+			if (num > 3)
+			{
+				num = 3;
+			}
+			int num2 = num - 1;
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(MgrGame.Instance.sBombEffectP);
+			gameObject.transform.position = base.transform.position;
+			gameObject.transform.parent = base.transform.parent.transform;
+			if (gameObject.GetComponent<SerialBombEffect>())
+			{
+				gameObject.GetComponent<SerialBombEffect>().InitEffect(num2);
+			}
+		}
+	}
+
+	public void DoubleRainbowBombProcess()
+	{
+		this.vanishList.Clear();
+		if (this.isTouchMagicBottle)
+		{
+			MgrGame.Instance.magicBottleBombs = new List<GBombs>();
+			for (int i = 0; i < 10; i++)
+			{
+				for (int j = 0; j < 9; j++)
+				{
+					Transform transform = MgrGame.Instance.seats[i][j];
+					if (transform != null)
+					{
+						List<GIElement> list = MgrGame.Instance.elements[i][j];
+						if (list != null && list.Count > 0)
+						{
+							GIElement gielement = list[0];
+							if (gielement != null)
+							{
+								if (!gielement.isBomb)
+								{
+									this.vanishList.Add(gielement);
+								}
+								else if (gielement != this)
+								{
+									MgrGame.Instance.magicBottleBombs.Add(gielement.GetComponent<GBombs>());
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	private GameObject CreatEffectBasePerfabIndex(int pIndex)
+	{
+		GameObject @object = MgrGame.Instance.bombEffectPools.GetObject(pIndex);
+		@object.transform.position = base.transform.position;
+		@object.transform.parent = base.transform.parent.transform;
+		if (pIndex < 2)
+		{
+			@object.GetComponentInChildren<ParticleLifeControl>().InitParticle();
+		}
+		return @object;
+	}
+
+	private void AddNormalBombEffect()
+	{
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[3], null, 1f);
+		this.CreatEffectBasePerfabIndex(0);
+	}
+
+	private void AddCrossBombEffect()
+	{
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[4], null, 1f);
+		this.CreatEffectBasePerfabIndex(1).GetComponentInChildren<CrossBombAniCtrl>().InitCtrl(this);
+	}
+
+	private void AddDoublicAidKitBombEffect()
+	{
+		GameObject @object = MgrGame.Instance.bombEffectPools.GetObject(8);
+		@object.transform.position = base.transform.position;
+		@object.transform.parent = base.transform.parent.transform;
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[7], null, 1f);
+		MgrGame.Instance.DFAKCtrl = @object.GetComponentInChildren<DoubleFAKBombCtrl>();
+		MgrGame.Instance.DFAKCtrl.InitCtrl(this);
+		this.changeEle.DeleteElement();
+		GUtils.AddClearSpine(this.changeEle);
+		base.DeleteElement();
+		GUtils.AddClearSpine(base.GetComponent<GIElement>());
+	}
+
+	private void AddFlaskBombEffect()
+	{
+		int pIndex = 2;
+		if (this.typeIndex == 3)
+		{
+			MgrGame.Instance.changeToBombByAidList.Clear();
+			pIndex = 5;
+		}
+		this.ObjList.Add(this.CreatEffectBasePerfabIndex(pIndex));
+		pIndex = 3;
+		if (this.typeIndex == 3)
+		{
+			pIndex = 6;
+		}
+		int pIndex2 = 4;
+		if (this.typeIndex == 3)
+		{
+			pIndex2 = 7;
+		}
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[5], null, 1f);
+		this.maxDis = 0f;
+		for (int i = 0; i < this.vanishList.Count; i++)
+		{
+			GameObject gameObject = this.CreatEffectBasePerfabIndex(pIndex);
+			this.ObjList.Add(gameObject);
+			GameObject gameObject2 = this.CreatEffectBasePerfabIndex(pIndex2);
+			this.ObjList.Add(gameObject2);
+			LineControl component = gameObject.GetComponent<LineControl>();
+			if (this.typeIndex == 3)
+			{
+				component.isSuperBomb = true;
+				this.isStartVanish = false;
+				MgrGame.Instance.isFAKBomb = true;
+			}
+			component.linkElement = this.vanishList[i].GetMoveElement();
+			component.InitLine(this.vanishList[i].transform.position, gameObject2, this);
+		}
+	}
+
+	public void BombProcess()
+	{
+		if (this.typeIndex == 0)
+		{
+			this.NormalBombProcess();
+			this.AddNormalBombEffect();
+			GUtils.VanishChainProcess(this.vanishList);
+			this.animatorCtrl.PlayAnimation("vanish", "animation/Vanish");
+			base.BrokeCheckProcessDeep();
+			base.DeleteElement();
+			this.CreateBombScoreEffect();
+			return;
+		}
+		if (this.typeIndex == 1)
+		{
+			if (!this.isAddEffect)
+			{
+				MgrGame.Instance.bigBombing = true;
+				this.CrossBombProcess();
+				this.AddCrossBombEffect();
+				this.isAddEffect = true;
+				this.CreateBombScoreEffect();
+				return;
+			}
+		}
+		else if (this.typeIndex >= 2 && !this.isAddEffect)
+		{
+			MgrGame.Instance.bigBombing = true;
+			if (this.typeIndex == 3 && this.changeEle != null && this.changeEle.isBomb)
+			{
+				if (this.isTouchMagicBottle)
+				{
+					this.AddDoublicAidKitBombEffect();
+					this.CreateBombScoreEffect();
+				}
+			}
+			else
+			{
+				this.FlaskBombProcess();
+				this.AddFlaskBombEffect();
+				if (this.typeIndex == 2)
+				{
+					this.CreateBombScoreEffect();
+				}
+			}
+			MgrGame.Instance.magicBreakTrans = true;
+			this.isAddEffect = true;
+		}
+	}
+
+	public override GIElement GetMoveElement()
+	{
+		return this;
+	}
+
+	public void DoMoveAfterResultCreateBomb(Vector3 pos, string oncomplete)
+	{
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[23], null, 1f);
+		float num = 0.3f;
+		new GAniMoveToPos(pos, base.gameObject, num, "easeInCubic").execute(base.gameObject, oncomplete);
+	}
+
+	public void DoScaleAfterPotionAndUseCoin()
+	{
+		float num = 0.75f;
+		base.transform.localScale = Vector3.zero;
+		Vector3 one = Vector3.one;
+		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
+		{
+			"scale",
+			one,
+			"time",
+			num,
+			"easeType",
+			"easeOutElastic",
+			"loopType",
+			"none"
+		}));
+	}
+
+	public void SetIdle(bool isIdle)
+	{
+		base.gameObject.GetComponent<Renderer>().enabled = !isIdle;
+		this.idleSpine.SetActive(isIdle);
+	}
+
+	public void CollectBomb()
+	{
+		if (this.typeIndex == 3)
+		{
+			return;
+		}
+		int taskId = this.GetTaskId();
+		int num = -1;
+		int numberNeed = 0;
+		bool flag = false;
+		if (taskId == SaUIMgr.Current.lBaseData.taskId1)
+		{
+			num = 0;
+			numberNeed = SaUIMgr.Current.lBaseData.taskNeedNum1;
+			flag = true;
+		}
+		else if (taskId == SaUIMgr.Current.lBaseData.taskId2)
+		{
+			num = 1;
+			numberNeed = SaUIMgr.Current.lBaseData.taskNeedNum2;
+			flag = true;
+		}
+		if (!flag || MrgGameTask.Instance.getTaskElementNum[num] >= numberNeed)
+		{
+			return;
+		}
+		Vector3 position = base.gameObject.transform.position;
+		Vector2 uiPos = GUtils.GetUiPos(position);
+		GameObject @object = MgrGame.Instance.collectPool.GetObject();
+		RectTransform component = @object.GetComponent<RectTransform>();
+		component.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, false);
+		component.anchoredPosition = uiPos;
+		@object.GetComponent<ElememtUi>().InitUiElementPic(this.GetTaskUiIconId(), this.collectIndex);
+		int playNo = 1;
+		@object.GetComponent<ElememtUi>().UiElementDoAnimate(num, playNo);
+		if (flag)
+		{
+			GUtils.CreateHitGermBullet(this, num, 1);
+		}
+	}
+
+	private void setPropAfterMove()
+	{
+		if (!MgrGame.Instance.bombing)
+		{
+			MgrGame.Instance.bombing = true;
+		}
+		base.gameObject.GetComponent<Renderer>().sortingOrder = 50;
+	}
+
+	private void SetBombAfterResult()
+	{
+		if (this.lastResultBomb)
+		{
+			MgrGame.Instance.bombBreakTrans = false;
+		}
+		base.gameObject.GetComponent<Renderer>().sortingOrder = 50;
+	}
+
+	private void CreateBombScoreEffect()
+	{
+		GIElement component = base.gameObject.GetComponent<GIElement>();
+		GameObject gameObject = GUtils.CreateSocreOrComboEffect(7, component);
+		gameObject.GetComponentInChildren<ScoreEffectCtrl>().InitEffect(ScoreEffectType.bomb, this.singleScore);
+		GUtils.CreateScoreParticle(component, 6, this.singleScore);
+		if (this.typeIndex <= 2 || (this.typeIndex == 3 && this.isTouchMagicBottle))
+		{
+			if (this.vanishList.Count > 0)
+			{
+				float num = 1.5f;
+				if (this.typeIndex == 1)
+				{
+					num = 2f;
+				}
+				else if (this.typeIndex == 2)
+				{
+					num = 2.5f;
+				}
+				else if (this.typeIndex == 3)
+				{
+					num = 5f;
+				}
+				for (int i = 0; i < this.vanishList.Count; i++)
+				{
+					GIElement gielement = this.vanishList[i];
+					if (gielement && gielement.gElement && gielement != base.gameObject.GetComponent<GIElement>())
+					{
+						int num2 = (int)((float)gielement.gElement.singleScore * num);
+						GUtils.CreateNormalScoreEffect(gielement, num2, this.vanishList.Count);
+					}
+				}
+			}
+		}
+	}
+
+	public override int GetTaskId()
+	{
+		return this.typeIndex + 15;
+	}
+
+	public override int GetTaskUiIconId()
+	{
+		return this.typeIndex + 14;
+	}
+}
