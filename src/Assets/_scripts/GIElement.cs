@@ -402,7 +402,7 @@ public class GIElement : GIPriority
     }
 
     //when Rainbow pick collect,Element move to Border  
-    public void BrokenFrozenMove(int row, int column, float time, bool isAdd)
+    public void BrokenFrozenMove(int row, int column, float time, bool isAdd = false)
     {
         GAniMoveTo move = new GAniMoveTo(row, column, this.gameObject, time);
         move.execute(this.gameObject, "BrokenFrozenAnimateDone");

@@ -16,7 +16,7 @@ public class DDJni
 
     public static void ShowAD(bool show, bool top, string nToken, string hToken, int tracker)
     {
-        if (show && Platform.IsNoADs())
+        if (show && DDJni.IsIAPNoAD())
             show = false;
         DDJni.banner.visible = show;
         DDJni.banner.top = top;
@@ -105,7 +105,7 @@ public class DDJni
 
     public static void ShowStartInterstitial(string token = "")
     {
-        if (!Platform.IsNoADs())
+        if (!DDJni.IsIAPNoAD())
             DDJni_Android.ShowStartInterstitial(token);
         else
             Platform.UnityMessenger.startInterstitialDidClose(token);

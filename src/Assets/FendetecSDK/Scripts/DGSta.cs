@@ -60,7 +60,7 @@ public class DGSta {
     }
 
 
-    public static void OnAdPresent(int adId, DGStaAdType adType, bool shown){
+    public static void OnAdPresent(int adId, DGStaAdType adType, bool shown = false){
 		DGSta_Android.OnAdPresent (adId, adType, shown);
 	}
 

@@ -5,6 +5,7 @@ using System.Text;
 public class SaIServer : MonoBehaviour 
 {
 	private	static SaIServer current = null;
+	private static readonly string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-server.example";
 	public static SaIServer Current
 	{
 		get
@@ -79,7 +80,7 @@ public class SaIServer : MonoBehaviour
 	// 账户接口
 	private IEnumerator _AuthFacebook(string uid, string token)
 	{
-		string url = string.Format("{0}{1}", "https://game-server.example", "/_auth/facebook");
+		string url = string.Format("{0}{1}", host, "/_auth/facebook");
 		LitJson.JsonData data = new LitJson.JsonData();
 		data["uid"]		= uid;
 		data["token"]	= token;
@@ -115,7 +116,7 @@ public class SaIServer : MonoBehaviour
 	// 邮件
 	private IEnumerator _ReadMail()
 	{
-		string url = string.Format("{0}{1}", "https://game-server.example", "/user/mail");
+		string url = string.Format("{0}{1}", host, "/user/mail");
 		LitJson.JsonData post = SetPostData();
 
 		string postData = post.ToJson();
@@ -133,7 +134,7 @@ public class SaIServer : MonoBehaviour
 	// 发送邮件
 	private IEnumerator _SendMail(LitJson.JsonData data)
 	{
-		string url = string.Format("{0}{1}", "https://game-server.example", "/user/send_mail");
+		string url = string.Format("{0}{1}", host, "/user/send_mail");
 		data = SetPostData(data);
 
 		string postData = data.ToJson();
@@ -152,7 +153,7 @@ public class SaIServer : MonoBehaviour
 	// 删除邮件
 	private IEnumerator _DeleteMail(LitJson.JsonData data)
 	{
-		string url = string.Format("{0}{1}", "https://game-server.example", "/user/del_mail");
+		string url = string.Format("{0}{1}", host, "/user/del_mail");
 		data = SetPostData(data);
 		
 		string postData = data.ToJson();

@@ -16,6 +16,13 @@ public class SaMailAttachment : SaIJson
 		};
 	}
 
+	public void SetJsonData(LitJson.JsonData data)
+	{
+		id		= JsonHelper.GetInt(data, "id");
+		num		= JsonHelper.GetInt(data, "num");
+		type	= (SaMailAttachmentType)JsonHelper.GetInt(data, "type");
+	}
+
 	public static SaMailAttachment Build(LitJson.JsonData data)
 	{
 		return new SaMailAttachment{
@@ -64,6 +71,23 @@ public class SaMail : SaIJson
 		}
 
 		return data;
+	}
+
+	public virtual void SetJsonData(LitJson.JsonData data)
+	{
+		uid			= JsonHelper.GetString(data, "uid");
+		type		= (SaMailType)JsonHelper.GetInt(data, "type");
+		unique_sign	= JsonHelper.GetString(data, "unique_sign");
+		attachments	= null;
+		if(JsonHelper.ContainsKey(data, "attachments"))
+		{
+			LitJson.JsonData temp = data["attachments"];
+			attachments = new SaMailAttachment[temp.Count];
+			for(int i = 0; i < temp.Count; ++i)
+			{
+				attachments[i] = SaMailAttachment.Build(temp[i]);
+			}
+		}
 	}
 
 	public static SaMail Build(LitJson.JsonData data)

@@ -193,7 +193,7 @@ public class FreeCoinsPanel : SaDialog
 			this.isVideo = true;
 			Platform.UnityMessenger.eventRewardedVideoResult += new OnUnityMessengerBool (this.videoDismiss);
 			int a = (int)SaTokenType.StaIdTalkingBubble;
-			string token = DGSta.GetToken ((SaTokenType)a, -1);
+			string token = DGSta.GetToken ((int)(SaTokenType)a, -1);
 			SaUIMgr.ShowVideoOnly (token);
 		} else {
 			this.isVideo = false;

@@ -97,6 +97,13 @@ public class SaAccount : SaIJson
 		return data;
 	}
 
+	public void SetJsonData(JsonData data)
+	{
+		uid = JsonHelper.GetString(data, "uid", null);
+		name = JsonHelper.GetString(data, "name", null);
+		picture = JsonHelper.GetString(data, "picture", null);
+	}
+
 	public static SaAccount Build(JsonData data)
 	{
 		SaAccount acc = new SaAccount();

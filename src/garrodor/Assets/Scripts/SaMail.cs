@@ -18,7 +18,7 @@ public class SaMailData
 	{ 
 		get
 		{
-			if (shareInstance == null && !UnityMessenger.applicationIsQuitting)
+			if (shareInstance == null && !Platform.UnityMessenger.applicationIsQuitting)
 			{
 				shareInstance = new SaMailData();
 				shareInstance.ReadLocalMail();

@@ -116,6 +116,12 @@ public class SaRecovery : MonoBehaviour
     void Awake()
     {
         current = this;
+        // the hearts live in SaGameData
+        SaGameData data = SaGameData.ShareInstance;
+        timesDelegate = data.GetTimes;
+        nextTimeStampDelegate = data.GetNextTimeStamp;
+        eventTimesChanged += data.OnTimesChanged;
+        eventNextTimeStampChanged += data.OnNextTimeStampChanged;
     }
     
     // Use this for initialization

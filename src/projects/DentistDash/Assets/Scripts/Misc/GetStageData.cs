@@ -9,7 +9,7 @@ public class GetStageData
 	/// </summary>
 	/// <returns>The stage is time style.</returns>
 
-	public static bool GetStageIsTimeStyle (int stageId, bool isInGame)
+	public static bool GetStageIsTimeStyle (int stageId, bool isInGame = false)
 	{
 		if (!isInGame) {
 			SaUIMgr.Current.lBaseData = UIDatasMgr.GetInstance ().GetLeveBaseDataByLevelId (stageId);
@@ -21,7 +21,7 @@ public class GetStageData
 	/// Gets the type of the tasks,Just Images
 	/// </summary>
 	/// <returns>The task pics.</returns>
-	public static List<Sprite> GetTaskPics (int stageId, bool isInGame)
+	public static List<Sprite> GetTaskPics (int stageId, bool isInGame = false)
 	{
 		List<Sprite> taskPic = new List<Sprite> ();
 		if (!isInGame) {
@@ -45,7 +45,7 @@ public class GetStageData
 	/// Gets the type of the task need nums.
 	/// </summary>
 	/// <returns>The task need nums.</returns>
-	public static List<int> GetTaskNeedNums (int stageId, bool isInGame)
+	public static List<int> GetTaskNeedNums (int stageId, bool isInGame = false)
 	{
 		List<int> numsList = new List<int> ();
 		if (!isInGame) {
@@ -94,7 +94,7 @@ public class GetStageData
 		return GetStageNum () * 2;
 	}
 
-	public static List<string> GetTaskNameByStageId (int stageId, bool isInGame)
+	public static List<string> GetTaskNameByStageId (int stageId, bool isInGame = false)
 	{
 		string[] taskNameList = {
 			"Carrots",

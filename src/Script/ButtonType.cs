@@ -1,0 +1,14 @@
+// States of a GameCategoryButton
+
+public enum ButtonType
+{
+    Disablied,
+    Activate,
+    Perfect
+}
+
+public enum IsSelect
+{
+    Select,
+    NotSelect
+}
