@@ -1,5 +1,6 @@
 // The boot scene (kept objects: Global, the audio objects) and the start screen.
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -82,5 +83,24 @@ public static partial class Views
         Btn(bottom, "restartButton", start, "onRestart", 250, 0);
         start.transMore = more.GetComponent<RectTransform>();
         start.transPrivacy = privacy.GetComponent<RectTransform>();
+    }
+
+    static void LoadingScene()
+    {
+        MainCamera();
+        Transform canvas = Canvas();
+        Img(canvas, "loadingBg", 0, 0, 640, 960);
+        canvas.gameObject.AddComponent<LoadingScene>().cutScene = Engine.Prefab("zhuagnChangAnimation");
+    }
+
+    // The transition into a level: it pauses at its event "1" outside "game" and starts play when complete.
+    static GameObject CutScene()
+    {
+        GameObject go = Go("zhuagnChangAnimation");
+        SkeletonAnimation spine = go.AddComponent<SkeletonAnimation>();
+        spine.AddAnimation("animation", 1.2f, (0.6f, "1"));
+        spine.AnimationName = "animation";
+        go.AddComponent<CutSceneSpineCtrl>();
+        return go;
     }
 }

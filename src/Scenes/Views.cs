@@ -13,7 +13,19 @@ public static partial class Views
     {
         Engine.RegisterScene(BootScene, Boot);
         Engine.RegisterScene("StartScene", StartScene);
+        Engine.RegisterScene("LoadingScene", LoadingScene);
+        Engine.RegisterPrefab("zhuagnChangAnimation", CutScene);
+        RegisterMenus();
+        RegisterGame();
+        RegisterShops();
+        RegisterSocial();
     }
+
+    // Each part of the views registers its own scenes and prefabs.
+    static partial void RegisterMenus();
+    static partial void RegisterGame();
+    static partial void RegisterShops();
+    static partial void RegisterSocial();
 
     // A plain object under parent at local (x, y).
     static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0)

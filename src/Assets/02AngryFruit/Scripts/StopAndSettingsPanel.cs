@@ -123,6 +123,6 @@ public class StopAndSettingsPanel : SaDialog {
 	}
 
 	public void onClickResume(){
-		SceneManager.LoadScene("game");
+		SceneManager.LoadScene("LoadingScene");
 	}
 }

@@ -17,6 +17,7 @@ public class LevelBUtton : MonoBehaviour
     public void onClickButton()
     {
         GGlobeVarible.Instance.levelIndex = (UIUserDatasMgr.GetInstance().Stage - 1) * 40 + bIndex;
-        SceneManager.LoadScene("game");
+        UIUserDatasMgr.GetInstance().Level = bIndex;
+        SceneManager.LoadScene("LoadingScene");
     }
 }

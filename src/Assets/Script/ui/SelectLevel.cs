@@ -36,7 +36,8 @@ public class SelectLevel : MonoBehaviour
     public void onClickButton(int id)
     {
         GGlobeVarible.Instance.levelIndex = (UIUserDatasMgr.GetInstance().Stage - 1) * 40 + id;
-        SceneManager.LoadScene("game");
+        UIUserDatasMgr.GetInstance().Level = id;
+        SceneManager.LoadScene("LoadingScene");
     }
 
 
