@@ -43,10 +43,10 @@ namespace Native
             return Natives.Setting(setting, def).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
         }
 
-        // {id, name, picture:{data:{url}}}
+        // {id, name, picture:{data:{url}}}; no picture address (the game would fetch it from the web)
         static JsonObject Profile(string[] user)
         {
-            JsonObject data = new JsonObject { ["url"] = "https://graph.facebook.example/" + user[0] + "/picture" };
+            JsonObject data = new JsonObject { ["url"] = "" };
             return new JsonObject { ["id"] = user[0], ["name"] = user[1], ["picture"] = new JsonObject { ["data"] = data } };
         }
 

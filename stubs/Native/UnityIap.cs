@@ -38,6 +38,7 @@ namespace Native
                 noAd = true;
             else
                 result["error"] = "unpaid";
+            Console.Error.WriteLine("[phone] Purchase " + sku + ": " + (result["error"] == null ? "paid" : "not paid, no payment was made"));
             Natives.SendLater("OnIabPurchaseFinished", result.ToJsonString());
         }
 

@@ -42,6 +42,9 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
+        // Seeds the generator, as Unity's Random.InitState does.
+        public static void InitState(int seed) => rng = new System.Random(seed);
+
         // Integer range: max is exclusive (returns min when max <= min).
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         // Float range: both ends inclusive.

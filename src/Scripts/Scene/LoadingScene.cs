@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,7 +9,7 @@ public class LoadingScene : MonoBehaviour
 {
     public GameObject cutScene;
 
-    void Start()
+    IEnumerator Start()
     {
         UIDatasMgr.GetInstance().GetAllPotion();
         GGlobeVarible.Instance.levelIndex = SaUIMgr.Current.GetCurLevelIndex();
@@ -16,6 +17,8 @@ public class LoadingScene : MonoBehaviour
         GameObject scene = Instantiate(cutScene);
         scene.name = cutScene.name;
         DontDestroyOnLoad(scene);
+        // the transition starts before "game" wakes and resumes it
+        yield return null;
         SceneManager.LoadScene("game");
     }
 }

@@ -15,7 +15,7 @@ public interface UITableViewDataSource
 
 // Vertical list of cells asked from a data source. Every cell is laid out as a child,
 // top down from the view's top edge (its RectTransform's sizeDelta.y), moved up by the
-// scroll offset; cells removed by a reload are kept hidden for DequeueReusableCell.
+// scroll offset; cells removed by a reload are kept hidden for DequeueReusableCell. Cell i is named "Cell<i>".
 public class UITableView : MonoBehaviour
 {
     public UITableViewDelegate Delegate { get; set; }
@@ -57,6 +57,7 @@ public class UITableView : MonoBehaviour
             float height = Delegate != null ? Delegate.HeightForIndex(this, i) : 0;
             UITableViewCell cell = Datasource.CellForIndex(this, i);
             cell.index = i;
+            cell.name = "Cell" + i;
             cell.transform.SetParent(transform, false);
             cell.gameObject.SetActive(true);
             reusableCells.Remove(cell);

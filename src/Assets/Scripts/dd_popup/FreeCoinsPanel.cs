@@ -246,6 +246,7 @@ public class FreeCoinsPanel : SaDialog
 			DDJni.CacheTapjoyRewards ();
 			DDJni.ShowSystemAlert ("Sorry", "no coin task now!", "OK");
 		}
+		if (closeCall != null) closeCall ();
 		UnityEngine.Object.Destroy (gameObject);
 	}
 

@@ -122,6 +122,9 @@ public class SaRecovery : MonoBehaviour
         nextTimeStampDelegate = data.GetNextTimeStamp;
         eventTimesChanged += data.OnTimesChanged;
         eventNextTimeStampChanged += data.OnNextTimeStampChanged;
+        // the clock goes on with the frames: the wall clock at start plus the real time since
+        double start = Utils.ConvertToUnixTimestamp(DateTime.Now) - Time.realtimeSinceStartup;
+        nowTimeStampDelegate = () => start + Time.realtimeSinceStartup;
     }
     
     // Use this for initialization
@@ -271,6 +274,7 @@ public class SaRecovery : MonoBehaviour
     {
         if (pauseStatus)
         {
+            SaGameData.ShareInstance.SaveOnLocal();
             SetFullNotification();
         }
         else
@@ -282,6 +286,7 @@ public class SaRecovery : MonoBehaviour
     void OnApplicationQuit()
     {
         DDJni.CancelNotification(1000);
+        SaGameData.ShareInstance.SaveOnLocal();
         SetFullNotification();
     }
 }

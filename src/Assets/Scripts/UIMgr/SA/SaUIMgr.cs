@@ -541,7 +541,7 @@ public class SaUIMgr : MonoBehaviour {
 
     public void SetBuyLifePanel()
     {
-
+        SetBuyEnergyPanel(null);
     }
 
     public void SetBuyCoinsScenePanel(CloseCallFun closeCall)
@@ -622,6 +622,7 @@ public class SaUIMgr : MonoBehaviour {
     public void buyCoinScenePurchaseSucced(int buyIndex)
     {
         GameObject gameObject = GameObject.Find("Canvas/buyCoinScenePanel(Clone)");
+        if (gameObject == null) { UIUserDatasMgr.SetCoin(UIUserDatasMgr.GetInstance().Coins + SaConst.buyCoins[buyIndex], false); return; }
         BuyCoinScenePanel cp = gameObject.GetComponent<BuyCoinScenePanel>();
         cp.starAnimationFly(buyIndex);
     }
