@@ -41,7 +41,7 @@ public static partial class Views
         return go;
     }
 
-    // A toggle that calls target.method(arg), or target.method(isOn) without arg.
+    // A toggle that calls target.method(isOn), or target.method(its own object) when self.
     static Toggle Check(Transform parent, string name, Object target, string method, float x, float y, bool on, bool self = false)
     {
         Toggle t = Img(parent, name, x, y, 60, 60).gameObject.AddComponent<Toggle>();
@@ -153,7 +153,6 @@ public static partial class Views
         fb.stateLogout = State("fb_connect");
         panel.fbLogo = fb.gameIcon = Img(facebook.transform, "fbLogo", -120, 0, 60, 60).gameObject;
         panel.fbtext = fb.text = Txt(facebook.transform, "fbText", "", 30, 0);
-        panel.fbtext.gameObject.AddComponent<Outline>();
         panel.fbAward = fb.moneyLogo = Img(facebook.transform, "fbAward", 150, 60, 80, 50).gameObject;
         panel.fbAward.AddComponent<ScaleAction>();
         Btn(go.transform, "close", go, "SetActive", 240, 360, false);

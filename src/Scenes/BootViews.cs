@@ -16,6 +16,8 @@ public static partial class Views
         sound.AddComponent<AudioSource>();
 
         GameObject global = Go("Global");
+        // SaIServer first: SaUIMgr.OnEnable subscribes to login and logout only when it is there
+        global.AddComponent<SaIServer>();
         SaUIMgr ui = global.AddComponent<SaUIMgr>();
         ui.AudioMgr = music;
         ui.AudioMgr2 = sound;
@@ -41,7 +43,6 @@ public static partial class Views
         ui.ContinueAskPanel = Engine.Prefab("AskContinuePanel");
         ui.prefabFreeCoinsPanel = Engine.Prefab("FreeCoinsPanel");
         ui.prefabConfirmPannel = Engine.Prefab("ConfirmPannel");
-        global.AddComponent<SaIServer>();
         global.AddComponent<SaTimerMgr>();
         global.AddComponent<SaRecovery>();
         Go("UnityMessenger", global.transform).AddComponent<Platform.UnityMessenger>();

@@ -273,12 +273,16 @@ public class MenuTests
         ui.GetType().GetMethod(panel).Invoke(ui, args);
     }
 
+    // Clicks into a level and skips its goal banner.
+    static void Play(GameRun game, string click) => game.Do(click, "wait 2", "click Canvas/ShowTransitionPanelAim(Clone)/closeButton", "wait 0.5");
+
     [Fact]
     public void ComingBackFromALevelOpensTheDialogOfTheRightLevel()
     {
         using GameRun game = Later();
         Set(game, "kPromptMoveTask", 0);
-        game.Do("click " + Stage + "1", "wait 0.2", "click Canvas/levelPanel/content/button1", "wait 4.5");
+        game.Do("click " + Stage + "1", "wait 0.2");
+        Play(game, "click Canvas/levelPanel/content/button1");
         Assert.Equal("game", Scene(game));
         Assert.Equal(2, LevelIndex(game));
         // the pause menu's quit
@@ -289,15 +293,15 @@ public class MenuTests
         Assert.Contains("levelNum (470,810) \"2\"", game.Do("show"));
         Assert.Equal(1, game.Int("kLevelLoseTimes2"));
         // a loss, then "try again"
-        game.Do("click " + Task + "/Bg/StartButton", "wait 4.5");
+        Play(game, "click " + Task + "/Bg/StartButton");
         End(game, "showbYaYiGameOverPanel");
         game.Do("wait 0.2", "click Canvas/YaYiGameOverPanel(Clone)/NativeMiddlePanel/TryAgainButton", "wait 1");
         Assert.Contains("levelNum (470,810) \"2\"", game.Do("show"));
         // a win, then "next"
-        game.Do("click " + Task + "/Bg/StartButton", "wait 4.5");
+        Play(game, "click " + Task + "/Bg/StartButton");
         Assert.Equal(2, LevelIndex(game));
         End(game, "showCompleteCountPanel", 3);
-        game.Do("wait 4", "click Canvas/LevelCompleteCountPanel(Clone)/BgPanel/BottomPanel/NextButton", "wait 1");
+        game.Do("wait 3", "click Canvas/LevelCompleteCountPanel(Clone)/BgPanel/BottomPanel/NextButton", "wait 1");
         Assert.Contains("levelNum (470,810) \"3\"", game.Do("show"));
         Assert.Equal(1, game.Int("keyLevelPanelType"));
         Assert.Equal(20, game.Int("keyHearts"));

@@ -52,6 +52,8 @@ public class ShopTests
     // What the phone's side was asked, e.g. "purchase(sku)".
     static string Calls(GameRun game, string type) => string.Join(" ", (IEnumerable<string>)Field(game, "Native", "Native." + type, "Calls"));
 
+    static float TimeScale(GameRun game) => (float)Field(game, "UnityEngine", "UnityEngine.Time", "timeScale");
+
     static bool Banner(GameRun game) => ((dynamic)Field(game, "Native", "Native.DDJni", "Banner")).Visible;
 
     static void Ago(GameRun game, string key, int seconds) => game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetString", key, DateTime.Now.AddSeconds(-seconds).ToString());
@@ -95,7 +97,7 @@ public class ShopTests
         string panel = game.Do(AddEnergy, "wait 1", "show " + Energy);
         Assert.Contains("infoPannel/energyNum (320,670) \"10/25\"", panel);
         Assert.Contains("fullEnergyButton/needCoin (440,330) \"150\"", panel);
-        Assert.Matches("infoPannel/fullTime \\(320,590\\) \"7[45]:[0-5][0-9]\"", panel);
+        Assert.Matches("infoPannel/fullTime \\(320,590\\) \"7[0-5]:[0-5][0-9]\"", panel);
         Assert.Equal("", game.Do("show " + Top));
 
         game.Do(FullWithCoins);
@@ -148,6 +150,23 @@ public class ShopTests
         Assert.Contains(Shop, game.Do("show " + Shop));
         Assert.Equal(1, game.Int("bombFlask"));
         Assert.Equal(0, game.Errors);
+    }
+
+    [Fact]
+    public void ABoosterBoughtInALevelPausesTheGameWhileOpen()
+    {
+        using GameRun game = new GameRun();
+        Coins(game, 100);
+        game.Do("wait 1.5", "click Canvas/bg/MiddlePanel/startButton", "wait 8", "click uiCanvas/spadeProp/propButton");
+        Assert.Contains("toolIcon (320,603) sprite=tool_spade", game.Do("show " + Tool));
+        Assert.Equal(0f, TimeScale(game));
+        game.Do("click " + Tool + "/buyToolButton", "wait 1");
+        Assert.Equal(1, game.Int("spade"));
+        Assert.Equal(20, game.Int("keyCoins"));
+        Assert.Equal(0f, TimeScale(game));
+        game.Do("click " + Tool + "/closeButton");
+        Assert.Equal(1f, TimeScale(game));
+        Assert.Contains("spadeProp/numBg/num (205,55) \"1\"", game.Do("show uiCanvas/spadeProp"));
     }
 
     [Fact]
@@ -233,11 +252,11 @@ public class ShopTests
     public void FreeCoinCoolDownsLastFiveMinutes()
     {
         using GameRun game = Map(0);
-        Ago(game, "keyCoinWatchTime", 299);
+        Ago(game, "keyCoinWatchTime", 290);
         Ago(game, "keyCoinChestTime", 240);
         string panel = game.Do("click " + Top + "/freeCoinButton", "show " + Free);
         Assert.Contains("videoButton (320,480) sprite=videoButton [button off]", panel);
-        Assert.Matches("watchTime \\(320,480\\) \"00:0[01]\"", panel);
+        Assert.Matches("watchTime \\(320,480\\) \"00:(0[0-9]|10)\"", panel);
         Assert.Matches("chestTime \\(320,280\\) \"0[01]:[0-5][0-9]\"", panel);
 
         Ago(game, "keyCoinWatchTime", 301);

@@ -289,6 +289,12 @@ public class SocialTests
                 // giving is counted apart from asking
                 Assert.Equal("Anna", Text(game.Do("click " + Send + "/close", "click " + Life + "/sendButton", "show " + Send), "Cell0/left/name"));
             }
+            // kept over a restart the same day, dropped the next day
+            using (GameRun game = Player(Me, folder))
+            {
+                LogIn(game);
+                Assert.Contains("asked all your friends", game.Do("click " + LifeButton, "click " + Life + "/askButton", "show " + Send));
+            }
             EditSaved(folder, "SaGameData", d => d["reqstamp"] = (DateTime.Now.AddDays(-1) - new DateTime(1970, 1, 1)).TotalSeconds);
             using (GameRun game = Player(Me, folder))
             {

@@ -430,11 +430,11 @@ public class GMapRemind
 								
 								if(hor1 <0 || hor1 > 9 || col1 < 0 || col1 > 8)
 								{
-									break;
+									continue;
 								}
 								if(hor2 <0 || hor2 > 9 || col2 < 0 || col2 > 8)
 								{
-									break;
+									continue;
 								}
 								
 								int row1 = goEle.row;
