@@ -6,17 +6,17 @@ using UnityEngine.UI;
 
 public static partial class Views
 {
-    // Sorting orders on the "element" layer (GIElement.Awake takes priority from them): ground layers
-    // below the fruit, chains and ice above it, walls on top.
-    public const int OrderGround = 5, OrderFruit = 10, OrderCover = 20, OrderWall = 30;
+    // Sorting order of fruit and bombs on the "element" layer; GIElement.Awake takes the priority in a cell from it,
+    // so ground layers go below it (e.g. 5), chains and ice above (20), walls on top (30).
+    public const int OrderFruit = 10;
 
     static void RegisterBoardPrefabs()
     {
-        Engine.RegisterPrefab("Game/fruit", () => Fruit(null, 0));
+        Engine.RegisterPrefab("Game/fruit", () => Fruit(0));
         for (int i = 0; i < 4; i++)
         {
             int type = i;
-            Engine.RegisterPrefab("BombSpine/bomb" + i, () => Bomb(null, type));
+            Engine.RegisterPrefab("BombSpine/bomb" + i, () => Bomb(type));
         }
         Engine.RegisterPrefab("Game/maskBlock", () => GSprite("maskBlock", "element", 90));
         Engine.RegisterPrefab("Game/missile", () => GSprite("missile", "element", 100));
@@ -149,10 +149,9 @@ public static partial class Views
     }
 
     // A fruit of a colour (GElement.typeIndex): the candy pool's prefab and the fruit placed in layouts.
-    static GameObject Fruit(Transform parent, int colour)
+    static GameObject Fruit(int colour)
     {
         GameObject go = GSprite("fruit", "element", OrderFruit);
-        go.transform.SetParent(parent, false);
         go.GetComponent<SpriteRenderer>().sprite = Art(Fruits[colour]);
         GElement e = go.AddComponent<GElement>();
         e.typeIndex = colour;
@@ -164,10 +163,9 @@ public static partial class Views
 
     // Bomb of a type (GBombs.typeIndex 0 area, 1 cross, 2 flask, 3 double first-aid kit). GBombs.Awake skips
     // GIElement.Awake, so the priority is set here.
-    static GameObject Bomb(Transform parent, int type)
+    static GameObject Bomb(int type)
     {
         GameObject go = GSprite("bomb" + type, "element", OrderFruit);
-        go.transform.SetParent(parent, false);
         go.tag = "bombProp";
         GBombs b = go.AddComponent<GBombs>();
         b.typeIndex = type;

@@ -1,5 +1,5 @@
-// The in-game dialogs: goal banner, win banner, result panel (both layouts), continue offer, game over,
-// the tutorial overlay and the flying coin.
+// The in-game dialogs: goal banner, win banner, result panel (both layouts), continue offer, game over and
+// the tutorial overlay. (The result panel's flying coin, UI/CoinEnergyFlyAnimCtrlPre, is the shops' prefab.)
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,12 +35,6 @@ public static partial class Views
             string name = "semiBlack" + side;
             Engine.RegisterPrefab("Game/" + name, () => side == "s" ? Ui(name, null, 0, 0, 640, 960) : Img(null, name, 0, 0, 640, 960).gameObject);
         }
-        Engine.RegisterPrefab("UI/CoinEnergyFlyAnimCtrlPre", () =>
-        {
-            GameObject go = Img(null, "CoinEnergyFlyAnimCtrlPre", 0, 0, 40, 40).gameObject;
-            go.AddComponent<CoinFlyAni>().iconSprite = GArts("coinIcon", "energyIcon");
-            return go;
-        });
     }
 
     // A full-screen dialog root.

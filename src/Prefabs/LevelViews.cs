@@ -1,6 +1,7 @@
 // The level prefabs GuanKa/guankaNNNN (levels 1-180), built by one builder from plain text layouts.
 //
-// Resources/Levels/levels.txt maps levels to layouts, one line each: "FIRST[-LAST] LAYOUT" (# starts a comment).
+// Resources/Levels/levels.txt maps levels to layouts, one line each: "FIRST[-LAST] LAYOUT". In both kinds of file a
+// line starting with # is a comment.
 // A layout, Resources/Levels/LAYOUT.txt, has three parts:
 //   KEY VALUES...      LevelData and fill values (LevelKeys): create / createP / fresh / freshP (element ids,
 //                      1-6 = the fruit colours, all six when not given; P = cumulative percents, as GFillRand
@@ -10,7 +11,7 @@
 //   grid               then 10 rows of 9 cells, top row first: cells apart by spaces, or one character each
 //   tutorial           then one line a marked cell: "STEP ROW,COL [up|down|left|right] [finger]"
 // A cell is a string of codes applied in order (CellCodes; add codes there for new elements):
-//   #  no cell          .  a seat, random fruit at start          0-5  a fruit (carrot pea grape tomato blueberry flower)
+//   -  no cell          .  a seat, random fruit at start          0-5  a fruit (carrot pea grape tomato blueberry flower)
 //   A-D  a bomb (GBombs.typeIndex 0 area, 1 cross, 2 flask, 3 first-aid kit)
 //   v  a spawn cell (GIFill.fillFrom; with none marked, the top seat of each column)
 //   x  no fruit at start (GSeatInfo.initDeposit = false: a seat under a blocker)
@@ -51,6 +52,7 @@ public static partial class Views
         public string[][] grid = new string[10][];
         public List<string[]> tutorial = new List<string[]>();
         public List<Transform> fill = new List<Transform>();
+        // The level root: codes of elements that need rule components or layers of their own add them here.
         public GameObject root;
     }
 
@@ -58,21 +60,21 @@ public static partial class Views
     public static readonly Dictionary<char, Action<LevelCell>> CellCodes = new Dictionary<char, Action<LevelCell>>
     {
         { '.', c => { } },
-        { '0', c => c.Add(Fruit(null, 0)) },
-        { '1', c => c.Add(Fruit(null, 1)) },
-        { '2', c => c.Add(Fruit(null, 2)) },
-        { '3', c => c.Add(Fruit(null, 3)) },
-        { '4', c => c.Add(Fruit(null, 4)) },
-        { '5', c => c.Add(Fruit(null, 5)) },
-        { 'A', c => c.Add(Bomb(null, 0)) },
-        { 'B', c => c.Add(Bomb(null, 1)) },
-        { 'C', c => c.Add(Bomb(null, 2)) },
-        { 'D', c => c.Add(Bomb(null, 3)) },
+        { '0', c => c.Add(Fruit(0)) },
+        { '1', c => c.Add(Fruit(1)) },
+        { '2', c => c.Add(Fruit(2)) },
+        { '3', c => c.Add(Fruit(3)) },
+        { '4', c => c.Add(Fruit(4)) },
+        { '5', c => c.Add(Fruit(5)) },
+        { 'A', c => c.Add(Bomb(0)) },
+        { 'B', c => c.Add(Bomb(1)) },
+        { 'C', c => c.Add(Bomb(2)) },
+        { 'D', c => c.Add(Bomb(3)) },
         { 'v', c => c.level.fill.Add(c.seat.transform) },
         { 'x', c => c.seat.GetComponent<GSeatInfo>().initDeposit = false },
     };
 
-    // Layout keys and how they set LevelData (and the fill rule).
+    // Layout keys and how they set LevelData.
     public static readonly Dictionary<string, Action<LevelData, string[]>> LevelKeys = new Dictionary<string, Action<LevelData, string[]>>
     {
         { "create", (d, v) => d.createElementId = GInts(v) },
@@ -117,15 +119,15 @@ public static partial class Views
         return levelLayouts[level];
     }
 
-    // The words of each line of a text resource, without comments and blank lines.
+    // The words of each line of a text resource, without comment lines (# first) and blank lines.
     static List<string[]> GLines(string path)
     {
         List<string[]> lines = new List<string[]>();
         TextAsset text = (TextAsset)Resources.Load(path, typeof(TextAsset));
         foreach (string raw in text.text.Split('\n'))
         {
-            string line = raw.Split('#')[0].Trim();
-            if (raw.TrimStart().StartsWith("#") || line.Length == 0)
+            string line = raw.Trim();
+            if (line.StartsWith("#") || line.Length == 0)
             {
                 continue;
             }
@@ -198,7 +200,7 @@ public static partial class Views
             for (int c = 0; c < 9; c++)
             {
                 string code = layout.grid[r][c];
-                if (code == "#")
+                if (code == "-")
                 {
                     continue;
                 }

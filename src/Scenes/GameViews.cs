@@ -22,9 +22,7 @@ public static partial class Views
         MgrGame mgr = Go("GameMgr").AddComponent<MgrGame>();
         Camera cam = MainCamera();
         cam.gameObject.AddComponent<GameCamera>();
-        GameObject bg = Go("GameBg");
-        bg.AddComponent<SpriteRenderer>().sprite = Art("gameBg");
-        bg.AddComponent<GameBgSet>();
+        GSprite("gameBg", "Default", 0).AddComponent<GameBgSet>();
 
         Transform ui = Canvas("uiCanvas");
         GameHud(ui, mgr);
@@ -49,11 +47,8 @@ public static partial class Views
         GPools("bombPools", "BombSpine/bomb", 4);
         GPools("bombEffectPools", "Game/bombEffect", 9);
 
-        GameObject cover = Go("spadeCover", null, 0, 0);
-        SpriteRenderer cr = cover.AddComponent<SpriteRenderer>();
-        cr.sprite = Art("spadeCover");
-        cr.sortingLayerName = "element";
-        cr.sortingOrder = 80;
+        // the dark cover under the cells a booster or tutorial step raises (MgrGame.UseSpadeEffect: +81/+82)
+        GameObject cover = GSprite("spadeCover", "element", 80);
         cover.SetActive(false);
 
         GameObject mouth = Go("mouthSpine", null, 0, -0.9f);
@@ -65,8 +60,9 @@ public static partial class Views
         teeth.AddAnimation("faguang", 1f);
         teeth.AddAnimation("daiji", 1f);
         teeth.AddSlots("ya1", "ya2", "ya3", "ya4");
-        MouthSpineCtrl mouthCtrl = mouth.AddComponent<MouthSpineCtrl>();
+        mouth.AddComponent<MouthSpineCtrl>();
 
+        // element kinds the fill creates: 0-5 the fruit; 6 hazelnut and 7 drink bottle come with the special elements
         mgr.elementP = new GameObject[8];
         for (int i = 0; i < 6; i++)
         {
@@ -75,8 +71,8 @@ public static partial class Views
         mgr.maskBlockP = Engine.Prefab("Game/maskBlock");
         mgr.sBombEffectP = Engine.Prefab("Game/serialBomb");
         mgr.missileObj = Engine.Prefab("Game/missile");
-        mgr.fengmiP = Engine.Prefab("Game/missile");
-        mgr.coinP = Engine.Prefab("Game/missile");
+        mgr.fengmiP = Engine.Prefab("Game/particle");
+        mgr.coinP = Engine.Prefab("Game/particle");
         mgr.candyNorM = GMat("Default");
         mgr.candyM = GMat("Mask");
         mgr.backClip = Clip("gameMusic");
@@ -140,6 +136,7 @@ public static partial class Views
         Anim(scale.gameObject, "counterEff", 0.5f, false, new AnimatorEvent(0.5f, "SetCounterEffectEnd"));
         scale.gameObject.SetActive(false);
         task.ScaleText = scale.gameObject;
+        task.CollectEffectObj = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
             Transform bg = Ui("taskTextBg" + (i + 1), top, -60 + i * 120, 0).transform;
@@ -155,7 +152,6 @@ public static partial class Views
             {
                 task.taskTextBg1 = bg.gameObject;
                 task.taskImage1 = icon;
-                task.taskImage1_1 = icon;
                 task.taskText1 = text;
                 task.taskFinish1 = finish;
             }
@@ -166,7 +162,6 @@ public static partial class Views
                 task.taskText2 = text;
                 task.taskFinish2 = finish;
             }
-            task.CollectEffectObj = task.CollectEffectObj == null ? new GameObject[2] : task.CollectEffectObj;
             task.CollectEffectObj[i] = effect;
         }
         Image ring = Img(top, "scoreRing", 200, 0, 120, 120);

@@ -4,17 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
-using Xunit.Abstractions;
 
 public class GameTests
 {
-    readonly ITestOutputHelper output;
-
-    public GameTests(ITestOutputHelper output)
-    {
-        this.output = output;
-    }
-
     static void Set(GameRun game, string key, int value) => game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", key, value);
 
     // A player entering `level` the way every route does (LoadingScene), the board seeded.
@@ -71,9 +63,8 @@ public class GameTests
         return found;
     }
 
-    // The swaps that make a line, best first: the most cells of `fruits` and the longest line; when avoid, the
-    // fewest cells of `fruits` and the highest line (the fewest fruit fall after it).
-    static List<((int, int) a, (int, int) b)> Moves(Dictionary<(int, int), string> b, string[] fruits = null, bool avoid = false)
+    // The swaps that make a line, best first: the most cells of `fruits`, then the longest line.
+    static List<((int, int) a, (int, int) b)> Moves(Dictionary<(int, int), string> b, string[] fruits = null)
     {
         List<(int score, (int, int) a, (int, int) o)> moves = new List<(int, (int, int), (int, int))>();
         foreach ((int r, int c) in b.Keys)
@@ -90,7 +81,7 @@ public class GameTests
                 if (line.Count > 0)
                 {
                     int hits = line.Count(p => fruits != null && fruits.Contains(s[p]));
-                    moves.Add((avoid ? -hits * 100 - line.Max(p => p.Item1) : hits * 10 + line.Count, (r, c), o));
+                    moves.Add((hits * 10 + line.Count, (r, c), o));
                 }
             }
         }
@@ -100,20 +91,16 @@ public class GameTests
     static int Number(string screen, string name) => int.Parse(Regex.Match(screen, name + @" \(\d+,\d+\) ""(\d+)""").Groups[1].Value);
 
     // Plays the best move for `fruit` until `until` shows (or no move is left); returns the screen.
-    static string PlayUntil(GameRun game, string until, string[] fruits = null, bool avoid = false, int moves = 40)
+    static string PlayUntil(GameRun game, string until, string[] fruits = null, int moves = 40)
     {
         string screen = game.Do("show");
         for (int i = 0; i < moves && !screen.Contains(until); i++)
         {
-            var best = Moves(Board(screen), fruits, avoid);
+            var best = Moves(Board(screen), fruits);
             screen = best.Count > 0 ? game.Do(Drag(best[0].a, best[0].b), "wait 1.5", "show") : game.Do("wait 1", "show");
         }
         return screen;
     }
-
-    static string Hud(string s) => string.Join(" ", Regex.Matches(s, @"(timeText|taskText1|taskText2|scoreText) \(\d+,\d+\) ""(\d+)""").Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value));
-
-    static string Rows(Dictionary<(int, int), string> b) => string.Join("\n", Enumerable.Range(0, 10).Select(r => string.Concat(Enumerable.Range(0, 9).Select(c => b.TryGetValue((r, c), out string v) ? (v.StartsWith("bomb") ? v.Substring(4, 1) : v.Substring(0, 1)) : "?"))));
 
     // Boosters chosen before the level (Potions ids 1-3), as the pre-level dialog adds them.
     static void Boosters(GameRun game, params int[] ids)
@@ -128,11 +115,8 @@ public class GameTests
 
     const string Win = "Canvas/LevelCompleteCountPanel(Clone)/BgPanel/";
     const string Offer = "Canvas/YaYiGameOverTryAgainPanel(Clone)/BgPanel/";
-    static readonly string[] Tasks = { "carrot", "pea", "grape", "tomato", "blueberry", "flower" };
 
     static dynamic Mgr(GameRun game) => game.Call("Game", "MgrGame", "get_Instance");
-
-    static string Line(string screen, string path) => screen.Split('\n').FirstOrDefault(l => l.StartsWith(path + " ")) ?? "";
 
     // Waits (up to `seconds`) until `what` shows; returns the screen.
     static string WaitFor(GameRun game, string what, int seconds = 30) => WaitFor(game, s => s.Contains(what), seconds, 1);
@@ -177,7 +161,8 @@ public class GameTests
         Assert.Equal(0, game.Errors);
     }
 
-    // Jobs 1, 2 and 7 on level 1 from the start button: its tutorial steps, drags to the result, coins and stars saved.
+    // Jobs 1, 2 and 7 on level 1 from the start button: its tutorial steps, drags to the win, the moves left turned
+    // into bombs, the result with the stars of the score; coins, hearts and the next level saved; the chest; next.
     [Fact]
     public void Level1PlaysThroughItsTutorialToTheResult()
     {
@@ -198,8 +183,11 @@ public class GameTests
         Assert.DoesNotContain("GameTutorial", s);
         Assert.Equal(1, game.Int("tutorial1"));
         s = PlayUntil(game, "WinTransitionPanel", new[] { "carrot" });
-        s = WaitFor(game, Win + "BottomPanel/NextButton");
-        int stars = game.Int("keyStage1keyLevel1");
+        Assert.True(Number(s, "timeText") > 0);
+        Assert.Contains("timeText (90,870) \"0\"", WaitFor(game, "timeText (90,870) \"0\""));
+        s = WaitFor(game, Win + "BottomPanel/NextButton", 40);
+        int stars = game.Int("keyStage1keyLevel1"), score = Mgr(game).gameScore;
+        Assert.Equal(new[] { 1020, 2040, 3060 }.Count(t => score >= t), stars);
         Assert.InRange(stars, 1, 3);
         Assert.Equal(new[] { 0, 10, 20, 30 }[stars], Number(s, "coinNum"));
         Assert.Equal(Number(s, "coinNum"), game.Int("keyCoins"));
@@ -209,17 +197,46 @@ public class GameTests
         Assert.Contains("getCoinsNum (420,290) \"50\"", s);
         Assert.Equal(Number(s, "coinNum") + 50, game.Int("keyCoins"));
         Assert.Equal(0, game.Errors);
+        game.Do("click " + Win + "BottomPanel/NextButton", "wait 0.5");
+        Assert.Equal("LevelPanel", ((dynamic)game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "GetActiveScene")).name);
+        Assert.Equal(2, game.Int("keyLevel"));
     }
 
+    // A bomb tutorial (level 3): each step takes only its finger's move; the last step is tapping the bomb twice.
     [Fact]
-    public void Explore()
+    public void BombTutorialStepsEndWithTappingTheBomb()
     {
-        using GameRun game = Play(7);
-        string s = game.Do("wait 2.5", "show");
-        s = PlayUntil(game, "WinTransitionPanel", new[] { "pea", "grape" });
-        output.WriteLine(Hud(s));
-        for (int i = 0; i < 40 && !s.Contains("BottomPanel/NextButton"); i++) { s = game.Do("wait 2", "show"); output.WriteLine(Hud(s) + " " + Regex.Matches(s, "bomb\\d\\(Clone\\)").Count + " state " + Mgr(game).GameState + " " + Mgr(game).resultStep); }
-        output.WriteLine("errors " + game.Errors + " stars " + game.Int("keyStage1keyLevel7") + " score " + Mgr(game).gameScore);
+        using GameRun game = Play(3);
+        string s = game.Do("wait 3.5", Drag((0, 0), (0, 1)), "wait 1", "show");
+        Assert.Contains("fingerBg(Clone) (237,79)", s);
+        Assert.Equal(26, Number(s, "timeText"));
+        s = game.Do(Drag((9, 2), (8, 2)), "wait 2", "show");
+        Assert.Equal("bomb1", Board(s)[(8, 2)]);
+        s = game.Do(Drag((8, 7), (9, 7)), "wait 2", Drag((6, 8), (7, 8)), "wait 2", "show");
+        Assert.Contains("fingerBg(Clone) (237,145)", s);
+        s = game.Do(Tap(8, 2), "wait 0.5", Tap(8, 2), "wait 2", "show");
+        Assert.DoesNotContain("GameTutorial", s);
+        Assert.Equal(1, game.Int("tutorial3"));
+        Assert.Equal(22, Number(s, "timeText"));
+        Assert.Equal(0, game.Errors);
+    }
+
+    // Rule: on a board with cells cut off, every column refills from its top seat after each move.
+    [Fact]
+    public void ShapedBoardsRefillEveryColumn()
+    {
+        using GameRun game = Play(20);
+        string s = game.Do("wait 3", "show");
+        Assert.Equal(84, Board(s).Count);
+        Assert.False(Board(s).ContainsKey((0, 0)));
+        for (int i = 0; i < 6; i++)
+        {
+            var best = Moves(Board(s))[0];
+            s = game.Do(Drag(best.a, best.b), "wait 2");
+            s = WaitFor(game, x => Board(x).Count == 84, 6, 0.5f);
+            Assert.Equal(84, Board(s).Count);
+        }
+        Assert.Equal(0, game.Errors);
     }
 
     // Job 2: a swap that matches vanishes, the fruit above fall and new fruit fill; one with no match swaps back.
@@ -397,16 +414,18 @@ public class GameTests
         Assert.Equal(0, game.Errors);
     }
 
-    // Job 9: germs of the goal fruit float over the mouth and drop dirt; a collected goal fruit bursts one.
+    // Job 9: germs of the goal fruit float over the mouth and drop dirt, also after a tutorial (GermSpineControl
+    // used to stop for good when its timer came during one); a collected goal fruit bursts one.
     [Fact]
     public void GermsDropDirtAndBurstWhenTheirFruitIsCollected()
     {
-        using GameRun game = Play(5);
-        string s = game.Do("wait 2.5", "show");
+        using GameRun game = Play(26);
+        string s = game.Do("wait 10", "show");
         Assert.Equal(8, Regex.Matches(s, @"elementLayer/germ\(Clone\) \(\d+,(7[3-9]\d|8\d\d|9[0-5]\d)\)").Count);
-        s = game.Do("wait 10", "show");
+        Assert.DoesNotContain("filth", s);
+        s = game.Do("click Canvas/GameTutorial(Clone)/closeButton", "wait 10", "show");
         Assert.Contains("elementLayer/filth(Clone)", s);
-        var best = Moves(Board(s), new[] { "carrot", "blueberry" })[0];
+        var best = Moves(Board(s), new[] { "carrot", "pea" })[0];
         s = game.Do(Drag(best.a, best.b), "wait 0.6");
         IEnumerable<dynamic> germs = Enumerable.Cast<dynamic>(Mgr(game).germListInGame);
         Assert.Contains(germs, g => ((string)g.germAnim.state.GetCurrent(0).Animation.Name).StartsWith("baozha"));

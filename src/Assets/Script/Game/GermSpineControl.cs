@@ -36,10 +36,10 @@ public class GermSpineControl : MonoBehaviour
 
 	private void CreateFilthProcess()
 	{
+		SetCreateFilth();
         if (MgrGame.Instance.GameState != 1) {
             return;
         }
-		SetCreateFilth();
 		if (MgrGame.Instance.germFilthListInGame.Count >= 10) {
 			return;
 		}
