@@ -72,6 +72,9 @@ public static partial class Views
         { 'D', c => c.Add(Bomb(3)) },
         { 'v', c => c.level.fill.Add(c.seat.transform) },
         { 'x', c => c.seat.GetComponent<GSeatInfo>().initDeposit = false },
+        // the elements that move things (FlowPrefabs.cs): J drink bottle, F flower basket, L river leaf, Y ladybird spawn
+        { 'J', FlowBottleCell }, { 'F', FlowBasketCell }, { 'L', FlowLeafCell }, { 'Y', FlowLadybirdCell },
+        // the special elements (BlockPrefabs.cs, added by RegisterBlocks): l i w t n q s h m G g k K p z ^ _ [ ] +
     };
 
     // Layout keys and how they set LevelData.
@@ -88,6 +91,8 @@ public static partial class Views
         { "drinkJiageNum", (d, v) => d.drinkJiageNum = GInts(v) },
         { "steps", (d, v) => d.stepFilenames = Array.ConvertAll(v, s => new StepFilename { playCount = int.Parse(s.Split(':')[0]), fileName = s.Split(':')[1] }) },
         { "rules", (d, v) => d.stepRules = Array.ConvertAll(v, GRule) },
+        // FlowPrefabs.cs: the river, portals, mowers and bottle exits
+        { "river", FlowRiver }, { "door", FlowDoors }, { "mower", FlowMowers }, { "drinkOut", FlowDrinkOuts },
     };
 
     static Dictionary<int, string> levelLayouts;

@@ -13,6 +13,8 @@ public static partial class Views
     {
         Engine.RegisterScene("game", GameScene);
         RegisterBoardPrefabs();
+        RegisterFlowPrefabs();
+        RegisterBlocks();
         RegisterGameDialogs();
         RegisterLevels();
     }
@@ -68,10 +70,12 @@ public static partial class Views
         {
             mgr.elementP[i] = Engine.Prefab("Game/fruit");
         }
+        FlowScene(mgr, ui);
+        BlockParts(mgr);
         mgr.maskBlockP = Engine.Prefab("Game/maskBlock");
         mgr.sBombEffectP = Engine.Prefab("Game/serialBomb");
         mgr.missileObj = Engine.Prefab("Game/missile");
-        mgr.fengmiP = Engine.Prefab("Game/particle");
+        mgr.fengmiP = Engine.Prefab("Game/honey");
         mgr.coinP = Engine.Prefab("Game/particle");
         mgr.candyNorM = GMat("Default");
         mgr.candyM = GMat("Mask");

@@ -78,7 +78,7 @@ namespace UnityEngine
         IList Siblings()
         {
             if (m_Parent != null) return m_Parent.m_Children;
-            return m_GameObject.template || m_GameObject.destroyed ? new List<Transform>() : (IList)Engine.roots;
+            return m_GameObject.template || m_GameObject.destroyed ? new ArrayList() : (IList)Engine.roots;
         }
         object Me => m_Parent != null ? this : (object)m_GameObject;
 

@@ -764,6 +764,7 @@ public class MgrGame : MonoBehaviour
         {
             Instance.fillBombIndex += 1;
             fillRule.DoFillButterFly(elementLayer);
+            GUtils.HoneySpread();
             isVanished = false;
 
             isMoved = false;
@@ -2781,7 +2782,7 @@ public class MgrGame : MonoBehaviour
         if (animates.Count > 0)
         {
             bInteractive = false;
-            animateCount = animates.Count;
+            animateCount += animates.Count;
             for (int i = 0; i < animates.Count; i++)
             {
                 animates[i].execute(gameObject, "OnAnimateDone");
@@ -2811,7 +2812,7 @@ public class MgrGame : MonoBehaviour
         GameState = 5;
         bombDuration = 0f;
         GameDisappearAtEnd();
-        SetStarAndLevel();
+        if (!gameOverByButterfly) SetStarAndLevel();
     }
 
     public void SetStarAndLevel()

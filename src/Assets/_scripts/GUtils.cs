@@ -252,6 +252,52 @@ public static class GUtils
         return null;
     }
 
+    // After a move that broke no honey (MgrGame.isHoneyDis), the honey spreads under a fruit next to it
+    // (a copy of MgrGame.fengmiP); a move that broke some only clears the flag.
+    public static void HoneySpread()
+    {
+        MgrGame mgr = MgrGame.Instance;
+        bool broken = mgr.isHoneyDis;
+        mgr.isHoneyDis = false;
+        if (broken || mgr.fengmiP == null || mgr.GameState != 1)
+        {
+            return;
+        }
+        List<GIElement> from = new List<GIElement>();
+        List<Vector2> cells = new List<Vector2>();
+        for (int i = 0; i < GData.rows; i++)
+        {
+            for (int j = 0; j < GData.columns; j++)
+            {
+                GIElement honey = GetHoneyInPos(i, j);
+                for (int d = 0; d < 4 && honey != null; d++)
+                {
+                    GSeatPass dir = d == 0 ? GSeatPass.Up : (d == 1 ? GSeatPass.Down : (d == 2 ? GSeatPass.Left : GSeatPass.Right));
+                    int r = i - (int)DirVector(dir).y;
+                    int c = j + (int)DirVector(dir).x;
+                    List<GIElement> list = GetList(r, c);
+                    if (list != null && mgr.seats[r][c] != null && list.Count > 0 && list[0].gElement != null && !list[0].isBomb
+                        && GetHoneyInPos(r, c) == null && canBlankThrough(mgr.GetSeatProperty(i, j).SeatPass, mgr.GetSeatProperty(r, c).SeatPass, dir))
+                    {
+                        from.Add(honey);
+                        cells.Add(new Vector2(r, c));
+                    }
+                }
+            }
+        }
+        if (cells.Count == 0)
+        {
+            return;
+        }
+        int k = UnityEngine.Random.Range(0, cells.Count);
+        int row = (int)cells[k].x;
+        int column = (int)cells[k].y;
+        GameObject obj = (GameObject)UnityEngine.Object.Instantiate(mgr.fengmiP);
+        obj.transform.position = mgr.seats[row][column].position;
+        obj.transform.parent = from[k].transform.parent;
+        mgr.AddGElement(row, column, obj.GetComponent<GIElement>());
+    }
+
     public static bool CanUseSpadeInPos(int row, int column)
     {
         List<GIElement> list = GetList(row, column);
@@ -507,7 +553,8 @@ public static class GUtils
         }
         for (int i = 0; i < near.Count; i++)
         {
-            if (near[i] != null)
+            // still on the board (a layer under the group may have gone with it)
+            if (near[i] != null && GetList(near[i].row, near[i].column) != null && GetList(near[i].row, near[i].column).Contains(near[i]))
             {
                 near[i].DoChainProcessByVanish(group);
             }

@@ -401,7 +401,7 @@ public class GFillRand : GIFill
 						}
 					}
                     
-					if(index < 6)//糖果
+					if(index < 6 && !isBlosFru)//糖果
 					{
 						CreateCandy(parent,index,row,column,true);
 					}

@@ -129,7 +129,7 @@ public class GTrGrassCutter : GITransfer
                     break;
                 }
             }
-            MgrGame.Instance.RemoveTransfer(this);
+            //MgrGame.Instance.RemoveTransfer(this);
             getElemNum = 0;
             this.Invoke("DestoryTrans", delayTime * 1.2f);
             return true;

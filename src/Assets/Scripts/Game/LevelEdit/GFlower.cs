@@ -71,6 +71,8 @@ public class GFlower : GIElement
             Destroy(fBObj, 0.0f);
             fBObj = null;
         }
+        fBObj = (GameObject)Instantiate(Resources.Load(GetSpineName(true), typeof(GameObject)), transform.position, Quaternion.identity, transform.parent);
+        fBObj.GetComponent<Spine.Unity.SkeletonAnimation>().state.SetAnimation(0, GetClearAnimateName(true), false);
 
         fBObj.GetComponent<FlowerBasketControl>().element = this;
         base.gameObject.GetComponent<SpriteRenderer>().enabled = false;

@@ -163,6 +163,7 @@ public class GWoodIceSoil : GIElement
             {
 
                 base.gameObject.GetComponent<Renderer>().enabled = false;
+                if (type == 3) GUtils.ElementDestoryByVanish(this);
             }
             else
             {
