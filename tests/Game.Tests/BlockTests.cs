@@ -1,35 +1,17 @@
 // The special board elements (issue 5, first half): each played in its level (70-77) until it does its part, the
 // element goals counted down to a win; then the rules of walls, caps and colour boxes.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Board;
 
 public class BlockTests
 {
     static readonly string[] Fruits = { "carrot", "pea", "grape", "tomato", "blueberry", "flower" };
 
     // A player entering `level` through LoadingScene, the board seeded; the goal banner has gone.
-    static GameRun Play(int level, int seed = 1)
-    {
-        GameRun game = new GameRun();
-        game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", "playGameTimes", 1);
-        game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", "keyLevel", level);
-        game.Call("UnityEngine", "UnityEngine.Random", "InitState", seed);
-        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LoadingScene");
-        game.Do("wait 5");
-        return game;
-    }
-
-    // Screen position of a board cell (row 0 at the top).
-    static (int x, int y) Cell(int row, int column) => ((int)Math.Round(53.76 + 66.56 * column), (int)Math.Round(692.8 - 66.56 * row));
-
-    static string Drag(int r1, int c1, int r2, int c2) => $"drag {Cell(r1, c1).x} {Cell(r1, c1).y} {Cell(r2, c2).x} {Cell(r2, c2).y}";
-
-    static int Number(string screen, string name) => int.Parse(Regex.Match(screen, name + @" \(\d+,\d+\) ""(\d+)""").Groups[1].Value);
-
-    static dynamic Mgr(GameRun game) => game.Call("Game", "MgrGame", "get_Instance");
+    static GameRun Play(int level, int seed = 1) => Board.Play(level, seed, wait: 5);
 
     // What the board holds on a cell (MgrGame.elements), top first: a fruit as its colour, others as their class.
     static List<string> At(GameRun game, int row, int column)

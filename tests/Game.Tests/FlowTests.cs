@@ -6,32 +6,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Board;
 
 public class FlowTests
 {
-    static void Set(GameRun game, string key, int value) => game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", key, value);
-
     // A player entering `level` through the loader (as every route does), the board seeded, past the goal banner.
-    static GameRun Play(int level, int seed = 1, int latest = 1)
-    {
-        GameRun game = new GameRun();
-        Set(game, "playGameTimes", 1);
-        Set(game, "keyLevel", level);
-        Set(game, "keyLatestLevel", latest);
-        game.Call("UnityEngine", "UnityEngine.Random", "InitState", seed);
-        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LoadingScene");
-        game.Do("wait 5.5");
-        return game;
-    }
-
-    static dynamic Mgr(GameRun game) => game.Call("Game", "MgrGame", "get_Instance");
+    static GameRun Play(int level, int seed = 1, int latest = 1) => Board.Play(level, seed, g => g.Set("keyLatestLevel", latest), 5.5f);
 
     static dynamic Task(GameRun game) => game.Call("Game", "MrgGameTask", "get_Instance");
-
-    // Screen pixel of a cell (row 0 at the top), also off the board.
-    static (int x, int y) Cell(int row, int column) => ((int)Math.Round(53.76 + 66.56 * column), (int)Math.Round(692.8 - 66.56 * row));
-
-    static string Drag((int r, int c) a, (int r, int c) b) => $"drag {Cell(a.r, a.c).x} {Cell(a.r, a.c).y} {Cell(b.r, b.c).x} {Cell(b.r, b.c).y}";
 
     // Plays a swap and waits until the board settles and waits for the player again (or the level ends).
     static string[,] Move(GameRun game, (int, int) a, (int, int) b)
@@ -150,8 +132,6 @@ public class FlowTests
         }
         return b;
     }
-
-    static int Number(string screen, string name) => int.Parse(Regex.Match(screen, name + @" \(\d+,\d+\) ""(\d+)""").Groups[1].Value);
 
     static bool Near(string[,] b, (int r, int c) p, string piece) => new[] { (0, 1), (1, 0), (0, -1), (-1, 0) }.Any(d => p.r + d.Item1 is >= 0 and < 10 && p.c + d.Item2 is >= 0 and < 9 && b[p.r + d.Item1, p.c + d.Item2] == piece);
 

@@ -46,10 +46,13 @@ public sealed class GameRun : IDisposable
         return output;
     }
 
+    // A type of the game, a library or a stand-in, inside this run.
+    public Type RunType(string assembly, string type) => context.LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
+
     // A static member of the game or a stand-in, inside this run.
     public object Call(string assembly, string type, string method, params object[] args)
     {
-        Type t = context.LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
+        Type t = RunType(assembly, type);
         try
         {
             return t.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, Array.ConvertAll(args, a => a.GetType()), null).Invoke(null, args);
@@ -60,11 +63,16 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    // A static field of the game, a stand-in or the phone's side, inside this run.
+    public object Static(string assembly, string type, string field) => RunType(assembly, type).GetField(field).GetValue(null);
+
     public int Int(string key) => (int)Call("UnityEngine", "UnityEngine.PlayerPrefs", "GetInt", key);
 
     public string Str(string key) => (string)Call("UnityEngine", "UnityEngine.PlayerPrefs", "GetString", key);
 
-    public int Errors => (int)context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Engine").GetField("ErrorCount").GetValue(null);
+    public void Set(string key, int value) => Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", key, value);
+
+    public int Errors => (int)Static("UnityEngine", "UnityEngine.Engine", "ErrorCount");
 
     public void Dispose()
     {

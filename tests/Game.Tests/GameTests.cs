@@ -4,31 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Board;
 
 public class GameTests
 {
-    static void Set(GameRun game, string key, int value) => game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", key, value);
-
-    // A player entering `level` the way every route does (LoadingScene), the board seeded.
-    static GameRun Play(int level, int seed = 1, Action<GameRun> before = null)
-    {
-        GameRun game = new GameRun();
-        Set(game, "playGameTimes", 1);
-        Set(game, "keyLevel", level);
-        before?.Invoke(game);
-        game.Call("UnityEngine", "UnityEngine.Random", "InitState", seed);
-        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LoadingScene");
-        game.Do("wait 2");
-        return game;
-    }
-
-    // Screen position of a board cell (row 0 at the top): the level sits at (0,-1.2) scaled 1.04, cells 0.64 apart.
-    static (int x, int y) Cell(int row, int column) => ((int)Math.Round(53.76 + 66.56 * column), (int)Math.Round(692.8 - 66.56 * row));
-
-    static string Drag((int r, int c) a, (int r, int c) b) => $"drag {Cell(a.r, a.c).x} {Cell(a.r, a.c).y} {Cell(b.r, b.c).x} {Cell(b.r, b.c).y}";
-
-    static string Tap(int row, int column) => $"tap {Cell(row, column).x} {Cell(row, column).y}";
-
     // The settled board read from `show`: the sprite of each cell's element (a hint nudges one by 12 px).
     static Dictionary<(int, int), string> Board(string screen)
     {
@@ -88,8 +67,6 @@ public class GameTests
         return moves.OrderByDescending(m => m.score).Select(m => (m.a, m.o)).ToList();
     }
 
-    static int Number(string screen, string name) => int.Parse(Regex.Match(screen, name + @" \(\d+,\d+\) ""(\d+)""").Groups[1].Value);
-
     // Plays the best move for `fruit` until `until` shows (or no move is left); returns the screen.
     static string PlayUntil(GameRun game, string until, string[] fruits = null, int moves = 40)
     {
@@ -115,8 +92,6 @@ public class GameTests
 
     const string Win = "Canvas/LevelCompleteCountPanel(Clone)/BgPanel/";
     const string Offer = "Canvas/YaYiGameOverTryAgainPanel(Clone)/BgPanel/";
-
-    static dynamic Mgr(GameRun game) => game.Call("Game", "MgrGame", "get_Instance");
 
     // Waits (up to `seconds`) until `what` shows; returns the screen.
     static string WaitFor(GameRun game, string what, int seconds = 30) => WaitFor(game, s => s.Contains(what), seconds, 1);
@@ -332,7 +307,7 @@ public class GameTests
     [Fact]
     public void BoostersActOnTheBoardAndAreCounted()
     {
-        using (GameRun game = Play(8, 1, g => { Set(g, "spade", 1); Set(g, "magicWand", 1); Set(g, "refresh", 1); }))
+        using (GameRun game = Play(8, 1, g => { g.Set("spade", 1); g.Set("magicWand", 1); g.Set("refresh", 1); }))
         {
             string s = game.Do("wait 2.5", "show");
             var before = Board(s);
@@ -377,7 +352,7 @@ public class GameTests
     [Fact]
     public void TimedLevelShowsItsTutorialAndCountsDown()
     {
-        using GameRun game = Play(26, 1, g => Set(g, "keyCoins", 1000));
+        using GameRun game = Play(26, 1, g => g.Set("keyCoins", 1000));
         string s = game.Do("wait 3.5", "show");
         Assert.Contains("Canvas/GameTutorial(Clone)/closeButton", s);
         Assert.Contains("countImage (90,910) sprite=count_time", s);
@@ -399,7 +374,7 @@ public class GameTests
     [Fact]
     public void OutOfMovesOffersTheContinueThenGameOver()
     {
-        using GameRun game = Play(6, 1, g => { Set(g, "magicWand", 40); Set(g, "keyCoins", 1000); });
+        using GameRun game = Play(6, 1, g => { g.Set("magicWand", 40); g.Set("keyCoins", 1000); });
         string s = WandUntil(game, "YaYiGameOverTryAgainPanel");
         Assert.Contains(Offer + "BottomPanel/BuyButton/price (200,300) \"300\"", s);
         Assert.Contains(Offer + "BottomPanel/BuyButton/addNum (200,350) \"5\"", s);

@@ -1,10 +1,7 @@
 // The screens outside the board (issue 3): start, stage select, level map, pre-level dialog, coming back, audio.
-using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 public class MenuTests
@@ -18,31 +15,21 @@ public class MenuTests
     static GameRun Later(string folder = null)
     {
         GameRun game = new GameRun(folder);
-        Set(game, "playGameTimes", 1);
+        game.Set("playGameTimes", 1);
         game.Do("wait 1.5", Start, "wait 0.2");
         return game;
     }
 
-    static void Set(GameRun game, string key, int value) => game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", key, value);
-
     static string Scene(GameRun game) => ((dynamic)game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "GetActiveScene")).name;
 
-    // A static field of the game, a stand-in or the phone's side inside the run.
-    static object Static(GameRun game, string assembly, string type, string field)
-    {
-        Assembly any = game.Call("Game", "UIUserDatasMgr", "GetInstance").GetType().Assembly;
-        Type t = AssemblyLoadContext.GetLoadContext(any).LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
-        return t.GetField(field).GetValue(null);
-    }
-
-    static int LevelIndex(GameRun game) => ((dynamic)Static(game, "Game", "GGlobeVarible", "Instance")).levelIndex;
+    static int LevelIndex(GameRun game) => ((dynamic)game.Static("Game", "GGlobeVarible", "Instance")).levelIndex;
 
     static dynamic Audio(GameRun game, string name) => ((dynamic)game.Call("UnityEngine", "UnityEngine.GameObject", "Find", name)).GetComponent("AudioSource");
 
     // The map entered as the game's exits enter it, with this keyLevelPanelType.
     static string Map(GameRun game, int type)
     {
-        Set(game, "keyLevelPanelType", type);
+        game.Set("keyLevelPanelType", type);
         game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LevelPanel");
         return game.Do("wait 1", "show");
     }
@@ -51,11 +38,11 @@ public class MenuTests
     public void StartScreenOffersMorePrivacyAndRestart()
     {
         using GameRun game = new GameRun();
-        Set(game, "keyCoins", 300);
+        game.Set("keyCoins", 300);
         string screen = game.Do("wait 1.5", "show Canvas/bg");
         Assert.Contains("startButton (320,330) sprite=startButton [button]", screen);
         game.Do("click Canvas/bg/BottomPanel/moreButton", "click Canvas/bg/BottomPanel/privacyButton");
-        string calls = string.Join(" ", ((IEnumerable)Static(game, "Native", "Native.DDJni", "Calls")).Cast<object>());
+        string calls = string.Join(" ", ((IEnumerable)game.Static("Native", "Native.DDJni", "Calls")).Cast<object>());
         Assert.Contains("showMore", calls);
         Assert.Contains("showPrivacyPolicy", calls);
         game.Do("click Canvas/bg/BottomPanel/restartButton");
@@ -110,7 +97,7 @@ public class MenuTests
         game.Do("click Canvas/MiddlePanel/StageButtonImage2");
         Assert.Contains("Canvas/RemindPanel", game.Do("show Canvas/RemindPanel"));
 
-        Set(game, "keyLatestStage", 4);
+        game.Set("keyLatestStage", 4);
         game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "SelectStageScene");
         screen = game.Do("wait 0.2", "show Canvas/MiddlePanel");
         Assert.DoesNotContain("StageButtonImage", screen);
@@ -129,7 +116,7 @@ public class MenuTests
     public void LevelMapShowsHeartsCoinsAndPlaysALevel()
     {
         using GameRun game = Later();
-        Set(game, "keyCoins", 120);
+        game.Set("keyCoins", 120);
         game.Call("Game", "UIUserDatasMgr", "SetHeart", 12, true);
         string screen = game.Do("click " + Stage + "1", "wait 1.2", "show Canvas");
         Assert.Contains("energyText (160,900) \"12/25\"", screen);
@@ -160,9 +147,9 @@ public class MenuTests
     public void PreLevelDialogStartsTheLevelWithABooster()
     {
         using GameRun game = Later();
-        Set(game, "keyLevel", 3);
-        Set(game, "bombArea", 2);
-        Set(game, "kPromptMoveTask", 0);
+        game.Set("keyLevel", 3);
+        game.Set("bombArea", 2);
+        game.Set("kPromptMoveTask", 0);
         string screen = Map(game, 2);
         Assert.Contains(Task + "/Bg/levelNum (470,810) \"3\"", screen);
         Assert.Contains("modeBgObj/modeIcon (220,720) sprite=modeIconMove", screen);
@@ -181,7 +168,7 @@ public class MenuTests
     public void StartCostsFiveHeartsAndFewerOpenTheEnergyShop()
     {
         using GameRun game = Later();
-        Set(game, "kPromptMoveTask", 0);
+        game.Set("kPromptMoveTask", 0);
         game.Call("Game", "UIUserDatasMgr", "SetHeart", 4, true);
         Assert.Contains("Canvas/BuyEnergyPanel(Clone)", Map(game, 2));
         Assert.DoesNotContain(Task, game.Do("show"));
@@ -204,8 +191,8 @@ public class MenuTests
     public void BoostersAreChosenBoughtOrWonAndSpentOnlyOnStart()
     {
         using GameRun game = Later();
-        Set(game, "kPromptMoveTask", 0);
-        Set(game, "bombLine", 1);
+        game.Set("kPromptMoveTask", 0);
+        game.Set("bombLine", 1);
         Map(game, 2);
         string line = "click " + Slot + "0/Panel/bombLine/Button";
         game.Do(line);
@@ -230,8 +217,8 @@ public class MenuTests
     public void TheMapOpensTheDialogUnlessTypeIsZeroAndClosingUndoesNext()
     {
         using GameRun game = Later();
-        Set(game, "kPromptMoveTask", 0);
-        Set(game, "keyLevel", 5);
+        game.Set("kPromptMoveTask", 0);
+        game.Set("keyLevel", 5);
         Assert.DoesNotContain(Task, Map(game, 0));
         foreach (int type in new[] { 2, 3 })
         {
@@ -242,7 +229,7 @@ public class MenuTests
             Assert.DoesNotContain(Task, game.Do("show"));
         }
         // "next" after a win advanced the level: closing its dialog goes back
-        Set(game, "keyLevel", 6);
+        game.Set("keyLevel", 6);
         Assert.Contains("levelNum (470,810) \"6\"", Map(game, 1));
         game.Do("click " + Task + "/Bg/closeButton", "wait 0.5");
         Assert.Equal(5, game.Int("keyLevel"));
@@ -280,7 +267,7 @@ public class MenuTests
     public void ComingBackFromALevelOpensTheDialogOfTheRightLevel()
     {
         using GameRun game = Later();
-        Set(game, "kPromptMoveTask", 0);
+        game.Set("kPromptMoveTask", 0);
         game.Do("click " + Stage + "1", "wait 0.2");
         Play(game, "click Canvas/levelPanel/content/button1");
         Assert.Equal("game", Scene(game));

@@ -2,8 +2,6 @@
 // level map's top bar and the pre-level dialog; the phone's side answers after about a second.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 public class ShopTests
@@ -25,7 +23,7 @@ public class ShopTests
     static GameRun Map(int coins, int hearts = 25)
     {
         GameRun game = new GameRun();
-        game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", "playGameTimes", 1);
+        game.Set("playGameTimes", 1);
         Coins(game, coins);
         game.Call("Game", "UIUserDatasMgr", "SetHeart", hearts, true);
         game.Do("wait 1.5", "click Canvas/bg/MiddlePanel/startButton", "wait 0.2", "click Canvas/MiddlePanel/StageButton1", "wait 0.5");
@@ -37,24 +35,18 @@ public class ShopTests
     // The map entered after a lost level: the pre-level dialog of the next try opens.
     static void TaskPanel(GameRun game)
     {
-        game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", "kPromptMoveTask", 0);
-        game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", "keyLevelPanelType", 2);
+        game.Set("kPromptMoveTask", 0);
+        game.Set("keyLevelPanelType", 2);
         game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LevelPanel");
         game.Do("wait 1");
     }
 
-    static object Field(GameRun game, string assembly, string type, string field)
-    {
-        Assembly any = game.Call("Game", "UIUserDatasMgr", "GetInstance").GetType().Assembly;
-        return AssemblyLoadContext.GetLoadContext(any).LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true).GetField(field).GetValue(null);
-    }
-
     // What the phone's side was asked, e.g. "purchase(sku)".
-    static string Calls(GameRun game, string type) => string.Join(" ", (IEnumerable<string>)Field(game, "Native", "Native." + type, "Calls"));
+    static string Calls(GameRun game, string type) => string.Join(" ", (IEnumerable<string>)game.Static("Native", "Native." + type, "Calls"));
 
-    static float TimeScale(GameRun game) => (float)Field(game, "UnityEngine", "UnityEngine.Time", "timeScale");
+    static float TimeScale(GameRun game) => (float)game.Static("UnityEngine", "UnityEngine.Time", "timeScale");
 
-    static bool Banner(GameRun game) => ((dynamic)Field(game, "Native", "Native.DDJni", "Banner")).Visible;
+    static bool Banner(GameRun game) => ((dynamic)game.Static("Native", "Native.DDJni", "Banner")).Visible;
 
     static void Ago(GameRun game, string key, int seconds) => game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetString", key, DateTime.Now.AddSeconds(-seconds).ToString());
 
@@ -236,7 +228,7 @@ public class ShopTests
         {
             game.Do("click " + Shop + "/panel/contents/buy" + i, "wait 1.2");
             Assert.Contains("purchase(" + Sku(i) + ")", Calls(game, "UnityIap"));
-            Assert.False((bool)Field(game, "Game", "DDJni", "isInIap"));
+            Assert.False((bool)game.Static("Game", "DDJni", "isInIap"));
         }
         Assert.Equal(10, game.Int("keyCoins"));
         game.Do("click " + Shop + "/closeButton");

@@ -6,7 +6,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.Loader;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -62,7 +61,7 @@ public class SocialTests
         Environment.SetEnvironmentVariable("FB_USER", user);
         Environment.SetEnvironmentVariable("FB_FRIENDS", friends.Replace(user + ",", "").Replace("," + user, ""));
         GameRun game = new GameRun(folder);
-        game.Call("UnityEngine", "UnityEngine.PlayerPrefs", "SetInt", "playGameTimes", 1);
+        game.Set("playGameTimes", 1);
         game.Do("wait 1.5", "click Canvas/bg/MiddlePanel/startButton", "wait 0.5", "click Canvas/MiddlePanel/StageButton1", "wait 1");
         return game;
     }
@@ -80,15 +79,6 @@ public class SocialTests
     static string Key(GameRun game) => (string)JsonNode.Parse(game.Str("SaAccount"))["key"];
 
     static void SetHearts(GameRun game, int hearts) => game.Call("Game", "UIUserDatasMgr", "SetHeart", hearts, true);
-
-    // A type of the game, a library or the phone's side inside the run.
-    static Type RunType(GameRun game, string assembly, string type)
-    {
-        Assembly any = game.Call("Game", "UIUserDatasMgr", "GetInstance").GetType().Assembly;
-        return AssemblyLoadContext.GetLoadContext(any).LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
-    }
-
-    static object Static(GameRun game, string assembly, string type, string field) => RunType(game, assembly, type).GetField(field).GetValue(null);
 
     // Changes a saved JSON value between runs.
     static void EditSaved(string folder, string key, Action<JsonNode> edit)
@@ -112,7 +102,7 @@ public class SocialTests
         Assert.InRange(before - after, 2, 4);
         // the hearts shop counts down to full: 4 more hearts of 5 min after the current one
         Assert.StartsWith("24:", Text(game.Do("click " + Hearts + "/addEnergyButton", "show Canvas/BuyEnergyPanel(Clone)"), "fullTime"));
-        IDictionary<int, string> notes = (IDictionary<int, string>)Static(game, "Native", "Native.DDJni", "Notifications");
+        IDictionary<int, string> notes = (IDictionary<int, string>)game.Static("Native", "Native.DDJni", "Notifications");
         game.Do("pause");
         Assert.Contains("Your energy is full", notes[1000]);
         game.Do("resume");
@@ -171,7 +161,7 @@ public class SocialTests
         string box = game.Do("click " + Setting + "/close", "click Canvas/mailButton", "wait 1", "show " + Mail);
         Assert.Equal("Successful login to Facebook, get 500 coins!", Text(box, "Cell1/content"));
         game.Do("click " + Mail + "/table/Cell0/button", "wait 1.5");  // the first row invites friends
-        Assert.Contains("invite(https://invite.example/app", string.Join(" ", (IEnumerable<string>)Static(game, "Native", "Native.UnityFB", "Calls")));
+        Assert.Contains("invite(https://invite.example/app", string.Join(" ", (IEnumerable<string>)game.Static("Native", "Native.UnityFB", "Calls")));
         panel = game.Do("click " + Mail + "/close", "click Canvas/settingButton", "click " + Setting + "/facebook", "show " + Setting);
         Assert.Null(Key(game));
         Assert.Equal("Connect", Text(panel, "fbText"));
@@ -312,7 +302,7 @@ public class SocialTests
     public void MailsKeepTheirKindSenderAndAttachmentsThroughJson()
     {
         using GameRun game = new GameRun();
-        MethodInfo parse = RunType(game, "LitJson", "LitJson.JsonMapper").GetMethods().First(m => m.Name == "ToObject" && !m.IsGenericMethod && m.GetParameters()[0].ParameterType == typeof(string));
+        MethodInfo parse = game.RunType("LitJson", "LitJson.JsonMapper").GetMethods().First(m => m.Name == "ToObject" && !m.IsGenericMethod && m.GetParameters()[0].ParameterType == typeof(string));
         Func<string, object> json = text => parse.Invoke(null, new object[] { text });
         object sent = json("{\"_id\":\"7\",\"uid\":\"1001@facebook\",\"type\":2,\"unique_sign\":\"1002@facebook_1001@facebook_2\",\"user\":{\"uid\":\"1002@facebook\",\"name\":\"Anna\",\"picture\":\"\"},\"attachments\":[{\"id\":0,\"num\":1,\"type\":0}]}");
         dynamic gift = game.Call("Game", "SaMail", "Build", sent);
@@ -322,7 +312,7 @@ public class SocialTests
         Assert.Equal("Anna", gift.user.name);
         Assert.Equal(1, gift.attachments[0].num);
         // a heart gift set from that JSON writes back what it read
-        dynamic copy = Activator.CreateInstance(RunType(game, "Game", "SaMailHeartGive"));
+        dynamic copy = Activator.CreateInstance(game.RunType("Game", "SaMailHeartGive"));
         copy.SetJsonData((dynamic)sent);
         copy.user = gift.user;
         string back = copy.ToJsonData().ToJson();
