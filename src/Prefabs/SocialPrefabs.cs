@@ -15,10 +15,11 @@ public static partial class Views
         Engine.RegisterPrefab("LifePanel", LifePanel);
     }
 
-    // The level map's entries: settings beside the top bar, lives on the top bar's hearts, the mail box.
+    // The level map's entries: settings beside the top bar (a fresh panel each time: its close destroys it), lives
+    // on the top bar's hearts, the mail box.
     static partial void AddLevelPanelSocial(Transform canvas, Transform topBar)
     {
-        Btn(canvas, "settingButton", Panel("SettingPanel", canvas), "SetActive", -250, 330, true);
+        Btn(canvas, "settingButton", null, null, -250, 330).onClick.AddListener(() => Object.Instantiate(Engine.Prefab("SettingPanel")).GetComponent<SettingPanel>().Show(null));
         Btn(canvas, "mailButton", SaUIMgr.Current, "ShowMailBox", -250, 220);
         Btn(topBar, "lifeButton", Panel("LifePanel", canvas), "SetActive", -260, 0, true);
     }
@@ -155,7 +156,7 @@ public static partial class Views
         panel.fbtext = fb.text = Txt(facebook.transform, "fbText", "", 30, 0);
         panel.fbAward = fb.moneyLogo = Img(facebook.transform, "fbAward", 150, 60, 80, 50).gameObject;
         panel.fbAward.AddComponent<ScaleAction>();
-        Btn(go.transform, "close", go, "SetActive", 240, 360, false);
+        Btn(go.transform, "close", panel, "SetSettingPanelClose", 240, 360);
         return go;
     }
 

@@ -1,8 +1,8 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.DDJni (ads, notifications, app and device
 // information, system dialogs). The banner state is recorded. Interstitials (plain, start, only, rewarded,
 // Chartboost), rewarded videos, native ads, the stickee and the Tapjoy offer wall are always ready; once
-// shown they report back after a moment. "More games", privacy, rate, alerts and the progress spinner are
-// printed to stderr. Every call is recorded in Calls.
+// shown they report back after a moment. "More games", privacy, rate, alerts, the progress spinner and the
+// local notifications are printed to stderr. Every call is recorded in Calls.
 using System;
 using System.Collections.Generic;
 
@@ -143,19 +143,19 @@ namespace Native
         // Local notifications
         public static void setNotificationNew(string body, string description, int seconds, int nid)
         {
-            Record("setNotificationNew", body, description, seconds, nid);
+            Print("Notification in " + seconds + " s: " + description + ": " + body, "setNotificationNew", body, description, seconds, nid);
             Notifications[nid] = description + ": " + body;
         }
 
         public static void cancelNotificationNew(int nid)
         {
-            Record("cancelNotificationNew", nid);
+            Print("Notification " + nid + " cancelled", "cancelNotificationNew", nid);
             Notifications.Remove(nid);
         }
 
         public static void cancelAllNotificationNew()
         {
-            Record("cancelAllNotificationNew");
+            Print("All notifications cancelled", "cancelAllNotificationNew");
             Notifications.Clear();
         }
 

@@ -160,12 +160,17 @@ public class SocialTests
         Assert.Contains("\"subType\":1", game.Str("SaMailData"));  // the one-time login reward
         string box = game.Do("click " + Setting + "/close", "click Canvas/mailButton", "wait 1", "show " + Mail);
         Assert.Equal("Successful login to Facebook, get 500 coins!", Text(box, "Cell1/content"));
+        game.Do("click " + Mail + "/table/Cell1/button");  // accepted from its row
+        Assert.Equal(500, game.Int("keyCoins"));
         game.Do("click " + Mail + "/table/Cell0/button", "wait 1.5");  // the first row invites friends
         Assert.Contains("invite(https://invite.example/app", string.Join(" ", (IEnumerable<string>)game.Static("Native", "Native.UnityFB", "Calls")));
         panel = game.Do("click " + Mail + "/close", "click Canvas/settingButton", "click " + Setting + "/facebook", "show " + Setting);
         Assert.Null(Key(game));
         Assert.Equal("Connect", Text(panel, "fbText"));
         Assert.Contains("fbAward", panel);
+        // logged in again from the lives panel, a settings panel opened later says so
+        panel = game.Do("click " + Setting + "/close", "click " + LifeButton, "click " + Life + "/askButton", "wait 3.5", "click " + Send + "/close", "click Canvas/settingButton", "show " + Setting);
+        Assert.Equal("Log Out", Text(panel, "fbText"));
         Assert.Equal(0, game.Errors);
     }
 
@@ -204,18 +209,18 @@ public class SocialTests
                 anna.Do("click " + Send + "/send", "wait 1.5");
                 Assert.Equal(0, anna.Errors);
             }
-            // I get Anna's life and take it
+            // I get Anna's life and the login reward and accept both at once, each credited once
             using (GameRun me = Player(Me, folder))
             {
                 LogIn(me);
+                int hearts = me.Int("keyHearts");
                 string box = me.Do("click Canvas/mailButton", "wait 1", "show " + Mail);
                 Assert.Equal("Anna send one life to you.", Text(box, "Cell2/content"));
-                // accepting all takes the coins mail; the life is taken from its row
-                box = me.Do("click " + Mail + "/all", "wait 1", "show " + Mail);
+                box = me.Do("click " + Mail + "/all", "wait 1", "click " + Mail + "/close", "click Canvas/mailButton", "wait 1", "show " + Mail);
                 Assert.DoesNotContain("coins", box);
-                Assert.Equal("Anna send one life to you.", Text(box, "Cell1/content"));
-                box = me.Do("click " + Mail + "/table/Cell1/button", "wait 1", "click " + Mail + "/close", "click Canvas/mailButton", "wait 1", "show " + Mail);
                 Assert.DoesNotContain("Anna", box);
+                Assert.Equal(hearts + 1, me.Int("keyHearts"));
+                Assert.Equal(500, me.Int("keyCoins"));
                 Assert.Equal(0, me.Errors);
             }
         }

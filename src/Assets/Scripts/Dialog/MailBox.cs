@@ -119,7 +119,7 @@ public class MailBox : SaDialog, UITableViewDelegate, UITableViewDataSource
 
     public bool AcceptAttachment(SaMail mail)
     {
-        bool bCoin = false;
+        bool bAccept = false;
         SaMailAttachment[] ats = mail.attachments;
         if (ats != null)
         {
@@ -128,12 +128,18 @@ public class MailBox : SaDialog, UITableViewDelegate, UITableViewDataSource
                 SaMailAttachment at = ats[i];
                 if (at.type == SaMailAttachmentType.SaMailAttachmentTypeCoin)
                 {
-                    bCoin = true;
+                    UIUserDatasMgr.SetCoin(UIUserDatasMgr.GetInstance().Coins + at.num);
+                    bAccept = true;
+                }
+                else if (at.type == SaMailAttachmentType.SaMailAttachmentTypeHeart)
+                {
+                    UIUserDatasMgr.SetHeart(SaGameData.ShareInstance.Hearts + at.num);
+                    bAccept = true;
                 }
             }
         }
 
-        return bCoin;
+        return bAccept;
     }
 
     void ReloadData()
@@ -207,6 +213,7 @@ public class MailBox : SaDialog, UITableViewDelegate, UITableViewDataSource
                 }
             }
 
+            AcceptAttachment(mail);
             SaMailData.ShareInstance.DeleteMail(new SaMail[] { mail });
 
             ReloadData();
