@@ -198,6 +198,7 @@ public static partial class Views
         box.life = 1;
         string name = "box_" + Fruits[box.cIndex];
         box.eleSprite = GArts(name + "1", name + "2", name + "3");
+        box.GetComponent<SpriteRenderer>().sprite = box.eleSprite[0];
         Block(c, box.gameObject);
     }
 

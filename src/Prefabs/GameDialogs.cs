@@ -148,7 +148,7 @@ public static partial class Views
         GameObject root = GDialog("YaYiGameOverTryAgainPanel");
         GameOverTryAgain p = Go("GameLogicPanel", root.transform).AddComponent<GameOverTryAgain>();
         Transform bg = Img(root.transform, "BgPanel", 0, 0, 560, 700).transform;
-        Txt(bg, "title", "Out of moves!", 0, 280);
+        Txt(bg, "title", "Continue?", 0, 280);
         p.timeCountDownAt = GArt(bg, "countDown", 0, 200);
         p.iconSprite = GArts("icon_moves", "icon_time");
         Transform bottom = Ui("BottomPanel", bg, 0, -150, 500, 200).transform;

@@ -1,5 +1,5 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.DDJni (ads, notifications, app and device
-// information, system dialogs). The banner state is recorded. Interstitials (plain, start, only, rewarded,
+// information, system dialogs). Whether the banner shows is recorded. Interstitials (plain, start, only, rewarded,
 // Chartboost), rewarded videos, native ads, the stickee and the Tapjoy offer wall are always ready; once
 // shown they report back after a moment. "More games", privacy, rate, alerts, the progress spinner and the
 // local notifications are printed to stderr. Every call is recorded in Calls.
@@ -11,9 +11,6 @@ namespace Native
     public sealed class BannerState
     {
         public bool Visible { get; internal set; }
-        public bool Top { get; internal set; }
-        public string Token { get; internal set; }
-        public int Tracker { get; internal set; }
     }
 
     public static class DDJni
@@ -22,9 +19,6 @@ namespace Native
         public static readonly List<string> Calls = new List<string>();
         // Pending local notifications: id -> "description: body".
         public static readonly Dictionary<int, string> Notifications = new Dictionary<int, string>();
-        // The spinner's message while it shows, else null.
-        public static string Progress { get; private set; }
-
         // The offer wall's stand-in payout: coins credited after each visit (env TAPJOY_CURRENCY, default 100).
         static int TapjoyCurrency
         {
@@ -38,12 +32,8 @@ namespace Native
         internal static void Reset()
         {
             Banner.Visible = false;
-            Banner.Top = false;
-            Banner.Token = null;
-            Banner.Tracker = 0;
             Calls.Clear();
             Notifications.Clear();
-            Progress = null;
         }
 
         static void Record(string name, params object[] args)
@@ -62,9 +52,6 @@ namespace Native
         {
             Record("showAD", show, top, tracker, nToken, hToken);
             Banner.Visible = show;
-            Banner.Top = top;
-            Banner.Tracker = tracker;
-            Banner.Token = string.IsNullOrEmpty(nToken) ? hToken : nToken;
         }
 
         public static float getAdHeight() { return 50f; }
@@ -174,13 +161,11 @@ namespace Native
 
         public static void showProgress(string message)
         {
-            Progress = message;
             Print("Progress: " + message, "showProgress", message);
         }
 
         public static void dismissProgress()
         {
-            Progress = null;
             Print("Progress dismissed", "dismissProgress");
         }
 

@@ -19,7 +19,6 @@ namespace Native
             DDJni.Reset();
             UnityIap.Reset();
             UnityFB.Reset();
-            UnitySta.Calls.Clear();
             Engine.RegisterJava("com.cocos2d.fendetec.template.DDJni", typeof(DDJni));
             Engine.RegisterJava("com.cocos2d.fendetec.template.UnityIap", typeof(UnityIap));
             Engine.RegisterJava("com.cocos2d.fendetec.template.UnityFB", typeof(UnityFB));

@@ -153,7 +153,7 @@ public static class Host
         StringBuilder sb = new StringBuilder();
         foreach (Component c in go.GetComponents<Component>())
         {
-            if (c is Behaviour b && !b.enabled)
+            if (c is Behaviour b && !b.enabled || c is Renderer r && !r.enabled)
             {
                 continue;
             }

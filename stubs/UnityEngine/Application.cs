@@ -18,14 +18,11 @@ namespace UnityEngine
 
     public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
 
-    // The spinner's state is only recorded.
+    // The phone's spinner: nothing here draws it.
     public static class Handheld
     {
-        public static AndroidActivityIndicatorStyle activityIndicatorStyle = AndroidActivityIndicatorStyle.DontShow;
-        public static bool activityIndicatorShown;
-
-        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { activityIndicatorStyle = style; }
-        public static void StartActivityIndicator() { activityIndicatorShown = true; }
-        public static void StopActivityIndicator() { activityIndicatorShown = false; }
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 }

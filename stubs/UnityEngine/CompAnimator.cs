@@ -45,9 +45,6 @@ namespace UnityEngine
         [NonSerialized] private bool m_PlayedWhileStopped;
         [NonSerialized] private Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 
-        // Stand-in: name of the state playing (or last asked for), for the host's `show`.
-        public string currentStateName { get { return m_StateName; } }
-
         // Stand-in builder: adds a state; events fire once per pass, in time order.
         public void AddState(string name, float length, bool loop = false, params AnimatorEvent[] events)
         {

@@ -45,11 +45,7 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            currentEventSystem = eventSystem;
         }
-
-        // Stand-in: the system that sends the event (Unity keeps it internally).
-        public EventSystem currentEventSystem { get; private set; }
     }
 
     public class PointerEventData : BaseEventData

@@ -134,8 +134,6 @@ namespace UnityEngine.Events
         [NonSerialized] private UnityAction m_Calls;
 
         public void AddListener(UnityAction call) { m_Calls += call; }
-        public void RemoveListener(UnityAction call) { m_Calls -= call; }
-        public void RemoveAllListeners() { m_Calls = null; }
 
         public void Invoke()
         {
@@ -150,8 +148,6 @@ namespace UnityEngine.Events
         [NonSerialized] private UnityAction<T0> m_Calls;
 
         public void AddListener(UnityAction<T0> call) { m_Calls += call; }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls -= call; }
-        public void RemoveAllListeners() { m_Calls = null; }
 
         public void Invoke(T0 arg0)
         {

@@ -62,20 +62,6 @@ public class BlockTests
         Assert.Equal(0, game.Errors);
     }
 
-    // GCap: a match next to it breaks it and adds its 3 moves.
-    [Fact]
-    public void CapBrokenNextToAMatchAddsItsMoves()
-    {
-        using GameRun game = Play(70);
-        string s = game.Do("show");
-        Assert.Contains("cap/capNum (320,227) sprite=cap3", s);
-        s = game.Do(Drag(7, 5, 8, 5), "wait 2", "show");
-        Assert.Equal(0, Count(game, "GCap"));
-        Assert.DoesNotContain("cap/capNum", s);
-        Assert.Equal(22, Number(s, "timeText"));
-        Assert.Equal(0, game.Errors);
-    }
-
     // GWoodIceSoil: wood loses a life a match next to it (1 -> gone, 3 -> 2); ice breaks in a match over its fruit;
     // ice and the two-layer box fall; the trans box breaks next to a match, the life-3 block does not.
     [Fact]
@@ -118,12 +104,14 @@ public class BlockTests
         Assert.Equal(0, game.Errors);
     }
 
-    // Honey (goal 14): a move that breaks none spreads it under a fruit next to it; the line over three of them
-    // clears them and the goal is won.
+    // Honey (goal 14): a move that breaks none spreads it under a fruit next to it, a refused swap is no move; the
+    // line over three of them clears them and the goal is won.
     [Fact]
     public void HoneySpreadsUntilClearedForTheGoal()
     {
         using GameRun game = Play(73);
+        Assert.Equal(3, Count(game, "GHoney"));
+        Assert.Equal(26, Number(game.Do(Drag(9, 7, 9, 8), "wait 2", "show"), "timeText"));
         Assert.Equal(3, Count(game, "GHoney"));
         game.Do(Drag(8, 8, 9, 8), "wait 2");
         Assert.Equal(4, Count(game, "GHoney"));
@@ -165,6 +153,7 @@ public class BlockTests
         Assert.Equal(3, Count(game, "GColorBox"));
         string s = game.Do(Drag(7, 5, 6, 5), "wait 0.5", "show");
         Assert.Equal(2, Regex.Matches(s, @"collectIcon\(Clone\) \(\d+,\d+\) sprite=icon11").Count);
+        Assert.Contains("fruits/colorBox (120,160) sprite=box_tomato1", s);
         Won(game);
         Assert.Equal(1, Count(game, "GColorBox"));
         Assert.Equal(0, game.Errors);
@@ -235,11 +224,13 @@ public class BlockTests
         Assert.Equal(0, game.Errors);
     }
 
-    // Rule: a cap is swapped like a fruit; the line its swap makes next to it breaks it: one move spent, three added.
+    // GCap, worth 3 moves: swapped like a fruit; the line its swap makes next to it breaks it: one move spent, three
+    // added.
     [Fact]
     public void CapSwapsLikeAFruitAndAddsItsMovesWhenBroken()
     {
         using GameRun game = Play(70);
+        Assert.Contains("cap/capNum (320,227) sprite=cap3", game.Do("show"));
         string s = game.Do(Drag(7, 4, 7, 5), "wait 0.3", "show");
         Assert.Contains("cap/capNum (387,227)", s);
         s = game.Do("wait 2", "show");

@@ -1,6 +1,6 @@
-// The elements that move things (issue 5), each played in its level from the booted game: portals (61), the river
-// (62), mowers (63), the flower basket (64), ladybirds (65), drink bottles and the boss (66), bomb fruit (67); then
-// the rules of the river step, the portal transfer, the mower's sweep and the ladybird's climb and loss.
+// The elements that move things (issue 5), each played in its level from the booted game: the mowers (63), the
+// flower basket (64), ladybirds (65), drink bottles and the boss (66), bomb fruit (67); then the rules of the river
+// step (62), the portal transfer (61) and the ladybird's climb and loss.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -203,45 +203,36 @@ public class FlowTests
         Assert.Equal(0, game.Errors);
     }
 
-    // Level 62: after a move the river's three leaves carry their fruit one cell on along its flow.
+    // Level 63: the mowers (the carrot one under column 4, the pea one left of row 5) count only fruit of their colour;
+    // fed four, each sweeps every piece of its line and leaves, and the board refills and plays on.
     [Fact]
-    public void TheRiverCarriesItsLeavesAfterEachMove()
-    {
-        using GameRun game = Play(62);
-        string[,] b = Pieces(game);
-        Assert.Equal(new[] { 54, 253, 453 }, Leaves(game));
-        string[] fruit = { b[9, 0], b[9, 3], b[9, 6] };
-        var move = Moves(b, (before, s, line) => -line.Max(p => p.Item1))[0];
-        b = Move(game, move.a, move.b);
-        Assert.Equal(new[] { 120, 320, 520 }, Leaves(game));
-        Assert.Equal(fruit, new[] { b[9, 1], b[9, 4], b[9, 7] });
-        Assert.Equal(0, game.Errors);
-    }
-
-    // Level 61: a match in the bottom part is refilled through the portals from the top part.
-    [Fact]
-    public void PortalsFeedTheBottomPartFromTheTop()
-    {
-        using GameRun game = Play(61);
-        string[,] b = Pieces(game);
-        var move = Moves(b, (before, s, line) => line.Min(p => p.Item1) > 4 ? 1 : 0)[0];
-        string[,] a = Move(game, move.a, move.b);
-        Assert.True(move.a.Item1 > 4);
-        Assert.Equal(81, Where(a, p => Colour(p) >= 0 || p == "GBombs").Count());
-        Assert.NotEqual(Enumerable.Range(0, 36).Select(k => b[k / 9, k % 9]), Enumerable.Range(0, 36).Select(k => a[k / 9, k % 9]));
-        Assert.Equal(0, game.Errors);
-    }
-
-    // Level 63: matched carrots and peas fly into their mowers (the carrot one under column 4, the pea one left of
-    // row 5); each, fed four, sweeps its line and leaves, and the board refills and plays on.
-    [Fact]
-    public void MowersFedTheirColourSweepTheirLines()
+    public void MowersCountTheirColourThenSweepTheirLines()
     {
         using GameRun game = Play(63);
-        string screen = game.Do("show");
-        Assert.Contains("GeCaojiLayer/mower (320,27) sprite=mower_up", screen);
-        Assert.Contains("GeCaojiLayer/mower (-13,360) sprite=mower_right", screen);
-        string[,] b = PlayUntil(game, x => (int)Mgr(game).cutters.Count == 0, (_, s, line) => line.Count(p => s[p.Item1, p.Item2] == "0" || s[p.Item1, p.Item2] == "1"), 12);
+        Assert.Contains("GeCaojiLayer/mower (-13,360) sprite=mower_right", game.Do("show"));
+        dynamic mower = Mgr(game).cutters[0];
+        string[,] b = Pieces(game);
+        var other = Moves(b, (_, s, line) => line.All(p => s[p.Item1, p.Item2] != "0" && s[p.Item1, p.Item2] != "1") ? 1 : 0)[0];
+        b = Move(game, other.a, other.b);
+        Assert.Equal(0, (int)mower.getElemNum);
+        string[,] swept = null;
+        while (swept == null)
+        {
+            int fed = mower.getElemNum;
+            var carrots = Moves(b, (_, s, line) => line.Count(p => s[p.Item1, p.Item2] == "0") - 9 * line.Count(p => s[p.Item1, p.Item2] == "1"))[0];
+            game.Do(Drag(carrots.a, carrots.b));
+            // the sweep starts once the board settles; the board waits for it, so its column stays empty until it ends
+            for (int i = 0; i < 80 && swept == null && !(bool)Mgr(game).bPaused; i++)
+            {
+                string[,] now = Pieces(game);
+                swept = mower.transform.position.y > -4.4f && Enumerable.Range(0, 10).All(r => now[r, 4] == "") ? now : null;
+                game.Do("wait 0.05");
+            }
+            Assert.True(swept != null || (int)mower.getElemNum > fed);
+            b = Settle(game);
+        }
+        Assert.DoesNotContain("mower (320,", game.Do("show"));
+        b = PlayUntil(game, x => (int)Mgr(game).cutters.Count == 0, (_, s, line) => line.Count(p => s[p.Item1, p.Item2] == "1"), 12);
         Assert.DoesNotContain("GeCaojiLayer/mower", game.Do("wait 2", "show"));
         Assert.Equal(90, Where(b, p => p != "").Count());
         Assert.NotEmpty(Moves(Move(game, Moves(b)[0].a, Moves(b)[0].b)));
@@ -274,8 +265,11 @@ public class FlowTests
         Assert.Equal(new[] { 54, 253, 453 }, Leaves(game));
         for (int i = 1; i <= 3; i++)
         {
+            // the leaves carry their fruit
+            string[] fruit = new[] { 0, 3, 6 }.Select(c => b[9, (c + i - 1) % 9]).ToArray();
             var move = Moves(b, (before, s, line) => -line.Max(p => p.Item1))[0];
             b = Move(game, move.a, move.b);
+            Assert.Equal(fruit, new[] { 0, 3, 6 }.Select(c => b[9, (c + i) % 9]));
             Assert.Equal(new[] { 0, 3, 6 }.Select(c => Cell(9, (c + i) % 9).x).OrderBy(x => x), Leaves(game));
             Assert.Equal(6, Enumerable.Range(0, 9).Count(c => b[9, c] == ""));
         }
@@ -302,36 +296,6 @@ public class FlowTests
         string[,] a = Move(game, move.a, move.b);
         Assert.Equal(Enumerable.Range(4 - n, n).Select(r => b[r, 8 - c]), Enumerable.Range(5, n).Select(r => a[r, c]));
         Assert.Equal(Enumerable.Range(0, 4 - n).Select(r => b[r, 8 - c]), Enumerable.Range(n, 4 - n).Select(r => a[r, 8 - c]));
-        Assert.Equal(0, game.Errors);
-    }
-
-    // Rule: the mower counts only fruit of its colour; full, it breaks every piece of its column and leaves.
-    [Fact]
-    public void MowerCountsItsColourThenSweepsEveryCellOfItsLine()
-    {
-        using GameRun game = Play(63);
-        dynamic mower = Mgr(game).cutters[0];
-        string[,] b = Pieces(game);
-        var other = Moves(b, (_, s, line) => line.All(p => s[p.Item1, p.Item2] != "0" && s[p.Item1, p.Item2] != "1") ? 1 : 0)[0];
-        b = Move(game, other.a, other.b);
-        Assert.Equal(0, (int)mower.getElemNum);
-        string[,] swept = null;
-        while (swept == null)
-        {
-            int fed = mower.getElemNum;
-            var carrots = Moves(b, (_, s, line) => line.Count(p => s[p.Item1, p.Item2] == "0") - 9 * line.Count(p => s[p.Item1, p.Item2] == "1"))[0];
-            game.Do(Drag(carrots.a, carrots.b));
-            // the sweep starts once the board settles; the board waits for it, so its column stays empty until it ends
-            for (int i = 0; i < 80 && swept == null && !(bool)Mgr(game).bPaused; i++)
-            {
-                string[,] now = Pieces(game);
-                swept = mower.transform.position.y > -4.4f && Enumerable.Range(0, 10).All(r => now[r, 4] == "") ? now : null;
-                game.Do("wait 0.05");
-            }
-            Assert.True(swept != null || (int)mower.getElemNum > fed);
-            b = Settle(game);
-        }
-        Assert.DoesNotContain("mower (320,", game.Do("show"));
         Assert.Equal(0, game.Errors);
     }
 

@@ -113,7 +113,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void LevelMapShowsHeartsCoinsAndPlaysALevel()
+    public void LevelMapShowsHeartsCoinsAndPlaysALevelOfItsStage()
     {
         using GameRun game = Later();
         game.Set("keyCoins", 120);
@@ -124,23 +124,24 @@ public class MenuTests
         Assert.Contains("coinText (460,900) \"120\"", screen);
         Assert.Contains("Canvas/levelPanel/content/button6/Text (220,540) \"Level 7\"", screen);
         Assert.Contains("freeCoinButton", screen);
-        game.Do("click Canvas/topPanel/commonTopUiPanel/commonBgLaout/coinBgSp/addCoinButton");
-        Assert.Contains("Canvas/buyCoinScenePanel(Clone)", game.Do("show"));
-        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LevelPanel");
-        game.Do("wait 0.2", "click Canvas/topPanel/commonTopUiPanel/commonBgLaout/energyBgSp/addEnergyButton");
-        screen = game.Do("show");
-        Assert.Contains("Canvas/BuyEnergyPanel(Clone)", screen);
-        Assert.DoesNotContain("Canvas/topPanel/commonTopUiPanel", screen);
-        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LevelPanel");
-        game.Do("wait 0.2", "click Canvas/topPanel/commonTopUiPanel/freeCoinButton");
-        Assert.Contains("Canvas/FreeCoinsPanel(Clone)", game.Do("show"));
-
-        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "LevelPanel");
-        game.Do("wait 0.2", "click Canvas/levelPanel/content/button6", "wait 0.2");
+        // a stage holds 40 levels
+        Assert.Contains("content/button39/Text", screen);
+        Assert.DoesNotContain("content/button40", screen);
+        game.Do("click Canvas/levelPanel/content/button6", "wait 0.2");
         Assert.Contains(Scene(game), new[] { "LoadingScene", "game" });
         Assert.Equal(7, game.Int("keyLevel"));
         Assert.Equal(7, LevelIndex(game));
         Assert.Equal(12, game.Int("keyHearts"));
+        // stage 2's map lists Level 1-40 again, and its last button plays level 80
+        game.Set("keyLatestStage", 2);
+        game.Call("UnityEngine", "UnityEngine.SceneManagement.SceneManager", "LoadScene", "SelectStageScene");
+        screen = game.Do("wait 0.2", "click " + Stage + "2", "wait 1.2", "show Canvas/levelPanel");
+        Assert.Contains("content/button39/Text (420,-740) \"Level 40\"", screen);
+        Assert.DoesNotContain("content/button40", screen);
+        game.Do("click Canvas/levelPanel/content/button39", "wait 2");
+        Assert.Equal("game", Scene(game));
+        Assert.Equal(80, LevelIndex(game));
+        Assert.Equal(0, game.Errors);
     }
 
     [Fact]

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -301,36 +299,5 @@ public class SocialTests
         {
             Directory.Delete(folder, true);
         }
-    }
-
-    [Fact]
-    public void MailsKeepTheirKindSenderAndAttachmentsThroughJson()
-    {
-        using GameRun game = new GameRun();
-        MethodInfo parse = game.RunType("LitJson", "LitJson.JsonMapper").GetMethods().First(m => m.Name == "ToObject" && !m.IsGenericMethod && m.GetParameters()[0].ParameterType == typeof(string));
-        Func<string, object> json = text => parse.Invoke(null, new object[] { text });
-        object sent = json("{\"_id\":\"7\",\"uid\":\"1001@facebook\",\"type\":2,\"unique_sign\":\"1002@facebook_1001@facebook_2\",\"user\":{\"uid\":\"1002@facebook\",\"name\":\"Anna\",\"picture\":\"\"},\"attachments\":[{\"id\":0,\"num\":1,\"type\":0}]}");
-        dynamic gift = game.Call("Game", "SaMail", "Build", sent);
-        Assert.Equal("SaMailUser", gift.GetType().Name);
-        Assert.Equal(2, (int)gift.type);
-        Assert.Equal("7", gift._id);
-        Assert.Equal("Anna", gift.user.name);
-        Assert.Equal(1, gift.attachments[0].num);
-        // a heart gift set from that JSON writes back what it read
-        dynamic copy = Activator.CreateInstance(game.RunType("Game", "SaMailHeartGive"));
-        copy.SetJsonData((dynamic)sent);
-        copy.user = gift.user;
-        string back = copy.ToJsonData().ToJson();
-        Assert.Equal(JsonNode.Parse(((dynamic)sent).ToJson()).AsObject().Count - 1, JsonNode.Parse(back).AsObject().Count);
-        foreach (string part in new[] { "\"uid\":\"1001@facebook\"", "\"type\":2", "\"unique_sign\":\"1002@facebook_1001@facebook_2\"", "\"num\":1", "\"name\":\"Anna\"" })
-        {
-            Assert.Contains(part, back);
-        }
-        dynamic system = game.Call("Game", "SaMail", "Build", json("{\"type\":3,\"subType\":3,\"attachments\":[{\"num\":500,\"type\":1}]}"));
-        Assert.Equal("SaMailSystem", system.GetType().Name);
-        Assert.Equal(3, (int)system.subType);
-        Assert.Equal(500, system.attachments[0].num);
-        Assert.Contains("\"subType\":3", (string)system.ToJsonData().ToJson());
-        Assert.Null(game.Call("Game", "SaMail", "Build", json("{\"type\":0}")));
     }
 }

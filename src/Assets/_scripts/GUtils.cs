@@ -252,14 +252,14 @@ public static class GUtils
         return null;
     }
 
-    // After a move that broke no honey (MgrGame.isHoneyDis), the honey spreads under a fruit next to it
-    // (a copy of MgrGame.fengmiP); a move that broke some only clears the flag.
+    // After a move (MgrGame.isChangeMove) that broke no honey (MgrGame.isHoneyDis), the honey spreads under a
+    // fruit next to it (a copy of MgrGame.fengmiP); a move that broke some only clears the flag.
     public static void HoneySpread()
     {
         MgrGame mgr = MgrGame.Instance;
         bool broken = mgr.isHoneyDis;
         mgr.isHoneyDis = false;
-        if (broken || mgr.fengmiP == null || mgr.GameState != 1)
+        if (broken || !mgr.isChangeMove || mgr.fengmiP == null || mgr.GameState != 1)
         {
             return;
         }

@@ -15,7 +15,7 @@ public class SelectLevel : MonoBehaviour
     void Start()
     {
         Transform tContent = transform.Find("levelPanel/content");
-        for (int i = 0; i < 180; i++)
+        for (int i = 0; i < GetStageData.GetStageNum(); i++)
         {
             GameObject ui = GameObject.Instantiate(levelButtonP);
             ui.name = "button"  + i;

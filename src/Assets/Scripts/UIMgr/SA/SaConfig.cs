@@ -17,12 +17,9 @@ public static class SaAppConfig
 
 public static class SaGameConfig
 {
-    // The level being played; these values are the same for every level.
-    private static int playLevel = -1;
-
+    // Told the level being played; these values are the same for every level.
     public static void OnPlayLevel(int levelId)
     {
-        playLevel = levelId;
     }
 
     public static bool IsBanner() { return true; }

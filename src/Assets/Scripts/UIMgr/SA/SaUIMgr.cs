@@ -622,7 +622,6 @@ public class SaUIMgr : MonoBehaviour {
     public void buyCoinScenePurchaseSucced(int buyIndex)
     {
         GameObject gameObject = GameObject.Find("Canvas/buyCoinScenePanel(Clone)");
-        if (gameObject == null) { UIUserDatasMgr.SetCoin(UIUserDatasMgr.GetInstance().Coins + SaConst.buyCoins[buyIndex], false); return; }
         BuyCoinScenePanel cp = gameObject.GetComponent<BuyCoinScenePanel>();
         cp.starAnimationFly(buyIndex);
     }

@@ -1,24 +1,18 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 // Told once when a dialog goes away
 public delegate void OnDialogDismiss();
 
-// Base of the game's dialogs (SaDialog): puts a dialog on the UI root "Canvas",
-// keeps the list of live dialogs and tells the dismiss callback when it closes.
+// Base of the game's dialogs (SaDialog): puts a dialog on the UI root "Canvas"
+// and tells the dismiss callback when it closes.
 public class UIDialog : MonoBehaviour
 {
-    // Live dialogs, the most recently shown last
-    public static List<UIDialog> dialogs = new List<UIDialog>();
-
     [NonSerialized]
     public OnDialogDismiss delegateDismiss;
 
     protected virtual void Awake()
     {
-        dialogs.RemoveAll(d => d == null);
-        dialogs.Add(this);
     }
 
     protected virtual void Start()
@@ -32,20 +26,14 @@ public class UIDialog : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        dialogs.Remove(this);
-        dialogs.Add(this);
     }
 
     protected virtual void OnDisable()
     {
-        // A hidden dialog goes behind the shown ones
-        dialogs.Remove(this);
-        dialogs.Insert(0, this);
     }
 
     protected virtual void OnDestroy()
     {
-        dialogs.Remove(this);
         CallDismiss();
     }
 
