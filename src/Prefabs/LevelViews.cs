@@ -4,8 +4,8 @@
 // line starting with # is a comment.
 // A layout, Resources/Levels/LAYOUT.txt, has three parts:
 //   KEY VALUES...      LevelData and fill values (LevelKeys): create / createP / fresh / freshP (element ids,
-//                      1-6 = the fruit colours, all six when not given; P = cumulative percents, as GFillRand
-//                      compares them),
+//                      1-6 = the fruit colours, all six when not given; P = each element's percent, which GFillRand
+//                      adds up),
 //                      freshBombP, tutorialCount, winCoin, bossId, drinkJiageNum, steps PLAYCOUNT:FILE ...
 //                      (StepData/FILE, the scripted refill of levels 1-6), rules FROM-TO:R1,R2,... (stepRules)
 //   grid               then 10 rows of 9 cells, top row first: cells apart by spaces, or one character each

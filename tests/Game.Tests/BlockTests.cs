@@ -115,7 +115,7 @@ public class BlockTests
         Assert.Equal(3, Count(game, "GHoney"));
         game.Do(Drag(8, 8, 9, 8), "wait 2");
         Assert.Equal(4, Count(game, "GHoney"));
-        Assert.Contains("GHoney", At(game, 5, 5));
+        Assert.Contains("GHoney", At(game, 4, 2));
         string s = game.Do(Drag(4, 4, 5, 4), "wait 0.5", "show");
         Assert.Equal(3, Regex.Matches(s, @"collectIcon\(Clone\) \(\d+,\d+\) sprite=icon21").Count);
         Won(game);

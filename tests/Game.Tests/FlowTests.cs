@@ -143,7 +143,7 @@ public class FlowTests
     [Fact]
     public void DrinkBottlesLeaveThroughTheExitsAndBeatTheBoss()
     {
-        using GameRun game = Play(66);
+        using GameRun game = Play(66, 10);
         dynamic boss = Task(game).BossObj.GetComponent("BossSpineControl");
         Assert.Equal(2, Where(Pieces(game), p => p == "GDrinkBottle").Count());
         Assert.Equal(3, Number(game.Do("show"), "taskText1"));

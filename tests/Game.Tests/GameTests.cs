@@ -161,6 +161,7 @@ public class GameTests
         Assert.True(Number(s, "timeText") > 0);
         Assert.Contains("timeText (90,870) \"0\"", WaitFor(game, "timeText (90,870) \"0\""));
         s = WaitFor(game, Win + "BottomPanel/NextButton", 40);
+        game.Do("wait 1");  // the coins and hearts are credited 2.5 s after the result opens
         int stars = game.Int("keyStage1keyLevel1"), score = Mgr(game).gameScore;
         Assert.Equal(new[] { 1020, 2040, 3060 }.Count(t => score >= t), stars);
         Assert.InRange(stars, 1, 3);

@@ -95,6 +95,7 @@ public class LineControl : MonoBehaviour {
 					lineState = -1;
 				} else {
 					FlaskBombProcess ();
+					lineState = -1;
 				}
 			}else {
 				SetLinePostionBack ();
@@ -110,7 +111,7 @@ public class LineControl : MonoBehaviour {
 		lineState = 2;
 		duration = 0;
 		render.startColor = Color.white;
-		render.endColor = new Color(255,255,255,0);
+		render.endColor = new Color(1,1,1,0);
 	}
 
 	void FlaskBombProcess(){

@@ -56,9 +56,6 @@ public class ParticleControl : MonoBehaviour {
 		for (int i = 0; i < particleList.Length; i++) {
 			ParticleSystem ps = particleList[i];
 			if (ps.emission.enabled) {
-				if (ps.main.loop) {
-					return -1;
-				}
 				float duration = ps.main.duration + ps.main.startLifetime.constant;
 				if (duration > length) {
 					length = duration;

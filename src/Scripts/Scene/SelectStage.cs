@@ -85,6 +85,7 @@ public class SelectStage : MonoBehaviour
     {
         SaUIMgr.Current.PlayButtonSound();
         UIUserDatasMgr.GetInstance().Stage = 4; ;
+        showRemindCommingPanel();
     }
     public void clickUnStage2()
     {

@@ -50,6 +50,8 @@ public class Coin : MonoBehaviour {
 				dynamicCoin = targetCoin-animNum;
 				if(animNum>50){
 					increment = Mathf.FloorToInt(animNum/50);
+				} else {
+					increment = 2;
 				}
 				float delayTime = Mathf.Min(animTime*increment/animNum, 0.1f);
 				StartCoroutine(DelayAddCoin(delayTime));

@@ -32,6 +32,11 @@ public class SettingPanel : SaDialog {
 	void Update () {
 	}
 
+	protected override void OnDestroy () {
+		base.OnDestroy ();
+		SaGameData.ShareInstance.eventLoginAccount -= new OnLoginAccount (OnLoginResult);
+	}
+
 	public void OnFacebook(){
 		SaUIMgr.Current.PlayButtonSound ();
 
@@ -40,6 +45,7 @@ public class SettingPanel : SaDialog {
 			fbAward.GetComponent<ScaleAction> ().times = -1;
 			fbAward.SetActive (true);
 		} else {
+			SaGameData.ShareInstance.eventLoginAccount -= new OnLoginAccount (OnLoginResult);
 			SaGameData.ShareInstance.eventLoginAccount += new OnLoginAccount (OnLoginResult);
 			SaGameData.ShareInstance.Login();
 			fbAward.SetActive (false);

@@ -22,7 +22,7 @@ public class GAniScaleFadeTo : GIAnimate {
 			GameObject.Destroy(tween);
 		}
 		iTween.ScaleTo(m_gameObject,iTween.Hash("scale", m_Scale,"time",m_time,"easeType",m_easeType,"loopType","none"));
-		iTween.FadeTo(m_gameObject,iTween.Hash("amount", 125f, "namedcolorvalue",iTween.NamedValueColor._Color, 
+		iTween.FadeTo(m_gameObject,iTween.Hash("amount", 125f / 255f, "namedcolorvalue",iTween.NamedValueColor._Color, 
 		               "time",m_time,"easeType",m_easeType,"loopType","none",
 		               "oncomplete",oncomplete,"oncompletetarget",obj));
 	}

@@ -57,7 +57,7 @@ public class GAniSeriesMoveTo : GIAnimate {
 			if(seatInfo != null)
 			{
 				Vector3 pos = seatInfo.position;
-				if(i == (m_PosInfo.Count-1))
+				if(i == 1)
 				{
 					iTween.MoveTo(m_gameObject,iTween.Hash("position", pos,"time",time,"easeType","linear","loopType","none", "delay", delay, "oncomplete", oncomplete,"oncompletetarget",obj));
 				}

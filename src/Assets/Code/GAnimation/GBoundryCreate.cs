@@ -138,7 +138,7 @@ public partial class GBoundryCreate {
 				
 				
 				
-				isCreateBound = true;
+				isCreateBound = (type == 0 || type == 1);
 			}
 		}
 		

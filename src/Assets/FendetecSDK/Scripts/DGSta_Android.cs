@@ -5,9 +5,6 @@ public class DGSta_Android
 {
     private const string javaClassPath = "com.cocos2d.fendetec.template.UnitySta";
 
-    // Counted by Start, once per app launch.
-    private static int appOpenTimes = 0;
-
     private static void Call(string method, params object[] args)
     {
         using (AndroidJavaClass jc = new AndroidJavaClass(javaClassPath))
@@ -26,15 +23,16 @@ public class DGSta_Android
         return true;
     }
 
+    // Counted by Start, once per app launch, and kept over launches.
     public static void Start(string appId)
     {
-        appOpenTimes++;
+        PlayerPrefs.SetInt("keyAppOpenTimes", GetAppOpenTimes() + 1);
         Call("start", appId);
     }
 
     public static int GetAppOpenTimes()
     {
-        return appOpenTimes;
+        return PlayerPrefs.GetInt("keyAppOpenTimes", 0);
     }
 
     public static void SetIsPay(bool isPay)

@@ -47,6 +47,7 @@ public class GermSpineControl : MonoBehaviour
 		gameObject.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, 0);
 		gameObject.transform.parent = base.transform.parent.transform;
 		MgrGame.Instance.germFilthListInGame.Add(gameObject.GetComponent<GermFilthControl>());
+		CancelInvoke("GermMove");
 		GermMove();
 	}
 

@@ -126,7 +126,7 @@ public class MouthSpineCtrl : MonoBehaviour
 			if (nextToothIndex < 4) {
 				int nextStep = teethStep[nextToothIndex];
 				if (nextStep == 4) {
-					stepIndex++;
+					nextStepIndex++;
 				} else if (nextStep == 3) {
 					if (nextStepIndex == 0) {
 						nextStepIndex = 2;
@@ -200,6 +200,17 @@ public class MouthSpineCtrl : MonoBehaviour
 			}
 		} else {
 			toothAnim.state.SetAnimation(0, "daiji", false);
+		}
+	}
+
+	// The hidden teeth's alpha is set on the skeleton data, which the next levels share: show them again.
+	private void OnDestroy()
+	{
+		if (toothAnim == null) {
+			return;
+		}
+		for (int i = 0; i < toothSlotName.Length; i++) {
+			toothAnim.state.Data.SkeletonData.FindSlot(toothSlotName[i]).a = 1.0f;
 		}
 	}
 }

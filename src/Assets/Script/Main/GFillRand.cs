@@ -225,6 +225,7 @@ public class GFillRand : GIFill
 					allJi[i] += jilv[k];
 				}
 			}		
+			jilv = allJi;
 		}		
 
 		int random = Random.Range(0,100);
@@ -467,7 +468,7 @@ public class GFillRand : GIFill
 						if(ee[0].isBomb || ee[0].GetComponent<GElement>() == null)
 						{
 							canCreate = false;
-							break;
+							continue;
 						}
 					}
 					
@@ -483,7 +484,11 @@ public class GFillRand : GIFill
 					
 					if(canCreate)
 					{
-						ee[0].BrokeEffectProcess(ee[0]);
+						isCreate = true;
+						if(ee.Count > 0)
+						{
+							ee[0].BrokeEffectProcess(ee[0]);
+						}
 						int index1 = CreateElementIndex(false);	
 						GameObject oo = GUtils.CreateElememtBasePerFabs(parent,butterflyP[index1],index1,row,column);
 						GButterfly b = oo.GetComponent<GButterfly>();

@@ -1,8 +1,8 @@
 using System.Globalization;
 using LitJson;
 
-// Reads values of a JSON object; a missing key, a null value or a value of
-// another kind gives the default
+// Reads values of a JSON object; a missing key, a null value, a value of
+// another kind or a number out of the int's range (GetInt) gives the default
 public static class JsonHelper
 {
     public static bool ContainsKey(JsonData data, string key)
@@ -30,7 +30,8 @@ public static class JsonHelper
         }
         if (v.IsInt || v.IsLong)
         {
-            return (int)v;
+            long l = (long)v;
+            return l < int.MinValue || l > int.MaxValue ? def : (int)l;
         }
         if (v.IsDouble)
         {

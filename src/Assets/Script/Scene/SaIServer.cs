@@ -66,13 +66,13 @@ public class SaIServer : MonoBehaviour
 		if(events != null)
 		{
 			events(null, error, postData);
-			if(error == "key invalid")
+		}
+		if(error == "key invalid")
+		{
+			SaGameData.ShareInstance.Logout();
+			if(eventKeyInvalid != null)
 			{
-				SaGameData.ShareInstance.Logout();
-				if(eventKeyInvalid != null)
-				{
-					eventKeyInvalid();
-				}
+				eventKeyInvalid();
 			}
 		}
 	}

@@ -65,6 +65,11 @@ public class BuyEnergyPanel : SaDialog {
         }
     }
 
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        Platform.UnityMessenger.eventRewardedVideoResult -= videoDismiss;
+    }
+
     void Update() {
         timer += Time.deltaTime;
         if (timer >= 1) {
@@ -173,6 +178,7 @@ public class BuyEnergyPanel : SaDialog {
         if (bWatchVideo ||!DDJni.IsInterstritialOnlyReady()) {
             if (DDJni.IsVideoOnlyReady()) {
                 videoSender = this;
+                Platform.UnityMessenger.eventRewardedVideoResult -= videoDismiss;
                 Platform.UnityMessenger.eventRewardedVideoResult += videoDismiss;
 
                 int adid = 14;

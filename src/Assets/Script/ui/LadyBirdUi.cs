@@ -48,6 +48,8 @@ public class LadyBirdUi : MonoBehaviour
         List<int> totalLineNums = GetStageData.GetTaskNeedNums(GGlobeVarible.Instance.levelIndex, true);
         if (MrgGameTask.Instance.getTaskElementNum[taskInx] >= totalLineNums[taskInx])
         {
+            MgrGame.Instance.RemoveCollectAnimate();
+            Destroy(gameObject);
             return;
         }
         else

@@ -73,8 +73,15 @@ public class ScoreProcess : MonoBehaviour
             }
             if (starIndex >= 0)
             {
-                changedStar[starIndex] = true;
-                starProcess[starIndex].ChangeClor();
+                // a big step may pass the lower stars too
+                for (int i = 0; i <= starIndex; i++)
+                {
+                    if (!changedStar[i])
+                    {
+                        changedStar[i] = true;
+                        starProcess[i].ChangeClor();
+                    }
+                }
                 MgrGame.Instance.starNum = starIndex + 1;
                 if (MgrGame.Instance.GameState > 1)
                 {

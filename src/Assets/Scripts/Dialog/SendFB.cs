@@ -116,7 +116,7 @@ public class SendFB : SaDialog, UITableViewDelegate, UITableViewDataSource
                     bool[] cellState = states[i];
                     for (int n = 0; n < cellState.Length; n++)
                     {
-                        cellState[n] = bState;
+                        cellState[n] = bState && data[i][n] != null;
                     }
                 }
 
@@ -170,7 +170,7 @@ public class SendFB : SaDialog, UITableViewDelegate, UITableViewDataSource
                 bool[] sts = states[i];
                 for (int n = 0; n < sts.Length; n++)
                 {
-                    if (sts[n] != flag)
+                    if (sts[n] != flag && data[i][n] != null)
                         return false;
                 }
             }

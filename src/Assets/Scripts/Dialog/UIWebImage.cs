@@ -9,6 +9,8 @@ public class UIWebImage : MonoBehaviour
 
     string currentUrl;
     bool pending = false;
+    // The texture a load made (destroyed when the next one arrives)
+    Texture loaded;
 
     // The address shown now (or being loaded)
     public string url
@@ -41,15 +43,22 @@ public class UIWebImage : MonoBehaviour
 
     IEnumerator Load(string address)
     {
-        WWW www = new WWW(address);
-        yield return www;
-
-        if (address == currentUrl)
+        using (WWW www = new WWW(address))
         {
-            pending = false;
-            if (www.error == null && image != null)
+            yield return www;
+
+            if (address == currentUrl)
             {
-                image.texture = www.texture;
+                pending = false;
+                if (www.error == null && image != null)
+                {
+                    if (loaded != null)
+                    {
+                        Destroy(loaded);
+                    }
+                    loaded = www.texture;
+                    image.texture = loaded;
+                }
             }
         }
     }

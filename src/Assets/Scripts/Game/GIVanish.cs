@@ -198,7 +198,7 @@ public class GIVanish : GIPriority
             {
                 List<GIElement> vElems = vList[i];
                 GIElement bombE = GetBombElement(vElems, num);
-                GIElement scoreElem = GetScoreElemet(vElems, num);
+                GIElement scoreElem = num > 3 ? bombE : GetScoreElemet(vElems, num);
 
                 int scoreMul = 30;
                 for (int j = 0; j < num; j++)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Flies a collect icon to its task on the task bar (MrgGameTask moves it each frame),
+// Flies a collect icon to its task on the task bar (MrgGameTask moves it every 0.07 s),
 // then calls setUiNum on it.
 public class UiGameObjectMoveCtrl : MonoBehaviour
 {
@@ -8,7 +8,7 @@ public class UiGameObjectMoveCtrl : MonoBehaviour
 
     private Vector3 flyFrom;
     private Vector3 flyTo;
-    private float flyElapsed;
+    private float flyStart;
     private float flyDelay;
     private bool isFlying = false;
 
@@ -23,7 +23,7 @@ public class UiGameObjectMoveCtrl : MonoBehaviour
     {
         flyFrom = transform.position;
         flyTo = toPos;
-        flyElapsed = 0f;
+        flyStart = Time.time;
         flyDelay = 0f;
         isFlying = true;
         if (!MrgGameTask.Instance.uiObjMoveList.Contains(this))
@@ -38,8 +38,7 @@ public class UiGameObjectMoveCtrl : MonoBehaviour
         {
             return;
         }
-        flyElapsed += Time.deltaTime;
-        float t = Mathf.Clamp01((flyElapsed - flyDelay) / flyTime);
+        float t = Mathf.Clamp01((Time.time - flyStart - flyDelay) / flyTime);
         // ease in: slow start, fast arrival
         transform.position = Vector3.Lerp(flyFrom, flyTo, t * t);
         if (t >= 1f)

@@ -134,10 +134,14 @@ public class GameOverTryAgain : SaDialog {
             }
             else if (willShowVideo)
             {
+                isWatchEnable = true;
+                isTimerCount = true;
                 DGSta.OnAdPresent(13, DGStaAdType.Rewardedvideo, false);
             }
             else
             {
+                isWatchEnable = true;
+                isTimerCount = true;
                 DGSta.OnAdPresent(19, DGStaAdType.Interstitial, false);
             }
         }

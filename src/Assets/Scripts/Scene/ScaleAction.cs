@@ -25,6 +25,7 @@ public class ScaleAction : MonoBehaviour
         this.times = times;
         this.yoyo = yoyo;
         elapsed = 0;
+        transform.localScale = baseScale;
     }
 
     void Update()

@@ -31,6 +31,11 @@ public class SingleMain : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        SaGameData.ShareInstance.eventLoginAccount -= OnLoginResult;
+    }
+
     public void OnGuide()
     {
         SaUIMgr.Current.PlayButtonSound();
@@ -53,6 +58,7 @@ public class SingleMain : MonoBehaviour
         }
         else
         {
+            SaGameData.ShareInstance.eventLoginAccount -= OnLoginResult;
             SaGameData.ShareInstance.eventLoginAccount += OnLoginResult;
             SaGameData.ShareInstance.Login();
         }

@@ -303,14 +303,14 @@ public class FreeCoinsPanel : SaDialog
 
 	private void SetWatchTime ()
 	{
-		string value = DateTime.Now.ToString ();
+		string value = DateTime.Now.ToString ("o");
 		PlayerPrefs.SetString ("keyCoinWatchTime", value);
 		this.RefreshButtons ();
 	}
 
 	private void SetChestTime ()
 	{
-		string value = DateTime.Now.ToString ();
+		string value = DateTime.Now.ToString ("o");
 		PlayerPrefs.SetString ("keyCoinChestTime", value);
 		this.RefreshButtons ();
 	}

@@ -139,6 +139,7 @@ public class buyToolPanel: SaDialog
 			this.canvas.GetComponent<AudioSource> ().Play ();
 		}
 		if (type) {
+			this.bPlayAnimation = true;
 			this.starAnimationFly (0);
 		}
 	}

@@ -210,7 +210,7 @@ public class MrgGameTask : MonoBehaviour
                 int addCount = (nextNeed / 3) + 1;
                 if (addCount > 4)
                 {
-                    addCount = UnityEngine.Random.Range(4, 5);
+                    addCount = UnityEngine.Random.Range(4, 6);
                 }
                 germNum.Add(addCount);
             }
@@ -421,6 +421,7 @@ public class MrgGameTask : MonoBehaviour
         this.timeCount += Time.deltaTime;
         if(timeCount > 0.07f)
         {
+            timeCount = 0;
             for (int i = uiObjMoveList.Count - 1; i >= 0; i--)
             {
                 uiObjMoveList[i].MoveUiGameObjProcess();

@@ -168,6 +168,7 @@ public class SaAccount : SaIJson
 			var data = JsonMapper.ToObject(str);
 			uid = JsonHelper.GetString(data, "uid", null);
 			name = JsonHelper.GetString(data, "name", null);
+			picture = JsonHelper.GetString(data, "picture", null);
 			key = JsonHelper.GetString(data, "key", null);
 			timestamp = JsonHelper.GetDouble(data, "timestamp", 0L);
 

@@ -12,6 +12,8 @@ public class SaMailData
 	public event OnMail eventMail;
 	public event OnMailSent eventMailSent;
 	public event OnMailDeleted eventMailDeleted;
+	// mails sent and not answered yet: OnSendMail stays on eventSendMail until each answer came
+	private int mailsSending = 0;
 
 	private static SaMailData shareInstance;
 	public static SaMailData ShareInstance
@@ -145,7 +147,8 @@ public class SaMailData
             mails.Add(mail.ToJsonData());
 
             data["mails"] = mails;
-			SaIServer.Current.eventSendMail += OnSendMail;
+			if (mailsSending++ == 0)
+				SaIServer.Current.eventSendMail += OnSendMail;
 			SaIServer.Current.SendMail(data);
         }
         else
@@ -223,7 +226,8 @@ public class SaMailData
             }
 
             data["mails"] = mails;
-			SaIServer.Current.eventSendMail += OnSendMail;
+			if (mailsSending++ == 0)
+				SaIServer.Current.eventSendMail += OnSendMail;
 			SaIServer.Current.SendMail(data);
         }
     }
@@ -251,7 +255,8 @@ public class SaMailData
             }
 
             data["mails"] = mails;
-            SaIServer.Current.eventSendMail += OnSendMail;
+            if (mailsSending++ == 0)
+                SaIServer.Current.eventSendMail += OnSendMail;
             SaIServer.Current.SendMail(data);
         }
     }
@@ -382,7 +387,8 @@ public class SaMailData
 
 	private void OnSendMail(JsonData result, string error, JsonData postData)
 	{
-		SaIServer.Current.eventSendMail -= OnSendMail;
+		if (--mailsSending == 0)
+			SaIServer.Current.eventSendMail -= OnSendMail;
 
 		bool success = (result != null && error == null);
 

@@ -164,7 +164,7 @@ public class SaRecovery : MonoBehaviour
             {
                 float secs = (float)(nowTimeStamp - TimeStamp);
                 int num = Mathf.FloorToInt(secs / recorveySecs);
-                this.Times = times + 1 + num;
+                this.Times = Mathf.Min(times + 1 + num, maxTimes);
                 this.MoveToNextTimeStamp();
             }
         }

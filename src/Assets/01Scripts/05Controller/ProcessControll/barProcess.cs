@@ -45,6 +45,6 @@ public class barProcess : MonoBehaviour {
 			sec = 0;
 		}
 		int curCost = 60 * tempNum + sec;
-		indicatorTrans.GetComponent<Image>().fillAmount = curCost*1.0f/startNeedTime;
+		indicatorTrans.GetComponent<Image>().fillAmount = startNeedTime > 0 ? curCost*1.0f/startNeedTime : 0;
 	}
 }

@@ -171,13 +171,15 @@ public class GDwarf : GIElement
         rCast2.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, false);
         rCast2.anchoredPosition = v45;
         obj2.GetComponent<ElememtUi>().InitUiToothElementPic(this.collectPicIndex, this.collectIndex);
-        if (isShow && MrgGameTask.Instance.getTaskElementNum[taskType] < taskNum)
+        if (isShow && taskType >= 0 && MrgGameTask.Instance.getTaskElementNum[taskType] < taskNum)
         {
             dwarf = 1;
         }
         else
         {
             dwarf = 0;
+            // it only scales away: its collect animation ends here
+            MgrGame.Instance.RemoveCollectAnimate();
         }
         obj2.GetComponent<ElememtUi>().UiElementDoAnimate(taskType, dwarf);
         

@@ -70,7 +70,7 @@ public class BossSpineControl : MonoBehaviour
         }
 
         if (!canChangeRest) {
-            bossRestTime += Time.deltaTime;
+            bossRestTime += bossAniTime;
             if (bossRestTime > bossRestTimeDis) {
                 bossRestTime = 0;
                 bossRestTimeDis = UnityEngine.Random.Range(3, 5) / 1f;

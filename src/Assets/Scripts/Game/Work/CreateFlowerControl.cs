@@ -32,8 +32,14 @@ public class CreateFlowerControl : MonoBehaviour
         bool findNum = true;
         int r = 0;
         int c = 0;
+        int tries = 0;
 
         while (findNum) {
+            if (++tries > 1000) {
+                // no cell for this flower: it goes without one
+                MoveToDone();
+                return;
+            }
             r = Random.Range(0, 10);
             c = Random.Range(0, 9);
             Transform seat = MgrGame.Instance.seats[r][c];

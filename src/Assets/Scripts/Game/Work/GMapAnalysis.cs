@@ -256,7 +256,8 @@ public class GMapReset
             return;
         }
             int needNum = enough - mostNum;
-        while (needNum > 0) {
+        int tries = 0;
+        while (needNum > 0 && tries++ < 1000) {
             int randonRowa = Random.Range(0, 10);
             int randonRowb = Random.Range(0, 9);
             GIElement element1 = GetChangeElement(randonRowa, randonRowb);

@@ -269,7 +269,7 @@ public class SaUIMgr : MonoBehaviour {
             {
                 canvasGO.GetComponent<AudioSource>().clip = clip;
             }
-            AudioPlay();
+            AudioPlay(canvasGO);
         }
     }
     public void ChangeAudioVol(float volumeScale = 1f, GameObject canvasGO = null)

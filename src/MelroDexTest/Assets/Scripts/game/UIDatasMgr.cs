@@ -550,7 +550,12 @@ public class UIDatasMgr
     /// <returns></returns>
     public int GetRebornCoin()
     {
-        return GetAllRebornData()[SaConst.rebornNO].coin;
+        if (SaConst.rebornNO < GetAllRebornData().Count)
+        {
+            return GetAllRebornData()[SaConst.rebornNO].coin;
+        }
+        else
+            return GetAllRebornData()[GetAllRebornData().Count - 1].coin;
     }
 
     public int GetRebornTimes()

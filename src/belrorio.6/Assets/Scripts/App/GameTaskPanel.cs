@@ -701,7 +701,7 @@ public class GameTaskPanel : SaDialog
 			openToolIndex=2;
 		} else {
 
-			int randomIndex=UnityEngine.Random.Range(1,100);
+			int randomIndex=UnityEngine.Random.Range(1,101);
 
 			if( randomIndex <= 80 ){
 				openToolIndex=1;
