@@ -170,6 +170,9 @@ public class BlockTests
         s = game.Do("wait 0.5", "show");
         Assert.Contains("elementLayer/hazelnut(Clone)", s);
         Won(game);
+        // the refill's shares (freshP 12 13 12 13 12 13 25, hazelnut last): a hazelnut a quarter of the time
+        int nuts = Enumerable.Range(0, 1000).Count(i => (int)game.Call("Game", "GFillRand", "CreateElementIndex", false) == 6);
+        Assert.InRange(nuts, 200, 300);
         Assert.Equal(0, game.Errors);
     }
 

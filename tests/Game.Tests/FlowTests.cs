@@ -203,6 +203,26 @@ public class FlowTests
         Assert.Equal(0, game.Errors);
     }
 
+    // Rule: a ladybird that lands when the goal is already met (another landed first) still ends its flight, so the
+    // level can end.
+    [Fact]
+    public void ALadybirdLandingAfterTheGoalIsMetIsPutAway()
+    {
+        using GameRun game = Play(65);
+        string s = "";
+        for (int i = 0; i < 8 && !s.Contains("ladybirdUi(Clone)"); i++)
+        {
+            var move = Moves(Settle(game), (before, b, line) => 10 * line.Count(p => b[p.Item1, p.Item2].StartsWith("L")) + line.Count)[0];
+            s = game.Do(Drag(move.a, move.b), "wait 0.5", "show");
+        }
+        Assert.Contains("ladybirdUi(Clone)", s);
+        Task(game).getTaskElementNum[0] = 3;
+        Task(game).getTaskElementNumFlag[0] = 3;
+        Assert.DoesNotContain("ladybirdUi(Clone)", game.Do("wait 1.5", "show"));
+        Assert.Equal(0, (int)Mgr(game).collectAinmationNum);
+        Assert.Equal(0, game.Errors);
+    }
+
     // Level 63: the mowers (the carrot one under column 4, the pea one left of row 5) count only fruit of their colour;
     // fed four, each sweeps every piece of its line and leaves, and the board refills and plays on.
     [Fact]

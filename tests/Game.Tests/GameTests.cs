@@ -332,7 +332,8 @@ public class GameTests
         }
     }
 
-    // Job 6: pause opens the in-game settings and stops the clock; closing them goes on.
+    // Job 6: pause opens the in-game settings and stops the clock; closing them, or going on from the quit question,
+    // runs it again.
     [Fact]
     public void PauseStopsTheClockUntilClosed()
     {
@@ -346,6 +347,14 @@ public class GameTests
         s = game.Do("click Canvas/StopAndSettingsPanel(Clone)/Bg/closeButton", "wait 3", "show");
         Assert.DoesNotContain("StopAndSettingsPanel", s);
         Assert.InRange(Number(s, "timeText"), left - 4, left - 2);
+        left = Number(s, "timeText");
+        // the pause menu's quit asks first; going on from there runs the clock again
+        s = game.Do("click uiCanvas/taskBar/pauseButton", "click Canvas/StopAndSettingsPanel(Clone)/Bg/startButton", "wait 3", "show");
+        int paused = Number(s, "timeText");
+        Assert.InRange(paused, left - 1, left);
+        s = game.Do("click Canvas/AskContinuePanel(Clone)/Bg/continueButton", "wait 3", "show");
+        Assert.DoesNotContain("AskContinuePanel", s);
+        Assert.InRange(Number(s, "timeText"), paused - 3, paused - 1);
     }
 
     // Tutorial and timed mode (level 26): a banner about the clock; the clock runs from the first move; at 0 the

@@ -142,6 +142,11 @@ public class ShopTests
         game.Do("click " + Tool + "/buyToolButton");
         Assert.Contains(Shop, game.Do("show " + Shop));
         Assert.Equal(1, game.Int("bombFlask"));
+
+        // closed while the video's star flies: the 50 coins are still given and the star goes
+        game.Do("click " + Shop + "/closeButton", "click " + Tool + "/watchButton", "wait 1.2", "click " + Tool + "/closeButton", "wait 1");
+        Assert.Equal(200, game.Int("keyCoins"));
+        Assert.DoesNotContain("starAnimation", game.Do("show Canvas"));
         Assert.Equal(0, game.Errors);
     }
 

@@ -19,6 +19,7 @@ public class SocialTests
     const string Hearts = "Canvas/topPanel/commonTopUiPanel/commonBgLaout/energyBgSp";
     const string Anna = "1002:Anna";
     const string Me = "1001:Local Player";
+    const string Friends = "1002:Anna,1003:Ben,1004:Chloe";
 
     // The server stand-in; the game's settings point at it until disposed.
     sealed class Server : IDisposable
@@ -270,10 +271,15 @@ public class SocialTests
         string folder = Directory.CreateTempSubdirectory("social").FullName;
         try
         {
-            using (GameRun game = Player(Me, folder))
+            using (GameRun game = Player(Me, folder, Friends))
             {
                 LogIn(game);
-                game.Do("click " + LifeButton, "click " + Life + "/askButton", "click " + Send + "/table/Cell0/right/check", "click " + Send + "/send", "wait 1.5");
+                // three friends: the second row's empty place is neither checked by "all" nor needed for it
+                game.Do("click " + LifeButton, "click " + Life + "/askButton", "click " + Send + "/table/Cell1/left/check");
+                Assert.Contains("checkAll (170,150) sprite=checkAll [toggle off]", game.Do("show " + Send));
+                Assert.Contains("checkAll (170,150) sprite=checkAll [toggle on]", game.Do("click " + Send + "/table/Cell1/left/check", "show " + Send));
+                game.Do("click " + Send + "/checkAll", "click " + Send + "/checkAll", "click " + Send + "/table/Cell0/right/check", "click " + Send + "/send", "wait 1.5");
+                Assert.Equal(0, game.Errors);
                 string again = game.Do("click " + Life + "/askButton", "show " + Send);
                 Assert.Equal("Ben", Text(again, "Cell0/left/name"));
                 again = game.Do("click " + Send + "/send", "wait 1.5", "click " + Life + "/askButton", "show " + Send);
@@ -283,13 +289,13 @@ public class SocialTests
                 Assert.Equal("Anna", Text(game.Do("click " + Send + "/close", "click " + Life + "/sendButton", "show " + Send), "Cell0/left/name"));
             }
             // kept over a restart the same day, dropped the next day
-            using (GameRun game = Player(Me, folder))
+            using (GameRun game = Player(Me, folder, Friends))
             {
                 LogIn(game);
                 Assert.Contains("asked all your friends", game.Do("click " + LifeButton, "click " + Life + "/askButton", "show " + Send));
             }
             EditSaved(folder, "SaGameData", d => d["reqstamp"] = (DateTime.Now.AddDays(-1) - new DateTime(1970, 1, 1)).TotalSeconds);
-            using (GameRun game = Player(Me, folder))
+            using (GameRun game = Player(Me, folder, Friends))
             {
                 LogIn(game);
                 Assert.Equal("Anna", Text(game.Do("click " + LifeButton, "click " + Life + "/askButton", "show " + Send), "Cell0/left/name"));

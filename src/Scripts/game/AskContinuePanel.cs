@@ -33,8 +33,7 @@ public class AskContinuePanel : SaDialog
 
         if (MrgGameTask.Instance.isTimeCounter && MrgGameTask.Instance.totleCount < SaUIMgr.Current.lBaseData.needSecond)
         {
-            // this panel is gone by then: the clock goes on from the task bar
-            MrgGameTask.Instance.Invoke("CountUpdate", 1.0f);
+            Invoke("CoutinueTimeCount", 1.0f);
         }
     }
     void CoutinueTimeCount()
