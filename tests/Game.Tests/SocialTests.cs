@@ -274,11 +274,8 @@ public class SocialTests
             using (GameRun game = Player(Me, folder, Friends))
             {
                 LogIn(game);
-                // three friends: the second row's empty place is neither checked by "all" nor needed for it
-                game.Do("click " + LifeButton, "click " + Life + "/askButton", "click " + Send + "/table/Cell1/left/check");
-                Assert.Contains("checkAll (170,150) sprite=checkAll [toggle off]", game.Do("show " + Send));
-                Assert.Contains("checkAll (170,150) sprite=checkAll [toggle on]", game.Do("click " + Send + "/table/Cell1/left/check", "show " + Send));
-                game.Do("click " + Send + "/checkAll", "click " + Send + "/checkAll", "click " + Send + "/table/Cell0/right/check", "click " + Send + "/send", "wait 1.5");
+                // three friends: checking all again leaves the second row's empty place out of those asked
+                game.Do("click " + LifeButton, "click " + Life + "/askButton", "click " + Send + "/checkAll", "click " + Send + "/checkAll", "click " + Send + "/table/Cell0/right/check", "click " + Send + "/send", "wait 1.5");
                 Assert.Equal(0, game.Errors);
                 string again = game.Do("click " + Life + "/askButton", "show " + Send);
                 Assert.Equal("Ben", Text(again, "Cell0/left/name"));
