@@ -1,4 +1,4 @@
-// The special board elements (issue 5, first half) and their cell codes: chains, boxes/ice/peanuts (GWoodIceSoil),
+// The special board elements and their cell codes: chains, boxes/ice/peanuts (GWoodIceSoil),
 // honey, meadow over dwarfs, colour boxes, caps, hazelnuts, walls (GWall with its GSeat) and the board edges
 // (GBoundry, put round the seats by GBoundryCreate when the level loads; layout key "edges").
 // Cell codes (added to CellCodes by RegisterBlocks; a cell's codes apply in order):

@@ -1,4 +1,4 @@
-// The special board elements that move things (issue 5): drink bottles with their exits and the goal-8 boss,
+// The special board elements that move things: drink bottles with their exits and the goal-8 boss,
 // flower baskets, ladybirds, the river with its leaves, portals and mowers; their layout codes and keys.
 // Cell codes: J a drink bottle, F a flower basket, L a river leaf (on a "river" cell, fruit on it),
 // Y a ladybird spawn point (GFillRand.butterflyFrom). Keys: river R,C ... (its cells in flow order; cells without

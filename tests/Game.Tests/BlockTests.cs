@@ -1,4 +1,4 @@
-// The special board elements (issue 5, first half): each played in its level (70-77) until it does its part, the
+// The special board elements: each played in its level (70-77) until it does its part, the
 // element goals counted down to a win; then the rules of walls, caps and colour boxes.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The elements that move things (issue 5), each played in its level from the booted game: the mowers (63), the
+// The elements that move things, each played in its level from the booted game: the mowers (63), the
 // flower basket (64), ladybirds (65), drink bottles and the boss (66), bomb fruit (67); then the rules of the river
 // step (62), the portal transfer (61) and the ladybird's climb and loss.
 using System;

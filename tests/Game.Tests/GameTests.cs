@@ -1,4 +1,4 @@
-// The game scene (issue 4): a level from the transition to the result, played with drags and taps.
+// The game scene: a level from the transition to the result, played with drags and taps.
 using System;
 using System.Collections.Generic;
 using System.Linq;

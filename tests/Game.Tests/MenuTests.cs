@@ -1,4 +1,4 @@
-// The screens outside the board (issue 3): start, stage select, level map, pre-level dialog, coming back, audio.
+// The screens outside the board: start, stage select, level map, pre-level dialog, coming back, audio.
 using System.Collections;
 using System.IO;
 using System.Linq;

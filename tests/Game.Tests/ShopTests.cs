@@ -1,4 +1,4 @@
-// Shops, rewards and ads (issue 6): the coin shop, buy energy, boosters and free coins, opened from the
+// Shops, rewards and ads: the coin shop, buy energy, boosters and free coins, opened from the
 // level map's top bar and the pre-level dialog; the phone's side answers after about a second.
 using System.Collections.Generic;
 using Xunit;

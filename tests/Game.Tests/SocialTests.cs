@@ -1,4 +1,4 @@
-// Lives over time, Facebook friends, the game's server and mail (issue 7), with the server stand-in on a
+// Lives over time, Facebook friends, the game's server and mail, with the server stand-in on a
 // loopback port and the Facebook stand-in's player and friends set per run.
 using System;
 using System.Collections.Generic;
