@@ -126,11 +126,11 @@ public class DDJni
     public static void ShowInterstritial(string cbToken, string interToken)
     {
         float cbInterstitialRate = SaAppConfig.GetCBInterstitialRate();
-        bool flag = !Mathf.Approximately(cbInterstitialRate, 0.0f);
-        if (flag && !DDJni.HasCBInterstitial())
+        bool cbEnabled = !Mathf.Approximately(cbInterstitialRate, 0.0f);
+        if (cbEnabled && !DDJni.HasCBInterstitial())
             DDJni.CacheCBInterstritial();
-        float num = UnityEngine.Random.Range(0.0f, 1f);
-        if (flag && ((double) num < (double) cbInterstitialRate || Mathf.Approximately(num, cbInterstitialRate)) && DDJni.HasCBInterstitial())
+        float roll = UnityEngine.Random.Range(0.0f, 1f);
+        if (cbEnabled && ((double) roll < (double) cbInterstitialRate || Mathf.Approximately(roll, cbInterstitialRate)) && DDJni.HasCBInterstitial())
             DDJni.LoadChartBoost(cbToken);
         else if (!Mathf.Approximately(cbInterstitialRate, 1f))
             DDJni.ShowInterstritialOnly(interToken);
