@@ -277,8 +277,8 @@ public class SaAccountFB : SaAccount, SaIPlatformAcc
 
 	public void Invite(string appLink, string imageURL)
 	{
-		string cap = string.Format("invite {0}", DGSta.GetStaAppVersion());
-		DGFacebook.Invite(appLink, imageURL, cap, string.Format("Now play the game you can get {0} free gold coins", 500));
+		string promotionCode = string.Format("invite {0}", DGSta.GetStaAppVersion());
+		DGFacebook.Invite(appLink, imageURL, promotionCode, string.Format("Now play the game you can get {0} free gold coins", 500));
 	}
 
 	public void Share(string quote, string link)
