@@ -396,9 +396,7 @@ public class UIDatasMgr
                         {
                             getStyle2 = GotStyle.GotStyleVanish;
                         }
-                        LevelBaseData levelBaseData = new LevelBaseData(levelId, needStep, needSecond, oneStarScore, twoStarScore, threeStarScore, taskId1, taskNeedNum1, taskId2, taskNeedNum2, getStyle1, getStyle2);
-
-                        return levelBaseData;
+                        return new LevelBaseData(levelId, needStep, needSecond, oneStarScore, twoStarScore, threeStarScore, taskId1, taskNeedNum1, taskId2, taskNeedNum2, getStyle1, getStyle2);
                     }
                 }
             }
