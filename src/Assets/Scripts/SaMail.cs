@@ -39,8 +39,7 @@ public class SaMailData
 				SaMail[] all = new SaMail[mails.Length + localMails.Count];
 				for (int i = 0; i < localMails.Count; ++i)
 				{
-					var lm = localMails[i];
-					all[i] = lm;
+					all[i] = localMails[i];
 				}
 				Utils.CopyArray<SaMail>(mails, all, localMails.Count);
 				return all;
