@@ -122,8 +122,7 @@ public class SaTimerMgr : MonoBehaviour
 		var dt = Time.deltaTime;
 		for (int i = timers.Count - 1; i >= 0; --i)
 		{
-			var t = timers[i];
-			t.Update(dt);
+			timers[i].Update(dt);
 		}
 	}
 }
