@@ -130,7 +130,7 @@ public class DDJni
         if (cbEnabled && !DDJni.HasCBInterstitial())
             DDJni.CacheCBInterstritial();
         float roll = UnityEngine.Random.Range(0.0f, 1f);
-        if (cbEnabled && ((double) roll < (double) cbInterstitialRate || Mathf.Approximately(roll, cbInterstitialRate)) && DDJni.HasCBInterstitial())
+        if (cbEnabled && (roll < cbInterstitialRate || Mathf.Approximately(roll, cbInterstitialRate)) && DDJni.HasCBInterstitial())
             DDJni.LoadChartBoost(cbToken);
         else if (!Mathf.Approximately(cbInterstitialRate, 1f))
             DDJni.ShowInterstritialOnly(interToken);
