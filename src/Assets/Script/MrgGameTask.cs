@@ -96,7 +96,7 @@ public class MrgGameTask : MonoBehaviour
                 if (MgrGame.Instance.GameState == 1)
                 {
                     timeShakeCtrl.PlayShakeAnimation();
-                    SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[14], null, 1.0f);
+                    SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundTime], null, 1.0f);
                 }
             }
             else
@@ -113,7 +113,7 @@ public class MrgGameTask : MonoBehaviour
                 if (MgrGame.Instance.GameState == 1)
                 {
                     timeShakeCtrl.PlayShakeAnimation();
-                    SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[27], null, 1.0f);
+                    SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundRemainStep], null, 1.0f);
                 }
             }
             else

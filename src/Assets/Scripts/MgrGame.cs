@@ -458,7 +458,7 @@ public class MgrGame : MonoBehaviour
     public void BreakFrozen()
     {
         BreakFrozenProcese();
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[16]);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundBrokenForzen]);
     }
 
     public bool CheckCanTransAfterTrans()
@@ -547,7 +547,7 @@ public class MgrGame : MonoBehaviour
                 exchangeTouch = null;
                 exchangeTo = null;
                 isMoved = false;
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[0]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundMoveFruit]);
             }
         }
         else
@@ -646,7 +646,7 @@ public class MgrGame : MonoBehaviour
                 exchangeTouch = null;
                 exchangeTo = null;
                 isMoved = false;
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[0]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundMoveFruit]);
             }
             else
             {
@@ -1636,7 +1636,7 @@ public class MgrGame : MonoBehaviour
             }
             if (showAudio)
             {
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[22]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundNoMove]);
             }
         }
     }
@@ -1756,7 +1756,7 @@ public class MgrGame : MonoBehaviour
                 if (bombElem != null && bombElem.exchanged)
                 {
                     bombElem.TouchMoveProcess(bombElem, dir, row2, column2);
-                    SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[0]);
+                    SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundMoveFruit]);
 
                     needToAnalysis = true;
                     isMoved = true;
@@ -1857,7 +1857,7 @@ public class MgrGame : MonoBehaviour
             checkVanishTimes = 0;
             UseSpadeEffect(true);
         }
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[15]);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundButton]);
     }
 
     public void ClickMagicWandPropButton()
@@ -1871,7 +1871,7 @@ public class MgrGame : MonoBehaviour
             checkVanishTimes = 0;
             UseMagicEffect(true);
         }
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[15]);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundButton]);
     }
 
     public void BeginVanish() // 开始消除时调用此方法
@@ -2228,7 +2228,7 @@ public class MgrGame : MonoBehaviour
         DGSta.OnConsume(DGStaGameConsume.Hp, 1, GGlobeVarible.Instance.levelIndex);
         DGSta.OnLevelEnd(GGlobeVarible.Instance.levelIndex, false);
 
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[6]);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundFailure]);
         SaUIMgr.Current.showbYaYiGameOverTryAgainPanel(ResurrectionSuccess);
     }
 
@@ -2442,7 +2442,7 @@ public class MgrGame : MonoBehaviour
         DGSta.OnLevelEnd(GGlobeVarible.Instance.levelIndex, true);
 
         SaUIMgr.Current.AudioStop();
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[21]);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundWinPrompt]);
         SaUIMgr.Current.SetWinTransitPanel(ExcuseDisappear);
         GameState = 3;
     }
@@ -2545,7 +2545,7 @@ public class MgrGame : MonoBehaviour
             return;
         }
         isGamePause = true;
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[15]);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundButton]);
         SaUIMgr.Current.SettingStopAndSettingsPanel(true);
 
     }
@@ -2576,7 +2576,7 @@ public class MgrGame : MonoBehaviour
             {
                 spadeNum--;
                 UIUserDatasMgr.SetPotionCountById(5, spadeNum);
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[11]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundPropSpade]);
                 AddSpadeAndMagicAnimation(gList[0], false);
                 GUtils.LevelCountUpdate();
                 TimeModeBeginCounterAgain();
@@ -2623,7 +2623,7 @@ public class MgrGame : MonoBehaviour
             {
                 magicWandNum--;
                 UIUserDatasMgr.SetPotionCountById(4, magicWandNum);
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[19]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundPropMagicWand]);
                 AddSpadeAndMagicAnimation(gList[0], true);
                 GUtils.LevelCountUpdate();
                 TimeModeBeginCounterAgain();
@@ -2922,12 +2922,12 @@ public class MgrGame : MonoBehaviour
             GameObject.Find("uiCanvas").SetActive(false);
             if (gameOverByButterfly)
             {
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[6]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundFailure]);
                 SaUIMgr.Current.showbYaYiGameOverPanel();
             }
             else
             {
-                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[13]);
+                SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundWin]);
                 SaUIMgr.Current.showCompleteCountPanel(starNum);
             }
             GameState = 6;

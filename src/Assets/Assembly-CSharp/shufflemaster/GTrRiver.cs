@@ -79,7 +79,7 @@ public class GTrRiver:GITransfer{
 
             riverTrans = true;
 			
-			SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[24], null, 1f);
+			SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundRiverTrans], null, 1f);
 			
 			bool isRing = this.isRing();
 			

@@ -201,7 +201,7 @@ public class GermSpineControl : MonoBehaviour
 			ani = "baozha_black";
 		}
 		germAnim.state.SetAnimation(0, ani, false);
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[26], null, 1);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundGermDie], null, 1);
 	}
 
 	private void CompleteProcess()
