@@ -74,7 +74,7 @@ public class GTrGrassCutter : GITransfer
         {
             if (hasMove)
             {
-                if (row < 0 || row >= 10 || column < 0 || column >= 9 || MgrGame.Instance.seats[row][column] == null)
+                if (row < 0 || row >= GData.rows || column < 0 || column >= GData.columns || MgrGame.Instance.seats[row][column] == null)
                 {
                     isCanMove = false;
                 }

@@ -16,9 +16,9 @@ public class MgrGame : MonoBehaviour
     [HideInInspector]
     public List<List<GIElement>> eRemindList = new List<List<GIElement>>();
     [HideInInspector]
-    public Transform[][] seats = new Transform[10][];
+    public Transform[][] seats = new Transform[GData.rows][];
     [HideInInspector]
-    public List<GIElement>[][] elements = new List<GIElement>[10][];
+    public List<GIElement>[][] elements = new List<GIElement>[GData.rows][];
     [HideInInspector]
     public bool needToAnalysis = true;
     [HideInInspector]
@@ -375,7 +375,7 @@ public class MgrGame : MonoBehaviour
             {
                 for (int i = 9; i >= 0; i--)
                 {
-                    for (int j = 0; j < 9; j++)
+                    for (int j = 0; j < GData.columns; j++)
                     {
                         List<GIElement> gList = elements[i][j];
                         if (gList != null && gList.Count > 0 && gList[0].isBomb)
@@ -560,7 +560,7 @@ public class MgrGame : MonoBehaviour
     {
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
 
                 if (Instance != null && Instance.seats != null && Instance.seats[i] != null)
@@ -860,11 +860,11 @@ public class MgrGame : MonoBehaviour
     private void InitBasePos(GameObject StageOb)
     {
         float bY = StageOb.transform.position.y;
-        basePostion = new Vector3[10, 9];
-        for (int i = 0; i < 10; i++)
+        basePostion = new Vector3[GData.rows, GData.columns];
+        for (int i = 0; i < GData.rows; i++)
         {
             float x = 3.2f - 0.64f * i;
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 float y = -2.56f + j * 0.64f;
                 basePostion[i, j] = new Vector3(y, x + bY, 0);
@@ -921,12 +921,12 @@ public class MgrGame : MonoBehaviour
         GameObject frameLayer = GameObject.Find("frameLayer");
 
         // 初始化 seats、 elements
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < GData.rows; i++)
         {
-            Transform[] ylist = new Transform[9];
+            Transform[] ylist = new Transform[GData.columns];
             seats[i] = ylist;
 
-            List<GIElement>[] slist = new List<GIElement>[9];
+            List<GIElement>[] slist = new List<GIElement>[GData.columns];
             elements[i] = slist;
         }
         for (int i = 0; i < frameLayer.transform.childCount; i++)
@@ -1287,7 +1287,7 @@ public class MgrGame : MonoBehaviour
         remindDir = GSeatPass.None;
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 Transform seat = Instance.seats[i][j];
                 if (seat != null)
@@ -1564,7 +1564,7 @@ public class MgrGame : MonoBehaviour
         Vector3 curPos = curTouchPosition;
         int row, column;
         GUtils.CalcIndex(ref curPos, out row, out column);
-        if (row >= 0 && row < 10 && column >= 0 && column < 9)
+        if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
         {
             return true;
         }
@@ -1724,7 +1724,7 @@ public class MgrGame : MonoBehaviour
         {
             column2 -= 1;
         }
-        if (row2 < 0 || row2 >= 10 || column2 < 0 || column2 >= 9 || instance.seats[row2][column2] == null)
+        if (row2 < 0 || row2 >= GData.rows || column2 < 0 || column2 >= GData.columns || instance.seats[row2][column2] == null)
         {
             DoBalkSpine(gList, dir,false);
             return;
@@ -1955,7 +1955,7 @@ public class MgrGame : MonoBehaviour
     {
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 List<GIElement> gList = elements[i][j];
                 if (gList != null && gList.Count > 0)
@@ -1985,7 +1985,7 @@ public class MgrGame : MonoBehaviour
         eList = new List<GIElement>();
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 List<GIElement> gList = elements[i][j];
                 if (gList != null && gList.Count > 0 && gList[0].gElement != null && !gList[0].isBomb)
@@ -2145,7 +2145,7 @@ public class MgrGame : MonoBehaviour
                     {
                         column += disNum;
                     }
-                    if (row >= 0 && row < 10 && column >= 0 && column < 9)
+                    if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
                     {
                         List<GIElement> l2 = elements[row][column];
                         if (l2 != null && l2.Count > 0 && !l2[0].isBomb && l2[0].gElement != null)
@@ -2569,7 +2569,7 @@ public class MgrGame : MonoBehaviour
         Vector3 touchPos = curTouchPosition;
         int row, column;
         GUtils.CalcIndex(ref touchPos, out row, out column);
-        if (row >= 0 && row < 10 && column >= 0 && column < 9)
+        if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
         {
             List<GIElement> gList = elements[row][column];
             if (gList != null && gList.Count > 0 && gList[0].canDisBySpade)
@@ -2616,7 +2616,7 @@ public class MgrGame : MonoBehaviour
         Vector3 touchPos = curTouchPosition;
         int row, column;
         GUtils.CalcIndex(ref touchPos, out row, out column);
-        if (row >= 0 && row < 10 && column >= 0 && column < 9)
+        if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
         {
             List<GIElement> gList = elements[row][column];
             if (gList != null && gList.Count > 0 && gList[0].canChangeByMabic)
@@ -2794,8 +2794,8 @@ public class MgrGame : MonoBehaviour
     private void GetStartDisAppearPosAtGameOver()
     {
         bool flag = true;
-        disSRow = UnityEngine.Random.Range(0, 10);
-        disSColumn = UnityEngine.Random.Range(0, 9);
+        disSRow = UnityEngine.Random.Range(0, GData.rows);
+        disSColumn = UnityEngine.Random.Range(0, GData.columns);
         while (flag)
         {
             if (instance.seats[disSRow][disSColumn] != null)
@@ -2804,8 +2804,8 @@ public class MgrGame : MonoBehaviour
             }
             else
             {
-                disSRow = UnityEngine.Random.Range(0, 10);
-                disSColumn = UnityEngine.Random.Range(0, 9);
+                disSRow = UnityEngine.Random.Range(0, GData.rows);
+                disSColumn = UnityEngine.Random.Range(0, GData.columns);
             }
         }
         disChangeNum = 0;
@@ -2836,7 +2836,7 @@ public class MgrGame : MonoBehaviour
         bool flag = false;
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 Transform seat = seats[i][j];
                 if (seat != null)
@@ -2999,7 +2999,7 @@ public class MgrGame : MonoBehaviour
         }
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 Transform seat = instance.seats[i][j];
                 if (seat != null)
@@ -3042,7 +3042,7 @@ public class MgrGame : MonoBehaviour
         }
         for (int i = 9; i >= 0; i--)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < GData.columns; j++)
             {
                 Transform seat = instance.seats[i][j];
                 if (seat != null)

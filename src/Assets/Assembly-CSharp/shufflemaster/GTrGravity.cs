@@ -9,9 +9,9 @@ public partial class GTrGravity:GITransfer{
 				return false;
 		}
 
-		MgrGame.Instance.GravityColumnFlag = new int[9];
+		MgrGame.Instance.GravityColumnFlag = new int[GData.columns];
 		for (int row = 9; row >= 0; row--) {
-			for (int column = 0; column < 9; column++) {
+			for (int column = 0; column < GData.columns; column++) {
 				
 				if(row >= MgrGame.Instance.GravityColumnFlag[column]) {
 					
@@ -167,7 +167,7 @@ public partial class GTrGravity:GITransfer{
 		int column = nowColumn;
 		GSeatPass Dir = GSeatPass.Up;
 		
-		if (row >= 0 && row < 10)
+		if (row >= 0 && row < GData.rows)
 		{
 			Transform seen = MgrGame.Instance.seats[row][column];
 			Transform seen1 = MgrGame.Instance.seats[nowRow][nowColumn];
@@ -237,12 +237,12 @@ public partial class GTrGravity:GITransfer{
 						dir = GSeatPass.UpRight;
 					}
 					
-					if(column >= 0 && column < 9) {
+					if(column >= 0 && column < GData.columns) {
 						
 						flag = CanUpRightOrLeftDown(row, column);
 						
 					}
-					if(column >= 0 && column < 9 && !flag) {
+					if(column >= 0 && column < GData.columns && !flag) {
 						Transform seen = MgrGame.Instance.seats[row][column];
 						
 						if(seen != null) {

@@ -24,7 +24,7 @@ public class GTrRiver:GITransfer{
 	public bool canRiverTrans() {
 		for (int row = 9; row >= 0; row--) 
 		{
-			for (int column = 0; column < 9; column++) 
+			for (int column = 0; column < GData.columns; column++) 
 			{
 				Transform seatTrans = MgrGame.Instance.seats[row][column];
 				

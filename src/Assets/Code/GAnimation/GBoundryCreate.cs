@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class GBoundryCreate {
 
 	static public Transform[,] GetObjTransFormInfo(GameObject obj) {
-		Transform [,] tranInfo = new Transform[10,9];
+		Transform [,] tranInfo = new Transform[GData.rows,GData.columns];
 		
 		if(obj.GetComponent<GSeatInfo>() != null) {
 			//格子
@@ -73,8 +73,8 @@ public partial class GBoundryCreate {
 			}
 		} else if(obj.GetComponent<GHoney>() != null) {
 			//蜂蜜
-			for(int i = 0; i < 10; ++i) {
-				for(int n = 0; n < 9; ++n) {
+			for(int i = 0; i < GData.rows; ++i) {
+				for(int n = 0; n < GData.columns; ++n) {
 					GIElement honey = GUtils.GetHoneyInPos(i, n);
 					if(honey != null) {
 						tranInfo[i, n] = honey.transform;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class GFillRand : GIFill
 {
 	public Transform[] butterflyFrom;
-	public static int[,] fillFlag = new int[10, 9];//填充标记，-1为填充。其他为填充元素的类型
+	public static int[,] fillFlag = new int[GData.rows, GData.columns];//填充标记，-1为填充。其他为填充元素的类型
 
 	public GameObject[] butterflyP;
     public int freshDrinkNum = 0;
@@ -42,9 +42,9 @@ public class GFillRand : GIFill
 	
 	public static void initFillFlag()
 	{
-		for(int i =0 ; i < 10;i++)
+		for(int i =0 ; i < GData.rows;i++)
 		{
-			for(int j = 0 ; j < 9; j++)
+			for(int j = 0 ; j < GData.columns; j++)
 			{
 				Transform seat = MgrGame.Instance.seats[i][j];
 				if(seat == null)
@@ -111,7 +111,7 @@ public class GFillRand : GIFill
 			if(down)
 			{
 				iRow = row + step;
-				if(iRow < 10)
+				if(iRow < GData.rows)
 				{
 					if(canAddElement(index,iRow,column))
 					{
@@ -153,7 +153,7 @@ public class GFillRand : GIFill
 			if(right)
 			{
 				iColumn = column + step;
-				if(iColumn < 9)
+				if(iColumn < GData.columns)
 				{
 					if(canAddElement(index,row,iColumn))
 					{
@@ -264,9 +264,9 @@ public class GFillRand : GIFill
 	public override void DoFillInit(GameObject parent)
 	{
 		initFillFlag();
-		for(int i =0 ; i < 10 ; i ++ )
+		for(int i =0 ; i < GData.rows ; i ++ )
 		{
-			for(int j = 0 ; j < 9 ; j++)
+			for(int j = 0 ; j < GData.columns ; j++)
 			{
 				int index = fillFlag[i,j];
 				if(index == -1)

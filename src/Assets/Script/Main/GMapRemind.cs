@@ -194,7 +194,7 @@ public class GMapRemind
 				{
 					toRow = row;
 				}				
-				if(toRow < 10)//下
+				if(toRow < GData.rows)//下
 				{			
 					GIElement mon =  GUtils.chenckElemCanAddVanisList(gElement,toRow,column);				
 					if(mon == null)
@@ -245,7 +245,7 @@ public class GMapRemind
 				{
 					colum = column;
 				}				
-				if(colum < 9)//右
+				if(colum < GData.columns)//右
 				{		
 					GIElement mon =  GUtils.chenckElemCanAddVanisList(gElement,row,colum);
 					if(mon == null)
@@ -383,9 +383,9 @@ public class GMapRemind
 	
 	public GIElement GetSameLineThreeElement()
 	{
-		for(int i=0;i<10;i++)
+		for(int i=0;i<GData.rows;i++)
 		{
-			for(int j=0;j<9;j++)
+			for(int j=0;j<GData.columns;j++)
 			{
 				List<GIElement> eList = MgrGame.Instance.elements[i][j];
 				if(eList != null && eList.Count > 0)
