@@ -86,22 +86,22 @@ public class GTrGrassCutter : GITransfer
                 if (dir == GSeatPass.Up)
                 {
                     row -= 1;
-                    movePos = new Vector3(curPos.x, curPos.y + 0.64f, curPos.z);
+                    movePos = new Vector3(curPos.x, curPos.y + GData.eleLength, curPos.z);
                 }
                 else if (dir == GSeatPass.Down)
                 {
                     row += 1;
-                    movePos = new Vector3(curPos.x, curPos.y - 0.64f, curPos.z);
+                    movePos = new Vector3(curPos.x, curPos.y - GData.eleLength, curPos.z);
                 }
                 else if (dir == GSeatPass.Left)
                 {
                     column -= 1;
-                    movePos = new Vector3(curPos.x - 0.64f, curPos.y, curPos.z);
+                    movePos = new Vector3(curPos.x - GData.eleLength, curPos.y, curPos.z);
                 }
                 else if (dir == GSeatPass.Right)
                 {
                     column += 1;
-                    movePos = new Vector3(curPos.x + 0.64f, curPos.y, curPos.z);
+                    movePos = new Vector3(curPos.x + GData.eleLength, curPos.y, curPos.z);
                 }
 
                 GUtils.RemovePosElement(row, column, timeMoveTo);

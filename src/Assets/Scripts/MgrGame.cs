@@ -863,10 +863,10 @@ public class MgrGame : MonoBehaviour
         basePostion = new Vector3[GData.rows, GData.columns];
         for (int i = 0; i < GData.rows; i++)
         {
-            float x = 3.2f - 0.64f * i;
+            float x = 3.2f - GData.eleLength * i;
             for (int j = 0; j < GData.columns; j++)
             {
-                float y = -2.56f + j * 0.64f;
+                float y = -2.56f + j * GData.eleLength;
                 basePostion[i, j] = new Vector3(y, x + bY, 0);
             }
         }
@@ -1171,11 +1171,11 @@ public class MgrGame : MonoBehaviour
                     Vector3 targetPos = Vector3.zero;
                     if (dobj.name == "chuansongmen_U")
                     {
-                        targetPos = new Vector3(pos.x, pos.y - 0.64f, maskBlock.transform.position.z);
+                        targetPos = new Vector3(pos.x, pos.y - GData.eleLength, maskBlock.transform.position.z);
                     }
                     else if (dobj.name == "chuansongmen_D")
                     {
-                        targetPos = new Vector3(pos.x, pos.y + 0.64f, maskBlock.transform.position.z);
+                        targetPos = new Vector3(pos.x, pos.y + GData.eleLength, maskBlock.transform.position.z);
                     }
                     maskBlock.transform.position = targetPos;
                 }
@@ -1214,38 +1214,38 @@ public class MgrGame : MonoBehaviour
                         {
                             if (wc.dir == GSeatPass.Up)
                             {
-                                targetPos = new Vector3(pos.x, pos.y + 0.64f, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x, pos.y + GData.eleLength, maskBlock.transform.position.z);
                             }
                             else if (wc.dir == GSeatPass.Down)
                             {
-                                targetPos = new Vector3(pos.x, pos.y - 0.64f, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x, pos.y - GData.eleLength, maskBlock.transform.position.z);
                             }
                             else if (wc.dir == GSeatPass.Left)
                             {
-                                targetPos = new Vector3(pos.x - 0.64f, pos.y, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x - GData.eleLength, pos.y, maskBlock.transform.position.z);
                             }
                             else if (wc.dir == GSeatPass.Right)
                             {
-                                targetPos = new Vector3(pos.x + 0.64f, pos.y, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x + GData.eleLength, pos.y, maskBlock.transform.position.z);
                             }
                         }
                         else
                         {
                             if (wc.dir == GSeatPass.Up)
                             {
-                                targetPos = new Vector3(pos.x, pos.y - 0.64f, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x, pos.y - GData.eleLength, maskBlock.transform.position.z);
                             }
                             else if (wc.dir == GSeatPass.Down)
                             {
-                                targetPos = new Vector3(pos.x, pos.y + 0.64f, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x, pos.y + GData.eleLength, maskBlock.transform.position.z);
                             }
                             else if (wc.dir == GSeatPass.Left)
                             {
-                                targetPos = new Vector3(pos.x + 0.64f, pos.y, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x + GData.eleLength, pos.y, maskBlock.transform.position.z);
                             }
                             else if (wc.dir == GSeatPass.Right)
                             {
-                                targetPos = new Vector3(pos.x - 0.64f, pos.y, maskBlock.transform.position.z);
+                                targetPos = new Vector3(pos.x - GData.eleLength, pos.y, maskBlock.transform.position.z);
                             }
                         }
                         maskBlock.transform.position = targetPos;
@@ -2830,8 +2830,8 @@ public class MgrGame : MonoBehaviour
         {
             return;
         }
-        float dif1 = disChangeNum * 0.64f;
-        float dif2 = (disChangeNum - 1) * 0.64f;
+        float dif1 = disChangeNum * GData.eleLength;
+        float dif2 = (disChangeNum - 1) * GData.eleLength;
         Vector3 pos = instance.seats[disSRow][disSColumn].position;
         bool flag = false;
         for (int i = 9; i >= 0; i--)

@@ -16,7 +16,7 @@ public class GAniBottleGet : GIAnimate {
 	
 	public void executeAnimation(GameObject obj, string oncomplete)
 	{
-		iTween.MoveBy(m_gameObject, iTween.Hash("y", -0.64f, "time", 0.3f, "easeType", m_easeType, "loopType", "none"));
+		iTween.MoveBy(m_gameObject, iTween.Hash("y", -GData.eleLength, "time", 0.3f, "easeType", m_easeType, "loopType", "none"));
 		
 		float delay = m_time;
 		iTween.MoveTo(m_gameObject,iTween.Hash("position", m_EndPos,"time",m_time,"easeType",m_easeType,"loopType", "none","delay", delay, "oncomplete",oncomplete,"oncompletetarget",obj));

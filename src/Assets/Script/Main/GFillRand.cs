@@ -428,7 +428,7 @@ public class GFillRand : GIFill
 		MgrGame.Instance.AddGElement(row,column,goElement);
 		if(isFill)
 		{
-			Vector3 newpos = new Vector3(pos.x,pos.y+0.64f,pos.z);
+			Vector3 newpos = new Vector3(pos.x,pos.y+GData.eleLength,pos.z);
 			oo.transform.position = newpos;
 			if(oo.GetComponent<Renderer>())
 			{
@@ -497,7 +497,7 @@ public class GFillRand : GIFill
 						MgrGame.Instance.isResetButterflyRise = true;
 						MgrGame.Instance.butterflyList.Add(b);
 						Vector3 npos = oo.transform.position;
-						Vector3 nnPos = new Vector3(npos.x,npos.y - 0.64f , npos.z);
+						Vector3 nnPos = new Vector3(npos.x,npos.y - GData.eleLength , npos.z);
 						oo.transform.position = nnPos;
 						float time = GUtils.GetmoveTime(nnPos,MgrGame.Instance.seats[row][column].position);
 						oo.GetComponent<GIElement>().MoveToProcess(row,column,time,false);
@@ -531,7 +531,7 @@ public class GFillRand : GIFill
             
 			GameObject MaskBlockGO = GameObject.Instantiate(MgrGame.Instance.maskBlockP) as GameObject;
             MaskBlockGO.transform.SetParent(maskLayer.transform, false);
-			Vector3 newPos = new Vector3(pos.x,pos.y + 0.64f,MaskBlockGO.transform.position.z);
+			Vector3 newPos = new Vector3(pos.x,pos.y + GData.eleLength,MaskBlockGO.transform.position.z);
 			MaskBlockGO.transform.position = newPos;
 		}
 	}
