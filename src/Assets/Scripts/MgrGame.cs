@@ -1132,7 +1132,7 @@ public class MgrGame : MonoBehaviour
         GUtils.CalcIndex(ref pos, out tf_of_row, out tf_of_column);
         if (row == tf_of_row && column == tf_of_column)
         {
-            trans.GetComponent<Renderer>().sortingOrder += 82;
+            trans.GetComponent<Renderer>().sortingOrder += GData.orderAdd;
         }
     }
 
@@ -1505,19 +1505,19 @@ public class MgrGame : MonoBehaviour
         {
             if (eList[i].isBomb)
             {
-                eList[i].GetComponent<Renderer>().sortingOrder += 82;
+                eList[i].GetComponent<Renderer>().sortingOrder += GData.orderAdd;
             }
             else if (eList[i].gElement)
             {
                 if (eList[i].GetComponent<GButterfly>() != null)
                 {
-                    eList[i].GetComponent<Renderer>().sortingOrder += 82;
-                    eList[i].transform.Find("jiakeL/chong1_2").GetComponent<Renderer>().sortingOrder += 82;
-                    eList[i].transform.Find("jiakeR/chong1_2").GetComponent<Renderer>().sortingOrder += 82;
+                    eList[i].GetComponent<Renderer>().sortingOrder += GData.orderAdd;
+                    eList[i].transform.Find("jiakeL/chong1_2").GetComponent<Renderer>().sortingOrder += GData.orderAdd;
+                    eList[i].transform.Find("jiakeR/chong1_2").GetComponent<Renderer>().sortingOrder += GData.orderAdd;
                 }
                 else
                 {
-                    eList[i].gElement.candy.GetComponent<Renderer>().sortingOrder += 82;
+                    eList[i].gElement.candy.GetComponent<Renderer>().sortingOrder += GData.orderAdd;
                 }
             } else if(eList[i].GetComponent<GDwarf>()!=null){
                 
@@ -1525,18 +1525,18 @@ public class MgrGame : MonoBehaviour
             else if (eList[i].GetComponent<GZhenzi>() != null)
             {
                 SpriteRenderer sp = eList[i].GetComponentInChildren<SpriteRenderer>();
-                sp.sortingOrder += 82;
+                sp.sortingOrder += GData.orderAdd;
             }
             else
             {
-                eList[i].GetComponent<Renderer>().sortingOrder += 82;
+                eList[i].GetComponent<Renderer>().sortingOrder += GData.orderAdd;
             }
             for (int j = 0; j < eList[i].transform.childCount; j++)
             {
                 Transform child = eList[i].transform.GetChild(j);
                 if (child.GetComponent<Renderer>())
                 {
-                    child.GetComponent<Renderer>().sortingOrder += 82;
+                    child.GetComponent<Renderer>().sortingOrder += GData.orderAdd;
                 }
             }
         }
@@ -2992,10 +2992,10 @@ public class MgrGame : MonoBehaviour
     private void UseSpadeEffect(bool isUse)
     {
         spadeCover.SetActive(isUse);
-        int sortIndex = 82;
+        int sortIndex = GData.orderAdd;
         if (!isUse)
         {
-            sortIndex = -82;
+            sortIndex = -GData.orderAdd;
         }
         for (int i = 9; i >= 0; i--)
         {
@@ -3034,11 +3034,11 @@ public class MgrGame : MonoBehaviour
 
     private void UseMagicEffect(bool isUse)
     {
-        int sortIndex = 82;
+        int sortIndex = GData.orderAdd;
         spadeCover.SetActive(isUse);
         if (!isUse)
         {
-            sortIndex = -82;
+            sortIndex = -GData.orderAdd;
         }
         for (int i = 9; i >= 0; i--)
         {
