@@ -51,8 +51,8 @@ public class MouthSpineCtrl : MonoBehaviour
         toothAnim.state.Event += ToothEvent;
         toothAnim.state.Complete += (a) => { CompleteProcess(); };
         bool isStep = false;
-        if (SaUIMgr.Current.lBaseData.taskId1 == 9
-            || SaUIMgr.Current.lBaseData.taskId2 == 9)
+        if (SaUIMgr.Current.lBaseData.taskId1 == GData.DwarfTaskID
+            || SaUIMgr.Current.lBaseData.taskId2 == GData.DwarfTaskID)
         {
             isStep = true;
         }
@@ -61,11 +61,11 @@ public class MouthSpineCtrl : MonoBehaviour
             return;
         }
         int step = 0;
-        if (SaUIMgr.Current.lBaseData.taskId1 == 9)
+        if (SaUIMgr.Current.lBaseData.taskId1 == GData.DwarfTaskID)
         {
             step = SaUIMgr.Current.lBaseData.taskNeedNum1;
         }
-        if (SaUIMgr.Current.lBaseData.taskId2 == 9)
+        if (SaUIMgr.Current.lBaseData.taskId2 == GData.DwarfTaskID)
         {
             step = SaUIMgr.Current.lBaseData.taskNeedNum2;
         }
