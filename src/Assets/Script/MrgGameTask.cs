@@ -80,7 +80,7 @@ public class MrgGameTask : MonoBehaviour
     // 设置限时
     public void SetSlideCount()
     {
-        Text tx = (Text)timeText.GetComponent<Text>();
+        Text tx = timeText.GetComponent<Text>();
 
         if (isTimeCounter)
         {
@@ -267,7 +267,7 @@ public class MrgGameTask : MonoBehaviour
     public void SetTaskText(GameObject taskText, int index)
     {
         int getMust = needNum[index] - getTaskElementNum[index];
-        Text tx = (Text)taskText.GetComponent<Text>();
+        Text tx = taskText.GetComponent<Text>();
         tx.text = getMust.ToString();
 
     }

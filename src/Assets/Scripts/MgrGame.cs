@@ -1166,7 +1166,7 @@ public class MgrGame : MonoBehaviour
                 {
                     GameObject dobj = child.transform.GetChild(j).gameObject;
                     Vector3 pos = dobj.transform.position;
-                    GameObject maskBlock = Instantiate(maskBlockP) as GameObject;
+                    GameObject maskBlock = Instantiate(maskBlockP);
                     maskBlock.transform.SetParent(maskLayer.transform, false);
                     Vector3 targetPos = Vector3.zero;
                     if (dobj.name == "chuansongmen_U")
@@ -1207,7 +1207,7 @@ public class MgrGame : MonoBehaviour
                     if (wc.dir != GSeatPass.None)
                     {
                         Vector3 pos = element.position;
-                        GameObject maskBlock = Instantiate(maskBlockP) as GameObject;
+                        GameObject maskBlock = Instantiate(maskBlockP);
                         maskBlock.transform.SetParent(maskLayer.transform, false);
                         Vector3 targetPos = Vector3.zero;
                         if (j == 0)
@@ -1963,8 +1963,8 @@ public class MgrGame : MonoBehaviour
                     GIElement gInfo = gList[0];
                     if (gInfo.isBomb)
                     {
-                        ((GBombs)gInfo.GetComponent<GBombs>()).isbombing = true;
-                        int type = ((GBombs)gInfo.GetComponent<GBombs>()).typeIndex;
+                        gInfo.GetComponent<GBombs>().isbombing = true;
+                        int type = gInfo.GetComponent<GBombs>().typeIndex;
                         CoinCompute(type);
                         if (type > 1)
                         {
@@ -2381,7 +2381,7 @@ public class MgrGame : MonoBehaviour
             Transform child = boundaryLayer.transform.GetChild(i);
             child.gameObject.GetComponent<GBoundry>().CreateShineGObj();
         }
-        GameObject mouthShine = Instantiate(Instance.shineP[4]) as GameObject;
+        GameObject mouthShine = Instantiate(Instance.shineP[4]);
         mouthShine.transform.localPosition = new Vector3(0f, 4.3f, 0f);
         mouthShine.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
         mouthShine.transform.SetParent(mouthSpine.transform, false);
@@ -2389,7 +2389,7 @@ public class MgrGame : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            shineBalloons[i] = Instantiate(Instance.shineP[5]) as GameObject;
+            shineBalloons[i] = Instantiate(Instance.shineP[5]);
             shineBalloons[i].transform.SetParent(mouthSpine.transform, false);
         }
         if (shineBalloons[0] != null && shineBalloons[1] != null)

@@ -250,8 +250,8 @@ public partial class GBoundryCreate {
 	static public void CreateBoundry(GameObject parent, Vector3 postion, int picIndex, GameObject obj) {
 		int type = GetCreateBoundryType (obj);
 		GameObject gameMgrObj = GameObject.Find("GameMgr");
-		GameObject boundryP = (GameObject)gameMgrObj.GetComponent<MgrGame>().boundryP[type];
-		GameObject boundry = (GameObject)GameObject.Instantiate(boundryP);
+		GameObject boundryP = gameMgrObj.GetComponent<MgrGame>().boundryP[type];
+		GameObject boundry = GameObject.Instantiate(boundryP);
 		boundry.transform.parent = parent.transform;
 		boundry.transform.position = postion;
 		boundry.GetComponent<GBoundry>().InitBoundry(picIndex);

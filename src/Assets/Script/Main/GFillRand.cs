@@ -529,7 +529,7 @@ public class GFillRand : GIFill
 			Transform one = fillFrom[i];
 			Vector3 pos = one.position;
             
-			GameObject MaskBlockGO = GameObject.Instantiate(MgrGame.Instance.maskBlockP) as GameObject;
+			GameObject MaskBlockGO = GameObject.Instantiate(MgrGame.Instance.maskBlockP);
             MaskBlockGO.transform.SetParent(maskLayer.transform, false);
 			Vector3 newPos = new Vector3(pos.x,pos.y + GData.eleLength,MaskBlockGO.transform.position.z);
 			MaskBlockGO.transform.position = newPos;
