@@ -370,8 +370,8 @@ public class MgrGame : MonoBehaviour
         GUtils.GetRemindList(eRemindList);
         if (remindList == null || remindList.Count == 0)
         {
-            GIElement bossElem = GMapRemind.Instance.GetSameLineThreeElement();
-            if (bossElem == null)
+            GIElement lineElem = GMapRemind.Instance.GetSameLineThreeElement();
+            if (lineElem == null)
             {
                 for (int i = 9; i >= 0; i--)
                 {
@@ -388,7 +388,7 @@ public class MgrGame : MonoBehaviour
             }
             else
             {
-                return bossElem;
+                return lineElem;
             }
         }
         else
@@ -863,11 +863,11 @@ public class MgrGame : MonoBehaviour
         basePostion = new Vector3[GData.rows, GData.columns];
         for (int i = 0; i < GData.rows; i++)
         {
-            float x = 3.2f - GData.eleLength * i;
+            float y = 3.2f - GData.eleLength * i;
             for (int j = 0; j < GData.columns; j++)
             {
-                float y = -2.56f + j * GData.eleLength;
-                basePostion[i, j] = new Vector3(y, x + bY, 0);
+                float x = -2.56f + j * GData.eleLength;
+                basePostion[i, j] = new Vector3(x, y + bY, 0);
             }
         }
     }
@@ -1743,7 +1743,7 @@ public class MgrGame : MonoBehaviour
                 return;
             }
         }
-        GIElement bombElem = null;
+        GIElement moveElem = null;
         GSeatProperty sp1 = Instance.GetSeatProperty(row, column);
         GSeatPass sps1 = sp1.SeatPass;
         GSeatProperty sp2 = Instance.GetSeatProperty(row2, column2);
@@ -1752,10 +1752,10 @@ public class MgrGame : MonoBehaviour
         {
             if (gList.Count > 0)
             {
-                bombElem = gList[0].GetMoveElement();
-                if (bombElem != null && bombElem.exchanged)
+                moveElem = gList[0].GetMoveElement();
+                if (moveElem != null && moveElem.exchanged)
                 {
-                    bombElem.TouchMoveProcess(bombElem, dir, row2, column2);
+                    moveElem.TouchMoveProcess(moveElem, dir, row2, column2);
                     SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundMoveFruit]);
 
                     needToAnalysis = true;

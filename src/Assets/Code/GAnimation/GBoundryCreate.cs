@@ -288,7 +288,7 @@ public partial class GBoundryCreate {
 	
 	static public bool[] isExistInAngle (int row, int column, int index , Transform [,] blocks, int elementType) {
 		//index  0左 1右 2下 3上
-		bool[] outAngle = new bool[2];
+		bool[] inAngle = new bool[2];
 		for(int i = 0; i < 2; ++i) {
 			int tempRow = row;
 			int tempColumn = column;
@@ -324,7 +324,7 @@ public partial class GBoundryCreate {
 			
 			if(tempRow < 0 || tempRow > 9
 			   || tempColumn < 0 || tempColumn > 8) {
-				outAngle[i] = false;
+				inAngle[i] = false;
 			} else {
 				if(elementType == 1) {
 					int count = 0;
@@ -337,18 +337,18 @@ public partial class GBoundryCreate {
 					if(blocks[tempRow, column] != null) {
 						count ++;
 					}
-					outAngle[i] = (count >= 2);
+					inAngle[i] = (count >= 2);
 				} else {
-					outAngle[i] = (blocks[tempRow, tempColumn] != null);
+					inAngle[i] = (blocks[tempRow, tempColumn] != null);
 				}
 			}
 		}
 		
-		return outAngle;
+		return inAngle;
 	}
 	
 	static public bool[] isExistOutAngle (int row, int column, int index , Transform [,] blocks, int elementType) {
-		bool[] inAngle = new bool[2];
+		bool[] outAngle = new bool[2];
 		
 		for(int i = 0; i < 2; ++i) {
 			int tempRow = row;
@@ -450,10 +450,10 @@ public partial class GBoundryCreate {
 			
 			
 			if(!existAngle && !existAngle1) {
-				inAngle[i] = true;
+				outAngle[i] = true;
 			}
 		}
-		return inAngle;
+		return outAngle;
 	}
 		
 	// 检测是否在坐标位置点上

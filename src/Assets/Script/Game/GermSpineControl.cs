@@ -43,10 +43,10 @@ public class GermSpineControl : MonoBehaviour
 		if (MgrGame.Instance.germFilthListInGame.Count >= 10) {
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(filthP);
-		gameObject.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, 0);
-		gameObject.transform.parent = base.transform.parent.transform;
-		MgrGame.Instance.germFilthListInGame.Add(gameObject.GetComponent<GermFilthControl>());
+		GameObject filth = UnityEngine.Object.Instantiate(filthP);
+		filth.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, 0);
+		filth.transform.parent = base.transform.parent.transform;
+		MgrGame.Instance.germFilthListInGame.Add(filth.GetComponent<GermFilthControl>());
 		CancelInvoke("GermMove");
 		GermMove();
 	}
