@@ -1645,15 +1645,15 @@ public class MgrGame : MonoBehaviour
     {
 
         bool shousound = false;
-        GWoodIceSoil w1 = cList[0].GetComponent<GWoodIceSoil>();
-        if (w1 != null)
+        GWoodIceSoil woodIceSoil = cList[0].GetComponent<GWoodIceSoil>();
+        if (woodIceSoil != null)
         {
             shousound = true;
         }
-        GChain l1 = cList[0].GetComponent<GChain>();
-        if (l1 != null)
+        GChain chain = cList[0].GetComponent<GChain>();
+        if (chain != null)
         {
-            l1.AddIdleSpine();
+            chain.AddIdleSpine();
             shousound = true;
         }
         return shousound;

@@ -209,10 +209,10 @@ public class GFillRand : GIFill
 		if(jilv.Length == 0)
 		{
 			jilv = new float[cIDArray.Length];
-			float iii = 100f / cIDArray.Length;
+			float share = 100f / cIDArray.Length;
 			for(int i = 0;i < cIDArray.Length ;i++)
 			{
-				jilv[i] = (i+1) * iii;
+				jilv[i] = (i+1) * share;
 			}
 		}
 		else
@@ -302,8 +302,8 @@ public class GFillRand : GIFill
 						else
 						{
 							int index1 = Random.Range(0,5);
-							GameObject oo = GUtils.CreateElememtBasePerFabs(parent,butterflyP[index1],index1,i,j);	
-							MgrGame.Instance.butterflyList.Add(oo.GetComponent<GButterfly>());		
+							GameObject birdObj = GUtils.CreateElememtBasePerFabs(parent,butterflyP[index1],index1,i,j);	
+							MgrGame.Instance.butterflyList.Add(birdObj.GetComponent<GButterfly>());		
 						}
 					}
 				}
@@ -420,25 +420,25 @@ public class GFillRand : GIFill
 	public static void CreateCandy(GameObject parent,int index,int row, int column,bool isFill)
 	{
 		Vector3 pos = MgrGame.Instance.seats[row][column].position;
-		GameObject oo =  MgrGame.Instance.candyPool.GetObject();
-		oo.transform.position = pos;
-		oo.transform.parent = parent.transform;
-		GIElement goElement = oo.GetComponent<GIElement>();
+		GameObject candy =  MgrGame.Instance.candyPool.GetObject();
+		candy.transform.position = pos;
+		candy.transform.parent = parent.transform;
+		GIElement goElement = candy.GetComponent<GIElement>();
 		goElement.gElement.InitElement(index);
 		MgrGame.Instance.AddGElement(row,column,goElement);
 		if(isFill)
 		{
 			Vector3 newpos = new Vector3(pos.x,pos.y+GData.eleLength,pos.z);
-			oo.transform.position = newpos;
-			if(oo.GetComponent<Renderer>())
+			candy.transform.position = newpos;
+			if(candy.GetComponent<Renderer>())
 			{
-				oo.GetComponent<Renderer>().enabled = false;
+				candy.GetComponent<Renderer>().enabled = false;
 			}
-			GUtils.SetCandyMask(oo,"Mask");					
+			GUtils.SetCandyMask(candy,"Mask");					
 		}
 		else
 		{
-			GUtils.SetCandyMask(oo,"Default");	
+			GUtils.SetCandyMask(candy,"Default");	
 		}						
 	}
 	
@@ -447,8 +447,7 @@ public class GFillRand : GIFill
 		bool isCreate = false;
 		if(butterflyFrom.Length>0)
 		{
-			int NN = GUtils.GetLevelLadyBirdNum();
-			int count = NN - MgrGame.Instance.getbFlyNum;
+			int count = GUtils.GetLevelLadyBirdNum() - MgrGame.Instance.getbFlyNum;
 			int cList = MgrGame.Instance.butterflyList.Count;
 			int tList = butterflyFrom.Length;
 			bool isCan = count > cList;
@@ -490,17 +489,17 @@ public class GFillRand : GIFill
 							ee[0].BrokeEffectProcess(ee[0]);
 						}
 						int index1 = CreateElementIndex(false);	
-						GameObject oo = GUtils.CreateElememtBasePerFabs(parent,butterflyP[index1],index1,row,column);
-						GButterfly b = oo.GetComponent<GButterfly>();
+						GameObject birdObj = GUtils.CreateElememtBasePerFabs(parent,butterflyP[index1],index1,row,column);
+						GButterfly b = birdObj.GetComponent<GButterfly>();
 						b.isNewFly = true;
 						b.isRise = true;
 						MgrGame.Instance.isResetButterflyRise = true;
 						MgrGame.Instance.butterflyList.Add(b);
-						Vector3 npos = oo.transform.position;
+						Vector3 npos = birdObj.transform.position;
 						Vector3 nnPos = new Vector3(npos.x,npos.y - GData.eleLength , npos.z);
-						oo.transform.position = nnPos;
+						birdObj.transform.position = nnPos;
 						float time = GUtils.GetmoveTime(nnPos,MgrGame.Instance.seats[row][column].position);
-						oo.GetComponent<GIElement>().MoveToProcess(row,column,time,false);
+						birdObj.GetComponent<GIElement>().MoveToProcess(row,column,time,false);
 
 						count--;					
 						if(count ==0)
