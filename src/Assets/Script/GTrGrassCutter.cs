@@ -19,12 +19,8 @@ public class GTrGrassCutter : GITransfer
     void Start()
     {
         Vector3 pos = transform.position;
-        int r;
-        int c;
         Vector3 outPos;
-        GUtils.CalcIndexOutFeild(ref pos, out r, out c, out outPos);
-        row = r;
-        column = c;
+        GUtils.CalcIndexOutFeild(ref pos, out row, out column, out outPos);
         transform.position = outPos;
         setGrassCutterPic();
         SetCutterProgress();

@@ -923,11 +923,9 @@ public class MgrGame : MonoBehaviour
         // 初始化 seats、 elements
         for (int i = 0; i < GData.rows; i++)
         {
-            Transform[] ylist = new Transform[GData.columns];
-            seats[i] = ylist;
+            seats[i] = new Transform[GData.columns];
 
-            List<GIElement>[] slist = new List<GIElement>[GData.columns];
-            elements[i] = slist;
+            elements[i] = new List<GIElement>[GData.columns];
         }
         for (int i = 0; i < frameLayer.transform.childCount; i++)
         {
@@ -1389,8 +1387,7 @@ public class MgrGame : MonoBehaviour
         {
             for (int i = 0; i < remindList.Count; i++)
             {
-                GIElement remindElem = remindList[i];
-                GUtils.AddRemindSpine(remindElem, i, remindDir, true);
+                GUtils.AddRemindSpine(remindList[i], i, remindDir, true);
             }
             Invoke("TutorialRemind", 3f);
         }
@@ -1561,9 +1558,8 @@ public class MgrGame : MonoBehaviour
         }
 
         Vector3 curTouchPosition = Camera.main.ScreenToWorldPoint(mousePos);
-        Vector3 curPos = curTouchPosition;
         int row, column;
-        GUtils.CalcIndex(ref curPos, out row, out column);
+        GUtils.CalcIndex(ref curTouchPosition, out row, out column);
         if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
         {
             return true;
@@ -1577,8 +1573,7 @@ public class MgrGame : MonoBehaviour
 
     private void TouchNormalProcess()
     {
-        bool result = isToucnInArea();
-        if (!result)
+        if (!isToucnInArea())
         {
             return;
         }
@@ -1588,9 +1583,8 @@ public class MgrGame : MonoBehaviour
             mousePos = (Vector3)Input.GetTouch(0).position;
         }
         Vector3 curTouchPosition = Camera.main.ScreenToWorldPoint(mousePos);
-        Vector3 touchPos = curTouchPosition;
         int row, column;
-        GUtils.CalcIndex(ref touchPos, out row, out column);
+        GUtils.CalcIndex(ref curTouchPosition, out row, out column);
         List<GIElement> gList = elements[row][column];
         GIElement moveElem = null;
         if (gList != null && gList.Count > 0)
@@ -1609,8 +1603,7 @@ public class MgrGame : MonoBehaviour
 
     private void TouchBegan()
     {
-        bool result = isToucnInArea();
-        if (!result)
+        if (!isToucnInArea())
         {
             return;
         }
@@ -1736,8 +1729,7 @@ public class MgrGame : MonoBehaviour
         }
         else
         {
-            bool result = ChangedElementDoBalkSpine(cList);
-            if (result)
+            if (ChangedElementDoBalkSpine(cList))
             {
                 DoBalkSpine(gList, dir,true);
                 return;
@@ -1916,8 +1908,7 @@ public class MgrGame : MonoBehaviour
                 {
                     for (int i = 0; i < remindList.Count; i++)
                     {
-                        GIElement remindElem = remindList[i].GetMoveElement();
-                        GUtils.AddRemindSpine(remindElem, i, remindDir, false);
+                        GUtils.AddRemindSpine(remindList[i].GetMoveElement(), i, remindDir, false);
                     }
                 }
                 else
@@ -2566,9 +2557,8 @@ public class MgrGame : MonoBehaviour
             mousePos = (Vector3)Input.GetTouch(0).position;
         }
         Vector3 curTouchPosition = Camera.main.ScreenToWorldPoint(mousePos);
-        Vector3 touchPos = curTouchPosition;
         int row, column;
-        GUtils.CalcIndex(ref touchPos, out row, out column);
+        GUtils.CalcIndex(ref curTouchPosition, out row, out column);
         if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
         {
             List<GIElement> gList = elements[row][column];
@@ -2613,9 +2603,8 @@ public class MgrGame : MonoBehaviour
             mousePos = (Vector3)Input.GetTouch(0).position;
         }
         Vector3 curTouchPosition = Camera.main.ScreenToWorldPoint(mousePos);
-        Vector3 touchPos = curTouchPosition;
         int row, column;
-        GUtils.CalcIndex(ref touchPos, out row, out column);
+        GUtils.CalcIndex(ref curTouchPosition, out row, out column);
         if (row >= 0 && row < GData.rows && column >= 0 && column < GData.columns)
         {
             List<GIElement> gList = elements[row][column];
@@ -2663,8 +2652,7 @@ public class MgrGame : MonoBehaviour
         else
         {
             remindProcess();
-            bool result = isToucnInArea();
-            if (!result)
+            if (!isToucnInArea())
             {
                 return;
             }
@@ -3004,8 +2992,7 @@ public class MgrGame : MonoBehaviour
                 Transform seat = instance.seats[i][j];
                 if (seat != null)
                 {
-                    bool result = GUtils.CanUseSpadeInPos(i, j);
-                    if (result)
+                    if (GUtils.CanUseSpadeInPos(i, j))
                     {
                         List<GIElement> gList = elements[i][j];
                         for (int k = 0; k < gList.Count; k++)
@@ -3047,8 +3034,7 @@ public class MgrGame : MonoBehaviour
                 Transform seat = instance.seats[i][j];
                 if (seat != null)
                 {
-                    bool result = GUtils.CanUseMagicInPos(i, j);
-                    if (result)
+                    if (GUtils.CanUseMagicInPos(i, j))
                     {
                         List<GIElement> gList = elements[i][j];
                         for (int k = 0; k < gList.Count; k++)

@@ -300,8 +300,7 @@ public class GIElement : GIPriority
                         }
                         else
                         {
-                            bool state = CanNearBroken();
-                            if (state)
+                            if (CanNearBroken())
                             {
                                 BrokeEffectProcess(this);
                             }

@@ -173,8 +173,7 @@ public class GermSpineControl : MonoBehaviour
 			float yLength = GData.germArea[index, 1];
 			xPos = minXPos + UnityEngine.Random.Range(-xLength, xLength);
 			yPos = minYPos + UnityEngine.Random.Range(-yLength, yLength) + lmp;
-			bool check = CheckGermOverlay(xPos, yPos);
-			if (!check) {
+			if (!CheckGermOverlay(xPos, yPos)) {
 				isSet = false;
 			}
 		}

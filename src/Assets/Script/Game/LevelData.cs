@@ -87,8 +87,7 @@ public class LevelData : MonoBehaviour
                 for (int j = 0; j < rule.elemRatio.Length; j++) {
                     ftmp += rule.elemRatio[j];
                     if (rndR <= ftmp / (float)all) {
-                        int index = j + 1;
-                        return index;
+                        return j + 1;
                     }
                 }
             }
