@@ -213,10 +213,10 @@ public partial class GTrGravity:GITransfer{
 		isEnd = false;
 		dir = GSeatPass.None;
 		
-		bool tt = true;
+		bool searching = true;
 		int tempRow = nRow;
 		int tempColumn = nColumn;
-		while(tt) {
+		while(searching) {
 			{
 				for(int i = 0; i < 2; i++) {
 					int row = tempRow - 1;
@@ -269,7 +269,7 @@ public partial class GTrGravity:GITransfer{
 			
 			tempRow++;
 			if(tempRow > baseRow) {
-				tt = false;
+				searching = false;
 			}
 		}
 		return;
