@@ -25,16 +25,16 @@ public class WinTransitPanel : SaDialog {
 		SaConst.rebornNO = 0;
 		pet = UIDatasMgr.GetInstance ().GetPetDataById (UIDatasMgr.GetInstance ().GetCurSelectPet ());
 		if (I2.Loc.LocalizationManager.GetTranslation ("WinText") == "WinTextCh") {
-			GameObject spine = (GameObject)Instantiate (chSpine);
+			GameObject spine = Instantiate (chSpine);
 			spine.transform.SetParent (transform, false);
 		} else {
-			GameObject spine = (GameObject)Instantiate (enSpine);
+			GameObject spine = Instantiate (enSpine);
 			spine.transform.SetParent (transform, false);
 		}
 
 		for (int i=0; i<petSpine.Length; i++) {
 			if (petSpine [i].name == "win_" + pet.petName) {
-				spine = (GameObject)Instantiate (petSpine [i]);
+				spine = Instantiate (petSpine [i]);
 				spine.transform.SetParent (transform, false);
 			}
 		}

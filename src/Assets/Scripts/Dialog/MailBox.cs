@@ -246,7 +246,7 @@ public class MailBox : SaDialog, UITableViewDelegate, UITableViewDataSource
         MailBoxCell cell = (MailBoxCell)tableview.DequeueReusableCell();
         if (null == cell)
         {
-            GameObject go = (GameObject)Instantiate(prefabCell);
+            GameObject go = Instantiate(prefabCell);
             cell = go.GetComponent<MailBoxCell>();
             cell.buttonDelegate = OnCellButton;
         }

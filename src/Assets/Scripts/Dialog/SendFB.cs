@@ -253,7 +253,7 @@ public class SendFB : SaDialog, UITableViewDelegate, UITableViewDataSource
         FriendCell cell = (FriendCell)tableview.DequeueReusableCell();
         if (null == cell)
         {
-            GameObject go = (GameObject)Instantiate(prefabCell);
+            GameObject go = Instantiate(prefabCell);
             cell = go.GetComponent<FriendCell>();
             cell.checkStateChanged = OnCellStateChanged;
         }

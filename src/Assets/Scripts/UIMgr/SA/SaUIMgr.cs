@@ -306,7 +306,7 @@ public class SaUIMgr : MonoBehaviour {
     public void ShowCommonPanel(string contentStr, Sprite contentSp = null, OnDialogDismiss callback = null, bool showClose = false)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabCommonPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabCommonPanel);
         panelGO.transform.SetParent(canvasGO.transform, false);
         panelGO.GetComponent<CommonPanel>().contentStr = contentStr;
         panelGO.GetComponent<CommonPanel>().contentSp = contentSp;
@@ -352,7 +352,7 @@ public class SaUIMgr : MonoBehaviour {
 		}
 
 		SaAccount[] accounts = SaGameData.ShareInstance.FriendsReq;
-		GameObject fbGO = Instantiate(prefabSendFB) as GameObject;
+		GameObject fbGO = Instantiate(prefabSendFB);
 		SendFB fbTest = fbGO.GetComponent<SendFB>();
 		fbTest.SetFriends(accounts);
 		fbTest.title.text = "Gain lives";
@@ -391,7 +391,7 @@ public class SaUIMgr : MonoBehaviour {
 		}
 		
 		SaAccount[] accounts = SaGameData.ShareInstance.FriendsGive;
-		GameObject fbGO = Instantiate(prefabSendFB) as GameObject;
+		GameObject fbGO = Instantiate(prefabSendFB);
 		SendFB fbTest = fbGO.GetComponent<SendFB>();
 		fbTest.SetFriends(accounts);
 		fbTest.title.text = "Send Lives";
@@ -402,7 +402,7 @@ public class SaUIMgr : MonoBehaviour {
 
 
 	public void ShowMailBox() {
-		GameObject mailGO = Instantiate(prefabMailBox) as GameObject;
+		GameObject mailGO = Instantiate(prefabMailBox);
 		MailBox mailBox = mailGO.GetComponent<MailBox>();
 		mailBox.Show(null);
 	}
@@ -496,7 +496,7 @@ public class SaUIMgr : MonoBehaviour {
     {
       
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabStopAndSettingsPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabStopAndSettingsPanel);
         panelGO.transform.SetParent(canvasGO.transform, false);
         panelGO.GetComponent<StopAndSettingsPanel>().InitSetting(isInGame);
     }
@@ -504,7 +504,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetBuyItemPanel(int index, Succeed su,CloseCall closeCall)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabBuyItemPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabBuyItemPanel);
         buyToolPanel bItemPanel = (buyToolPanel)panelGO.transform.GetComponent("buyToolPanel");
         bItemPanel.toolIndex = index;
         bItemPanel.succeed = su;
@@ -515,7 +515,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetWinTransitPanel(Disappear dis)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabWinTransitPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabWinTransitPanel);
         WinTransitionPanel winPanel = (WinTransitionPanel)panelGO.GetComponent("WinTransitionPanel");
         winPanel.disappear = dis;
         panelGO.transform.SetParent(canvasGO.transform, false);
@@ -524,7 +524,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetShowTransitPanel(Disappear dis)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabShowTransitPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabShowTransitPanel);
         ShowTransitionPanelAim winPanel = (ShowTransitionPanelAim)panelGO.GetComponent("ShowTransitionPanelAim");
         winPanel.disappear = dis;
         panelGO.transform.SetParent(canvasGO.transform, false);
@@ -547,7 +547,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetBuyCoinsScenePanel(CloseCallFun closeCall)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(buyCoinScenePanel) as GameObject;
+        GameObject panelGO = Instantiate(buyCoinScenePanel);
         BuyCoinScenePanel cp = (BuyCoinScenePanel)panelGO.transform.GetComponent("BuyCoinScenePanel");
         cp.closeCall = closeCall;
         panelGO.transform.SetParent(canvasGO.transform, false);
@@ -556,7 +556,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetBuyEnergyPanel(CloseCallFun closeCall)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(BuyEnergyPanel) as GameObject;
+        GameObject panelGO = Instantiate(BuyEnergyPanel);
         BuyEnergyPanel cp = (BuyEnergyPanel)panelGO.transform.GetComponent("BuyEnergyPanel");
         cp.closeCall = closeCall;
         panelGO.transform.SetParent(canvasGO.transform, false);
@@ -565,7 +565,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetGameTaskPanel(bool bIngame)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabTaskPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabTaskPanel);
         GameTaskPanel cp = (GameTaskPanel)panelGO.transform.GetComponent("GameTaskPanel");
         cp.bInGame = bIngame;
         panelGO.transform.SetParent(canvasGO.transform, false);
@@ -580,7 +580,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetContinueAskPanel(int[] getNum, Succeed su)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(ContinueAskPanel) as GameObject;
+        GameObject panelGO = Instantiate(ContinueAskPanel);
         AskContinuePanel cp = (AskContinuePanel)panelGO.transform.GetComponent("AskContinuePanel");
         cp.getNum = getNum;
         cp.continueCallFun = su;
@@ -591,14 +591,14 @@ public class SaUIMgr : MonoBehaviour {
     public void SetFreeCoinsPanel(CloseCallFun closeCall)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabFreeCoinsPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabFreeCoinsPanel);
         FreeCoinsPanel fs = (FreeCoinsPanel)panelGO.transform.GetComponent("FreeCoinsPanel");
         fs.closeCall = closeCall;
         panelGO.transform.SetParent(canvasGO.transform, false);
     }
     public void showCompleteCountPanel(int star)
     {
-        GameObject panelGO = Instantiate(prefabCompleteCountScenePanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabCompleteCountScenePanel);
 
         panelGO.transform.SetParent(GameObject.Find("Canvas").transform, false);
         panelGO.GetComponentInChildren<GameLogicPanel>().InitPanel(star);
@@ -606,14 +606,14 @@ public class SaUIMgr : MonoBehaviour {
 
     public void showbYaYiGameOverPanel()
     {
-        GameObject panelGO = Instantiate(prefabYaYiGameOverPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabYaYiGameOverPanel);
 
         panelGO.transform.SetParent(GameObject.Find("Canvas").transform, false);
     }
 
     public void showbYaYiGameOverTryAgainPanel(Succeed sud)
     {
-        GameObject panelGO = Instantiate(prefabGameOverTryAgainPanel) as GameObject;
+        GameObject panelGO = Instantiate(prefabGameOverTryAgainPanel);
         GameOverTryAgain tryAgainPanel = (GameOverTryAgain)panelGO.transform.Find("GameLogicPanel").GetComponent("GameOverTryAgain");
         tryAgainPanel.succeed = sud;
         panelGO.transform.SetParent(GameObject.Find("Canvas").transform, false);
@@ -630,7 +630,7 @@ public class SaUIMgr : MonoBehaviour {
     public void SetConfirmPanel(int confirmPannelIndex, int toolIndex = 1, int coinsNum = 0, CloseCallFun closeCall = null)
     {
         GameObject canvasGO = GameObject.Find("Canvas");
-        GameObject panelGO = Instantiate(prefabConfirmPannel) as GameObject;
+        GameObject panelGO = Instantiate(prefabConfirmPannel);
         ConfirmPannel cp = (ConfirmPannel)panelGO.transform.GetComponent("ConfirmPannel");
         cp.pannelIndex = confirmPannelIndex;
         cp.toolId = toolIndex;
