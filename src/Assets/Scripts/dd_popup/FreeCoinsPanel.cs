@@ -50,15 +50,15 @@ public class FreeCoinsPanel : SaDialog
 	{
 		base.Start ();
 		this.canvas = GameObject.Find ("Canvas");
-		int num = 200;
-		int num2 = 50;
-		int num3 = 50;
+		int taskCoins = 200;
+		int videoCoins = 50;
+		int cardCoins = 50;
 		this.taskAddText.text = "+";
-		this.taskCoinText.text = num.ToString ();
+		this.taskCoinText.text = taskCoins.ToString ();
 		this.videoAddText.text = "+";
-		this.videoCoinText.text = num2.ToString ();
+		this.videoCoinText.text = videoCoins.ToString ();
 		this.cardAddText.text = "+";
-		this.cardCoinText.text = num3.ToString ();
+		this.cardCoinText.text = cardCoins.ToString ();
 		if (SaGameConfig.IsTapjoyFreeCoin () && this.tapJoyButton.activeSelf && SaUIMgr.Current.IsMissionOn ()) {
 			SaStaRecord.OnUIShow (SaTokenType.StaIdTextBoard, -1);
 		}
@@ -79,68 +79,68 @@ public class FreeCoinsPanel : SaDialog
 	private void RefreshButtons ()
 	{
 		if (SaGameConfig.IsTapjoyFreeCoin ()) {
-			bool flag = SaUIMgr.Current.IsMissionOn ();
-			if (flag && !this.tapJoyButton.activeSelf) {
+			bool missionOn = SaUIMgr.Current.IsMissionOn ();
+			if (missionOn && !this.tapJoyButton.activeSelf) {
 				SaStaRecord.OnUIShow (SaTokenType.StaIdTextBoard, -1);
 			}
-			this.tapJoyButton.SetActive (flag);
+			this.tapJoyButton.SetActive (missionOn);
 		} else {
 			this.tapJoyButton.SetActive (false);
 		}
-		bool flag2 = false;
-		bool flag3 = false;
+		bool watchReady = false;
+		bool watchWaiting = false;
 		if (SaGameConfig.IsVideoFreeCoin ()) {
-			string @string = PlayerPrefs.GetString ("keyCoinWatchTime");
-			if (@string == string.Empty) {
-				flag2 = true;
+			string watchTime = PlayerPrefs.GetString ("keyCoinWatchTime");
+			if (watchTime == string.Empty) {
+				watchReady = true;
 			} else {
-				DateTime t = DateTime.Parse (@string).AddSeconds ((double)watchCD);
+				DateTime t = DateTime.Parse (watchTime).AddSeconds ((double)watchCD);
 				if (DateTime.Compare (DateTime.Now, t) >= 0) {
-					flag2 = true;
+					watchReady = true;
 				} else {
-					flag3 = true;
+					watchWaiting = true;
 					TimeSpan timeSpan = t - DateTime.Now;
-					string str = string.Format ("{0:D2}", timeSpan.Minutes);
-					string str2 = string.Format ("{0:D2}", timeSpan.Seconds);
-					this.watchTimeText.text = str + ":" + str2;
+					string min = string.Format ("{0:D2}", timeSpan.Minutes);
+					string sec = string.Format ("{0:D2}", timeSpan.Seconds);
+					this.watchTimeText.text = min + ":" + sec;
 				}
 			}
-			if ((SaUIMgr.Current.IsVideoOn () && flag2) || flag3) {
+			if ((SaUIMgr.Current.IsVideoOn () && watchReady) || watchWaiting) {
 				this.videoButton.SetActive (true);
 			} else {
 				this.videoButton.SetActive (false);
 			}
-			this.videoButton.GetComponent<Button> ().interactable = flag2;
-			this.videoInfoOb.SetActive (flag2);
-			this.watchTimeText.gameObject.SetActive (!flag2);
+			this.videoButton.GetComponent<Button> ().interactable = watchReady;
+			this.videoInfoOb.SetActive (watchReady);
+			this.watchTimeText.gameObject.SetActive (!watchReady);
 		} else {
 			this.videoButton.SetActive (false);
 		}
-		bool flag4 = false;
-		bool flag5 = false;
-		string string2 = PlayerPrefs.GetString ("keyCoinChestTime");
-		if (string2 == string.Empty) {
-			flag4 = true;
+		bool chestReady = false;
+		bool chestWaiting = false;
+		string chestTime = PlayerPrefs.GetString ("keyCoinChestTime");
+		if (chestTime == string.Empty) {
+			chestReady = true;
 		} else {
-			DateTime t2 = DateTime.Parse (string2).AddSeconds ((double)this.chestCD);
-			if (DateTime.Compare (DateTime.Now, t2) >= 0) {
-				flag4 = true;
+			DateTime t = DateTime.Parse (chestTime).AddSeconds ((double)this.chestCD);
+			if (DateTime.Compare (DateTime.Now, t) >= 0) {
+				chestReady = true;
 			} else {
-				flag5 = true;
-				TimeSpan timeSpan2 = t2 - DateTime.Now;
-				string str3 = string.Format ("{0:D2}", timeSpan2.Minutes);
-				string str4 = string.Format ("{0:D2}", timeSpan2.Seconds);
-				this.chestTimeText.text = str3 + ":" + str4;
+				chestWaiting = true;
+				TimeSpan timeSpan = t - DateTime.Now;
+				string min = string.Format ("{0:D2}", timeSpan.Minutes);
+				string sec = string.Format ("{0:D2}", timeSpan.Seconds);
+				this.chestTimeText.text = min + ":" + sec;
 			}
 		}
-		if ((SaUIMgr.Current.IsChestOn () && flag4) || flag5) {
+		if ((SaUIMgr.Current.IsChestOn () && chestReady) || chestWaiting) {
 			this.chestButton.SetActive (true);
 		} else {
 			this.chestButton.SetActive (false);
 		}
-		this.chestButton.GetComponent<Button> ().interactable = flag4;
-		this.chestInfoOb.SetActive (flag4);
-		this.chestTimeText.gameObject.SetActive (!flag4);
+		this.chestButton.GetComponent<Button> ().interactable = chestReady;
+		this.chestInfoOb.SetActive (chestReady);
+		this.chestTimeText.gameObject.SetActive (!chestReady);
 	}
 
 	public bool IsWaitTimeForVideoOn ()
@@ -150,11 +150,11 @@ public class FreeCoinsPanel : SaDialog
 			result = false;
 		} else {
 			int cdFullAdBox = SaS3.GetCdFullAdBox ();
-			string @string = PlayerPrefs.GetString ("keyCoinWatchTime");
-			if (@string == string.Empty) {
+			string watchTime = PlayerPrefs.GetString ("keyCoinWatchTime");
+			if (watchTime == string.Empty) {
 				result = false;
 			} else {
-				DateTime t = DateTime.Parse (@string).AddSeconds ((double)cdFullAdBox);
+				DateTime t = DateTime.Parse (watchTime).AddSeconds ((double)cdFullAdBox);
 				if (DateTime.Compare (DateTime.Now, t) >= 0) {
 					result = false;
 				} else {
@@ -169,11 +169,11 @@ public class FreeCoinsPanel : SaDialog
 	{
 		bool result = false;
 		int cdFullAdBox = SaS3.GetCdFullAdBox ();
-		string @string = PlayerPrefs.GetString ("keyCoinChestTime");
-		if (@string == string.Empty) {
+		string chestTime = PlayerPrefs.GetString ("keyCoinChestTime");
+		if (chestTime == string.Empty) {
 			result = false;
 		} else {
-			DateTime t = DateTime.Parse (@string).AddSeconds ((double)cdFullAdBox);
+			DateTime t = DateTime.Parse (chestTime).AddSeconds ((double)cdFullAdBox);
 			if (DateTime.Compare (DateTime.Now, t) >= 0) {
 				result = false;
 			} else {
@@ -192,8 +192,7 @@ public class FreeCoinsPanel : SaDialog
 		if (DDJni.IsVideoOnlyReady ()) {
 			this.isVideo = true;
 			Platform.UnityMessenger.eventRewardedVideoResult += new OnUnityMessengerBool (this.videoDismiss);
-			int a = (int)SaTokenType.StaIdTalkingBubble;
-			string token = DGSta.GetToken ((int)(SaTokenType)a, -1);
+			string token = DGSta.GetToken ((int)SaTokenType.StaIdTalkingBubble, -1);
 			SaUIMgr.ShowVideoOnly (token);
 		} else {
 			this.isVideo = false;
@@ -217,8 +216,8 @@ public class FreeCoinsPanel : SaDialog
 						createFlyCoin ();
 					}
 				}
-				int @int = PlayerPrefs.GetInt ("keyCoins");
-				UIUserDatasMgr.SetCoin (@int + 50, true);
+				int coins = PlayerPrefs.GetInt ("keyCoins");
+				UIUserDatasMgr.SetCoin (coins + 50, true);
 				this.SetWatchTime ();
 			} else {
 				this.RefreshButtons ();
@@ -260,11 +259,11 @@ public class FreeCoinsPanel : SaDialog
 
 	public void ShowFlop (FlopType type, OnFlopFinish callback)
 	{
-		GameObject gameObject = GameObject.Find ("Canvas");
-		GameObject gameObject2 = UnityEngine.Object.Instantiate (Resources.Load ("FlopPanel", typeof(GameObject))) as GameObject;
-		gameObject2.transform.SetParent (gameObject.transform, false);
-		gameObject2.GetComponent<FlopPanel> ().type = type;
-		gameObject2.GetComponent<FlopPanel> ().callback = callback;
+		GameObject canvasGO = GameObject.Find ("Canvas");
+		GameObject panelGO = UnityEngine.Object.Instantiate (Resources.Load ("FlopPanel", typeof(GameObject))) as GameObject;
+		panelGO.transform.SetParent (canvasGO.transform, false);
+		panelGO.GetComponent<FlopPanel> ().type = type;
+		panelGO.GetComponent<FlopPanel> ().callback = callback;
 	}
 
 	private void OnFlopFinish (int resultNum)
@@ -276,29 +275,29 @@ public class FreeCoinsPanel : SaDialog
 				createFlyCoin ();
 			}
 		}
-		int @int = PlayerPrefs.GetInt ("keyCoins");
-		UIUserDatasMgr.SetCoin (@int + resultNum, true);
+		int coins = PlayerPrefs.GetInt ("keyCoins");
+		UIUserDatasMgr.SetCoin (coins + resultNum, true);
 	}
 
 	private void createFlyCoin ()
 	{
-		GameObject gameObject = GameObject.Find ("Canvas");
+		GameObject canvas = GameObject.Find ("Canvas");
 		string path = "UI/CoinEnergyFlyAnimCtrlPre";
 		UnityEngine.Object original = Resources.Load (path, typeof(GameObject));
-		GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate (original);
-		gameObject2.transform.SetParent (gameObject.transform, false);
-		Vector3 vector = base.transform.Find ("Bg").gameObject.transform.position;
+		GameObject flyCoin = (GameObject)UnityEngine.Object.Instantiate (original);
+		flyCoin.transform.SetParent (canvas.transform, false);
+		Vector3 startPos = base.transform.Find ("Bg").gameObject.transform.position;
 		if (this.getCoinButtonId == 0) {
-			vector = this.tapJoyButton.transform.Find ("taskinfo/coinSp").gameObject.transform.position;
+			startPos = this.tapJoyButton.transform.Find ("taskinfo/coinSp").gameObject.transform.position;
 		} else if (this.getCoinButtonId == 1) {
-			vector = this.videoInfoOb.transform.Find ("coinSp").gameObject.transform.position;
+			startPos = this.videoInfoOb.transform.Find ("coinSp").gameObject.transform.position;
 		} else if (this.getCoinButtonId == 2) {
-			vector = this.chestInfoOb.transform.Find ("coinSp").gameObject.transform.position;
+			startPos = this.chestInfoOb.transform.Find ("coinSp").gameObject.transform.position;
 		}
-		Vector3 vector2 = base.transform.Find ("coinBgSp/coinIconSp").gameObject.transform.position;
-		gameObject2.transform.position = vector;
-		gameObject2.GetComponent<CoinFlyAni> ().iconindex = 0;
-		gameObject2.GetComponent<CoinFlyAni> ().SetCoinsFly (vector, vector2);
+		Vector3 targetPos = base.transform.Find ("coinBgSp/coinIconSp").gameObject.transform.position;
+		flyCoin.transform.position = startPos;
+		flyCoin.GetComponent<CoinFlyAni> ().iconindex = 0;
+		flyCoin.GetComponent<CoinFlyAni> ().SetCoinsFly (startPos, targetPos);
 	}
 
 	private void SetWatchTime ()
