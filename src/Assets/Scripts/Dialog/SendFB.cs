@@ -42,23 +42,23 @@ public class SendFB : SaDialog, UITableViewDelegate, UITableViewDataSource
         if (friends != null && friends.Length > 0)
         {
             description.gameObject.SetActive(false);
-            int num = friends.Length;
-            int num2 = num / columns;
-            if (num % columns != 0)
-                num2 = num2 + 1;
-            states = new bool[num2][];
-            data = new SaAccount[num2][];
-            for (int i = 0; i < num2; i++)
+            int count = friends.Length;
+            int rows = count / columns;
+            if (count % columns != 0)
+                rows = rows + 1;
+            states = new bool[rows][];
+            data = new SaAccount[rows][];
+            for (int i = 0; i < rows; i++)
             {
                 bool[] bs = new bool[columns];
                 SaAccount[] acs = new SaAccount[columns];
                 for (int j = 0; j < columns; j++)
                 {
-                    int num3 = i * columns + j;
-                    if (num3 < num)
+                    int index = i * columns + j;
+                    if (index < count)
                     {
                         bs[j] = true;
-                        acs[j] = friends[num3];
+                        acs[j] = friends[index];
                     }
                     else
                     {
