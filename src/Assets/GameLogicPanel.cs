@@ -571,9 +571,9 @@ public class GameLogicPanel : SaDialog {
 	}
 
 	public void wathVideo() { 
-		GameObject gameLogicPanelObj1 = GameObject.Find ("Canvas");
-		if (gameLogicPanelObj1 != null && gameLogicPanelObj1.GetComponent<AudioSource> () != null) {
-			gameLogicPanelObj1.GetComponent<AudioSource> ().Stop ();
+		GameObject canvasObj = GameObject.Find ("Canvas");
+		if (canvasObj != null && canvasObj.GetComponent<AudioSource> () != null) {
+			canvasObj.GetComponent<AudioSource> ().Stop ();
 		}
 
 		if (SaGameConfig.IsVideoWinCoin ()) {
@@ -665,9 +665,9 @@ public class GameLogicPanel : SaDialog {
 	IEnumerator showInterAd() {
 		
 		yield return new WaitForSeconds(SaS3.GetDelayFullAdWinOpenBox()); 
-		string token1 = DGSta.GetToken(DGStaShowAdPoint.YellowChestInter, currentLevel);
-		DDJni.ShowInterstritialOnly (token1);
-		videoDismiss11 (string.Empty);
+		string token = DGSta.GetToken(DGStaShowAdPoint.YellowChestInter, currentLevel);
+		DDJni.ShowInterstritialOnly (token);
+		interstitialDismiss (string.Empty);
 	}
 
 
@@ -675,9 +675,9 @@ public class GameLogicPanel : SaDialog {
 	public void videoDismiss(bool result)
 	{
 		Platform.UnityMessenger.eventRewardedVideoResult -= videoDismiss;
-		GameObject gameLogicPanelObj1 = GameObject.Find ("Canvas");
-		if ((gameLogicPanelObj1 != null) && (gameLogicPanelObj1.GetComponent<AudioSource> () != null) && (!gameLogicPanelObj1.GetComponent<AudioSource> ().isPlaying)) {
-			gameLogicPanelObj1.GetComponent<AudioSource> ().Play ();
+		GameObject canvasObj = GameObject.Find ("Canvas");
+		if ((canvasObj != null) && (canvasObj.GetComponent<AudioSource> () != null) && (!canvasObj.GetComponent<AudioSource> ().isPlaying)) {
+			canvasObj.GetComponent<AudioSource> ().Play ();
 		}
 
 		if (result)
@@ -693,7 +693,7 @@ public class GameLogicPanel : SaDialog {
 		}
 	}
 
-	void videoDismiss11(string result)
+	void interstitialDismiss(string result)
 	{
 		if ((canvas != null) && (canvas.GetComponent<AudioSource> () != null) && (!canvas.GetComponent<AudioSource> ().isPlaying)) {
 			canvas.GetComponent<AudioSource> ().Play ();
@@ -724,7 +724,7 @@ public class GameLogicPanel : SaDialog {
 	#endregion
 	IEnumerator showAd() {
 		yield return new WaitForSeconds(SaS3.GetDelayFullAdWin()); 
-		string token2 = DGSta.GetToken(DGStaShowAdPoint.PassInter, currentLevel);
-		DDJni.ShowInterstritialOnly (token2);
+		string token = DGSta.GetToken(DGStaShowAdPoint.PassInter, currentLevel);
+		DDJni.ShowInterstritialOnly (token);
 	}
 }
