@@ -61,7 +61,7 @@ public class AskContinuePanel : SaDialog
         Time.timeScale = 1;
         Destroy(this.gameObject);
         {
-            UIUserDatasMgr.SetLevelPanelType((int)LevelPanelType.lptEnd);
+            UIUserDatasMgr.SetLevelPanelType(LevelPanelType.lptEnd);
             SceneManager.LoadScene("LevelPanel");
         }         
     }
@@ -83,9 +83,9 @@ public class AskContinuePanel : SaDialog
                 TaskBack.transform.GetChild(i).gameObject.SetActive(false);
             }
         }
-        float x_ = (TaskBack.transform.GetChild(0).transform.localPosition.x + TaskBack.transform.GetChild(1).transform.localPosition.x) / 2;
+        float centerX = (TaskBack.transform.GetChild(0).transform.localPosition.x + TaskBack.transform.GetChild(1).transform.localPosition.x) / 2;
         if (taskDescribe.Count < 2)
-            TaskBack.transform.GetChild(0).transform.localPosition = new Vector3(x_, TaskBack.transform.GetChild(0).transform.localPosition.y, 0);
+            TaskBack.transform.GetChild(0).transform.localPosition = new Vector3(centerX, TaskBack.transform.GetChild(0).transform.localPosition.y, 0);
     }
 
     public void PauseGame()
