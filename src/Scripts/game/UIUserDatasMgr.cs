@@ -351,9 +351,9 @@ public class UIUserDatasMgr
         return PlayerPrefs.GetInt(name);
     }
 
-    public static void SetPotionCountByName(string name, int index)
+    public static void SetPotionCountByName(string name, int count)
     {
-        PlayerPrefs.SetInt(name, index);
+        PlayerPrefs.SetInt(name, count);
     }
 
     public static int GetPotionCountById(int toolId)
@@ -362,10 +362,10 @@ public class UIUserDatasMgr
         return PlayerPrefs.GetInt(potion.name);
     }
 
-    public static void SetPotionCountById(int toolId, int index)
+    public static void SetPotionCountById(int toolId, int count)
     {
         PotionModel potion = UIDatasMgr.GetInstance().GetPotionById(toolId);
-        PlayerPrefs.SetInt(potion.name, index);
+        PlayerPrefs.SetInt(potion.name, count);
     }
     /// <summary>
     /// 获取本次要显示的面板类型
