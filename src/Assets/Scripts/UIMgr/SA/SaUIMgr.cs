@@ -353,12 +353,12 @@ public class SaUIMgr : MonoBehaviour {
 
 		SaAccount[] accounts = SaGameData.ShareInstance.FriendsReq;
 		GameObject fbGO = Instantiate(prefabSendFB);
-		SendFB fbTest = fbGO.GetComponent<SendFB>();
-		fbTest.SetFriends(accounts);
-		fbTest.title.text = "Gain lives";
-		fbTest.description.text = "It is good. Today, you have asked all your friends for lives.";
-		fbTest.eventResult = OnSendFBReqGameResult;
-		fbTest.Show(null);
+		SendFB sendFB = fbGO.GetComponent<SendFB>();
+		sendFB.SetFriends(accounts);
+		sendFB.title.text = "Gain lives";
+		sendFB.description.text = "It is good. Today, you have asked all your friends for lives.";
+		sendFB.eventResult = OnSendFBReqGameResult;
+		sendFB.Show(null);
 	}
 
 	void OnSendFBGiveGameResult(SaAccount[] users) {
@@ -392,12 +392,12 @@ public class SaUIMgr : MonoBehaviour {
 		
 		SaAccount[] accounts = SaGameData.ShareInstance.FriendsGive;
 		GameObject fbGO = Instantiate(prefabSendFB);
-		SendFB fbTest = fbGO.GetComponent<SendFB>();
-		fbTest.SetFriends(accounts);
-		fbTest.title.text = "Send Lives";
-		fbTest.description.text = "It is good. Today, you have sent lives to all your friends.";
-		fbTest.eventResult = OnSendFBGiveGameResult;
-		fbTest.Show(null);
+		SendFB sendFB = fbGO.GetComponent<SendFB>();
+		sendFB.SetFriends(accounts);
+		sendFB.title.text = "Send Lives";
+		sendFB.description.text = "It is good. Today, you have sent lives to all your friends.";
+		sendFB.eventResult = OnSendFBGiveGameResult;
+		sendFB.Show(null);
 	}
 
 
@@ -525,8 +525,8 @@ public class SaUIMgr : MonoBehaviour {
     {
         GameObject canvasGO = GameObject.Find("Canvas");
         GameObject panelGO = Instantiate(prefabShowTransitPanel);
-        ShowTransitionPanelAim winPanel = (ShowTransitionPanelAim)panelGO.GetComponent("ShowTransitionPanelAim");
-        winPanel.disappear = dis;
+        ShowTransitionPanelAim aimPanel = (ShowTransitionPanelAim)panelGO.GetComponent("ShowTransitionPanelAim");
+        aimPanel.disappear = dis;
         panelGO.transform.SetParent(canvasGO.transform, false);
     }
 
@@ -573,8 +573,7 @@ public class SaUIMgr : MonoBehaviour {
 
     public int GetCurLevelIndex()
     {
-        int  curLevi=(UIUserDatasMgr.GetInstance().Stage-1)*40+UIUserDatasMgr.GetInstance().Level;
-        return curLevi;
+        return (UIUserDatasMgr.GetInstance().Stage-1)*40+UIUserDatasMgr.GetInstance().Level;
     }
 	
     public void SetContinueAskPanel(int[] getNum, Succeed su)
