@@ -83,9 +83,9 @@ public class buyToolPanel: SaDialog
 
 	private void RefreshButtons ()
 	{
-		Button button1 = watchButton.GetComponent<Button> ();
-		if (button1 != null) {
-			button1.interactable = DDJni.IsVideoOnlyReady ();
+		Button button = watchButton.GetComponent<Button> ();
+		if (button != null) {
+			button.interactable = DDJni.IsVideoOnlyReady ();
 		}
 	}
 
@@ -106,11 +106,11 @@ public class buyToolPanel: SaDialog
 
 	private void RefresToolInfo (RefreshUIType uiType)
 	{
-		int num = UIUserDatasMgr.GetPotionCountByName (pot1.name);
-		if (num > 0) {
+		int count = UIUserDatasMgr.GetPotionCountByName (pot1.name);
+		if (count > 0) {
 			this.toolNumText.gameObject.SetActive (true);
 			this.toolIconPic.transform.localPosition = new Vector3 (-36, 3, 0);
-			this.toolNumText.text = "x" + num.ToString ();
+			this.toolNumText.text = "x" + count.ToString ();
 		} else {
 			this.toolNumText.gameObject.SetActive (false);
 			this.toolIconPic.transform.localPosition = new Vector3 (0, 3, 0);
@@ -163,23 +163,23 @@ public class buyToolPanel: SaDialog
 	public void starAnimationFly (int iconIndexTp)
 	{
 		this.iconIndex = iconIndexTp;
-		GameObject gameObject = GameObject.Find ("Canvas");
+		GameObject canvasGO = GameObject.Find ("Canvas");
 		if (this.starAnimationObj != null) {
 			UnityEngine.Object.Destroy (this.starAnimationObj);
 		}
 		this.starAnimationObj = UnityEngine.Object.Instantiate (this.starAnimationPre);
-		this.starAnimationObj.transform.SetParent (gameObject.transform, false);
-		Vector3 vector = base.transform.Find ("commonTopUiPanel/commonBgLaout/coinBgSp/coinIcon").gameObject.transform.position;
+		this.starAnimationObj.transform.SetParent (canvasGO.transform, false);
+		Vector3 targetPos = base.transform.Find ("commonTopUiPanel/commonBgLaout/coinBgSp/coinIcon").gameObject.transform.position;
 		if (this.iconIndex == 0) {
 			this.starAnimationObj.transform.position = this.watchButton.transform.position;
-			vector = base.transform.Find ("commonTopUiPanel/commonBgLaout/coinBgSp/coinIcon").gameObject.transform.position;
+			targetPos = base.transform.Find ("commonTopUiPanel/commonBgLaout/coinBgSp/coinIcon").gameObject.transform.position;
 		} else if (this.iconIndex == 1) {
 			this.starAnimationObj.transform.position = this.buyToolButton.transform.position;
-			vector = base.transform.Find ("BuyItemBg/Info/energyBg/toolIcon").gameObject.transform.position;
+			targetPos = base.transform.Find ("BuyItemBg/Info/energyBg/toolIcon").gameObject.transform.position;
 		}
 		iTween.MoveTo (this.starAnimationObj, iTween.Hash (new object[]{
 			"position",
-			vector,
+			targetPos,
 			"islocal",
 			false,
 			"time",
