@@ -296,15 +296,13 @@ public class BuyEnergyPanel : SaDialog {
 
     void moveToTargetCallback() {
         if (toolIndex == 0) {
-            int oldHeart = 25;
-            UIUserDatasMgr.SetHeart(oldHeart, true);
+            UIUserDatasMgr.SetHeart(25, true);
         } else if(toolIndex == 1){
             
             int oldCoins = PlayerPrefs.GetInt("keyCoins");
             UIUserDatasMgr.SetCoin(oldCoins - fullEnergyNeedCoins, true);
             
-            int oldHeart = 25;
-            UIUserDatasMgr.SetHeart(oldHeart, true);
+            UIUserDatasMgr.SetHeart(25, true);
         }
         Invoke("close", 1.0f);
     }
