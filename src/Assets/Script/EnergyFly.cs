@@ -45,7 +45,7 @@ public class EnergyFly : MonoBehaviour {
 
         float amountUp = (float)Math.Round((double)(amountNow / amountAll),2);
 
-        int num = (int)(Math.Round((double)((float)(amount - amountNow) / amountAll * 100f), 2));
+        int num = (int)(Math.Round((double)((amount - amountNow) / amountAll * 100f), 2));
 
         gameCategoryButton.amount = amountUp;
         gameCategoryButton.up = 0;
