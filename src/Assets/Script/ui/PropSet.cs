@@ -18,8 +18,8 @@ public class PropSet : MonoBehaviour
         if (normaSCaleFloat - sScale > 0.05f)
         {
             RectTransform btnRect = gameObject.GetComponent<RectTransform>();
-            Vector3 tScale = btnRect.position;
-            btnRect.position = new Vector3(tScale.x, tScale.y - 1, tScale.z);
+            Vector3 pos = btnRect.position;
+            btnRect.position = new Vector3(pos.x, pos.y - 1, pos.z);
         }
         RefreshProp();
     }
