@@ -29,8 +29,7 @@ public class SelectLevel : MonoBehaviour
     {
         float x = leftX + offsetX * (no % 2);
         float y = topY - offsetY * (no / 2);
-        Vector3 pos = new Vector3(x, y, 0f);
-        return pos;
+        return new Vector3(x, y, 0f);
     }
 
     public void onClickButton(int id)
