@@ -296,27 +296,27 @@ public class MailBox : SaDialog, UITableViewDelegate, UITableViewDataSource
                 SaMailSystem sysMail = mail as SaMailSystem;
 
                 SaMailAttachment at = mail.attachments[0];
-                string temp = null;
+                string rewardName = null;
                 if (at.type == SaMailAttachmentType.SaMailAttachmentTypeCoin)
                 {
-                    temp = "coins";
+                    rewardName = "coins";
                 }
                 else if (at.type == SaMailAttachmentType.SaMailAttachmentTypeHeart)
                 {
-                    temp = "lives";
+                    rewardName = "lives";
                 }
 
                 if (sysMail.subType == SaMailSystemType.SaMailSystemTypeRewardShare)
                 {
-                    cell.content.text = string.Format("Thank you for sharing, please accept {0} {1}!", at.num, temp);
+                    cell.content.text = string.Format("Thank you for sharing, please accept {0} {1}!", at.num, rewardName);
                 }
                 else if (sysMail.subType == SaMailSystemType.SaMailSystemTypeRewardLogin)
                 {
-                    cell.content.text = string.Format("Successful login to Facebook, get {0} {1}!", at.num, temp);
+                    cell.content.text = string.Format("Successful login to Facebook, get {0} {1}!", at.num, rewardName);
                 }
                 else if (sysMail.subType == SaMailSystemType.SaMailSystemTypeRewardInvited)
                 {
-                    cell.content.text = string.Format("Get facebook invitation promotional code, give you a reward of {0} {1}!", at.num, temp);
+                    cell.content.text = string.Format("Get facebook invitation promotional code, give you a reward of {0} {1}!", at.num, rewardName);
                 }
                 else
                 {
