@@ -119,16 +119,16 @@ public class FlopPanel : SaNativeDlg
             }
             else
             {
-                Transform v = cards[0].parent;
-                Vector3 currRot = v.localEulerAngles;
+                Transform cardsParent = cards[0].parent;
+                Vector3 currRot = cardsParent.localEulerAngles;
                 Vector3 v3 = Vector3.back * rotationSpeed * Time.deltaTime;
                 currRot += v3;
 
-                v.localEulerAngles = currRot;
+                cardsParent.localEulerAngles = currRot;
 
                 for (int i = 0; i < cards.Length; i++)
                 {
-                    cards[i].localEulerAngles = -v.localEulerAngles;
+                    cards[i].localEulerAngles = -cardsParent.localEulerAngles;
                 }
             }
         }
