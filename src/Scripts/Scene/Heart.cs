@@ -66,8 +66,8 @@ public class Heart : MonoBehaviour
         {
             int countSecond = SaRecovery.Current.GetCountDown();
             string countMin = string.Format("{0:D2}", Mathf.FloorToInt(countSecond) / 60);
-            string countSecond2 = string.Format("{0:D2}", Mathf.FloorToInt(countSecond) % 60);
-            this.heartTime.text = countMin + ":" + countSecond2;
+            string countSec = string.Format("{0:D2}", Mathf.FloorToInt(countSecond) % 60);
+            this.heartTime.text = countMin + ":" + countSec;
         }
     }
 }
