@@ -155,8 +155,8 @@ public class GBombs : GElement
 	public void NormalBombProcess()
 	{
 		this.vanishList.Clear();
-		float num = (float)(this.typeIndex + 1) * 0.64f + 0.1f;
-		int num2 = 0;
+		float radius = (float)(this.typeIndex + 1) * 0.64f + 0.1f;
+		int serialNum = 0;
 		for (int i = 0; i < 10; i++)
 		{
 			for (int j = 0; j < 9; j++)
@@ -167,27 +167,26 @@ public class GBombs : GElement
 					GIElement gielement = list[0];
 					if (gielement != null)
 					{
-						float num3 = gielement.transform.position.x - base.transform.position.x;
-						float num4 = gielement.transform.position.y - base.transform.position.y;
-						float num5 = Mathf.Sqrt(num3 * num3 + num4 * num4);
-						bool flag = num5 <= num;
-						if (flag)
+						float dx = gielement.transform.position.x - base.transform.position.x;
+						float dy = gielement.transform.position.y - base.transform.position.y;
+						float dis = Mathf.Sqrt(dx * dx + dy * dy);
+						if (dis <= radius)
 						{
 							if (gielement.isBomb)
 							{
 								if (gielement.row != this.row || gielement.column != this.column)
 								{
-									GBombs component = gielement.GetComponent<GBombs>();
-									if (gielement.gElement.typeIndex < 2 && !component.isNewBomb && !component.isbombing)
+									GBombs bomb = gielement.GetComponent<GBombs>();
+									if (gielement.gElement.typeIndex < 2 && !bomb.isNewBomb && !bomb.isbombing)
 									{
-										component.isbombing = true;
+										bomb.isbombing = true;
 										if (MgrGame.Instance.isLevelResult)
 										{
 											this.RemoveBombInResultBombList(gielement);
 										}
 										else
 										{
-											num2++;
+											serialNum++;
 										}
 									}
 									continue;
@@ -210,10 +209,10 @@ public class GBombs : GElement
 								{
 									gielement.gElement.isShowClearParticle = false;
 								}
-								GDrinkBottle component2 = gielement.GetComponent<GDrinkBottle>();
-								if (component2 != null && !component2.isHitByBomb)
+								GDrinkBottle bottle = gielement.GetComponent<GDrinkBottle>();
+								if (bottle != null && !bottle.isHitByBomb)
 								{
-									component2.isHitByBomb = true;
+									bottle.isHitByBomb = true;
 								}
 								if (!gielement.vanishing)
 								{
@@ -236,7 +235,7 @@ public class GBombs : GElement
 	public void CrossBombProcess()
 	{
 		this.vanishList.Clear();
-		int num = 0;
+		int serialNum = 0;
 		for (int i = 0; i < 10; i++)
 		{
 			for (int j = 0; j < 9; j++)
@@ -253,17 +252,17 @@ public class GBombs : GElement
 							{
 								if (gielement.row != this.row || gielement.column != this.column)
 								{
-									GBombs component = gielement.GetComponent<GBombs>();
-									if (gielement.gElement.typeIndex < 2 && !component.isNewBomb && !component.isbombing)
+									GBombs bomb = gielement.GetComponent<GBombs>();
+									if (gielement.gElement.typeIndex < 2 && !bomb.isNewBomb && !bomb.isbombing)
 									{
-										component.isbombing = true;
+										bomb.isbombing = true;
 										if (MgrGame.Instance.isLevelResult)
 										{
 											this.RemoveBombInResultBombList(gielement);
 										}
 										else
 										{
-											num++;
+											serialNum++;
 										}
 									}
 									continue;
@@ -282,10 +281,10 @@ public class GBombs : GElement
 							}
 							if (gielement != null && !gielement.vanishing)
 							{
-								GDrinkBottle component2 = gielement.GetComponent<GDrinkBottle>();
-								if (component2 != null && !component2.isHitByBomb)
+								GDrinkBottle bottle = gielement.GetComponent<GDrinkBottle>();
+								if (bottle != null && !bottle.isHitByBomb)
 								{
-									component2.isHitByBomb = true;
+									bottle.isHitByBomb = true;
 								}
 								if (!gielement.vanishing)
 								{
@@ -308,8 +307,8 @@ public class GBombs : GElement
 		{
 			for (int j = 0; j < 9; j++)
 			{
-				Transform transform = MgrGame.Instance.seats[i][j];
-				if (transform != null)
+				Transform seat = MgrGame.Instance.seats[i][j];
+				if (seat != null)
 				{
 					List<GIElement> list = MgrGame.Instance.elements[i][j];
 					if (list != null && list.Count > 0)
@@ -326,8 +325,7 @@ public class GBombs : GElement
 								}
 								else if (list[0].GetComponent<GWall>() != null)
 								{
-									bool flag = list.Count > 1 && list[1];
-									if (flag && (list[1].GetComponent<GChain>() != null || (list[1].GetComponent<GWoodIceSoil>() != null && list[1].GetComponent<GWoodIceSoil>().type == 1)))
+									if (list.Count > 1 && list[1] && (list[1].GetComponent<GChain>() != null || (list[1].GetComponent<GWoodIceSoil>() != null && list[1].GetComponent<GWoodIceSoil>().type == 1)))
 									{
 										this.vanishList.Add(list[1]);
 									}
@@ -339,8 +337,7 @@ public class GBombs : GElement
 								else
 								{
 									this.vanishList.Add(moveElement);
-									int num = (int)((float)moveElement.singleScore * 2.5f);
-									moveElement.gElement.normalScore = num;
+									moveElement.gElement.normalScore = (int)((float)moveElement.singleScore * 2.5f);
 								}
 							}
 						}
@@ -358,13 +355,13 @@ public class GBombs : GElement
 			{
 				num = 3;
 			}
-			int num2 = num - 1;
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(MgrGame.Instance.sBombEffectP);
-			gameObject.transform.position = base.transform.position;
-			gameObject.transform.parent = base.transform.parent.transform;
-			if (gameObject.GetComponent<SerialBombEffect>())
+			int effectIndex = num - 1;
+			GameObject effect = UnityEngine.Object.Instantiate<GameObject>(MgrGame.Instance.sBombEffectP);
+			effect.transform.position = base.transform.position;
+			effect.transform.parent = base.transform.parent.transform;
+			if (effect.GetComponent<SerialBombEffect>())
 			{
-				gameObject.GetComponent<SerialBombEffect>().InitEffect(num2);
+				effect.GetComponent<SerialBombEffect>().InitEffect(effectIndex);
 			}
 		}
 	}
@@ -379,8 +376,8 @@ public class GBombs : GElement
 			{
 				for (int j = 0; j < 9; j++)
 				{
-					Transform transform = MgrGame.Instance.seats[i][j];
-					if (transform != null)
+					Transform seat = MgrGame.Instance.seats[i][j];
+					if (seat != null)
 					{
 						List<GIElement> list = MgrGame.Instance.elements[i][j];
 						if (list != null && list.Count > 0)
@@ -406,14 +403,14 @@ public class GBombs : GElement
 
 	private GameObject CreatEffectBasePerfabIndex(int pIndex)
 	{
-		GameObject @object = MgrGame.Instance.bombEffectPools.GetObject(pIndex);
-		@object.transform.position = base.transform.position;
-		@object.transform.parent = base.transform.parent.transform;
+		GameObject effect = MgrGame.Instance.bombEffectPools.GetObject(pIndex);
+		effect.transform.position = base.transform.position;
+		effect.transform.parent = base.transform.parent.transform;
 		if (pIndex < 2)
 		{
-			@object.GetComponentInChildren<ParticleLifeControl>().InitParticle();
+			effect.GetComponentInChildren<ParticleLifeControl>().InitParticle();
 		}
-		return @object;
+		return effect;
 	}
 
 	private void AddNormalBombEffect()
@@ -430,11 +427,11 @@ public class GBombs : GElement
 
 	private void AddDoublicAidKitBombEffect()
 	{
-		GameObject @object = MgrGame.Instance.bombEffectPools.GetObject(8);
-		@object.transform.position = base.transform.position;
-		@object.transform.parent = base.transform.parent.transform;
+		GameObject effect = MgrGame.Instance.bombEffectPools.GetObject(8);
+		effect.transform.position = base.transform.position;
+		effect.transform.parent = base.transform.parent.transform;
 		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[7], null, 1f);
-		MgrGame.Instance.DFAKCtrl = @object.GetComponentInChildren<DoubleFAKBombCtrl>();
+		MgrGame.Instance.DFAKCtrl = effect.GetComponentInChildren<DoubleFAKBombCtrl>();
 		MgrGame.Instance.DFAKCtrl.InitCtrl(this);
 		this.changeEle.DeleteElement();
 		GUtils.AddClearSpine(this.changeEle);
@@ -465,19 +462,19 @@ public class GBombs : GElement
 		this.maxDis = 0f;
 		for (int i = 0; i < this.vanishList.Count; i++)
 		{
-			GameObject gameObject = this.CreatEffectBasePerfabIndex(pIndex);
-			this.ObjList.Add(gameObject);
-			GameObject gameObject2 = this.CreatEffectBasePerfabIndex(pIndex2);
-			this.ObjList.Add(gameObject2);
-			LineControl component = gameObject.GetComponent<LineControl>();
+			GameObject lineObj = this.CreatEffectBasePerfabIndex(pIndex);
+			this.ObjList.Add(lineObj);
+			GameObject lineEndObj = this.CreatEffectBasePerfabIndex(pIndex2);
+			this.ObjList.Add(lineEndObj);
+			LineControl line = lineObj.GetComponent<LineControl>();
 			if (this.typeIndex == 3)
 			{
-				component.isSuperBomb = true;
+				line.isSuperBomb = true;
 				this.isStartVanish = false;
 				MgrGame.Instance.isFAKBomb = true;
 			}
-			component.linkElement = this.vanishList[i].GetMoveElement();
-			component.InitLine(this.vanishList[i].transform.position, gameObject2, this);
+			line.linkElement = this.vanishList[i].GetMoveElement();
+			line.InitLine(this.vanishList[i].transform.position, lineEndObj, this);
 		}
 	}
 
@@ -539,21 +536,18 @@ public class GBombs : GElement
 	public void DoMoveAfterResultCreateBomb(Vector3 pos, string oncomplete)
 	{
 		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[23], null, 1f);
-		float num = 0.3f;
-		new GAniMoveToPos(pos, base.gameObject, num, "easeInCubic").execute(base.gameObject, oncomplete);
+		new GAniMoveToPos(pos, base.gameObject, 0.3f, "easeInCubic").execute(base.gameObject, oncomplete);
 	}
 
 	public void DoScaleAfterPotionAndUseCoin()
 	{
-		float num = 0.75f;
 		base.transform.localScale = Vector3.zero;
-		Vector3 one = Vector3.one;
 		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
 		{
 			"scale",
-			one,
+			Vector3.one,
 			"time",
-			num,
+			0.75f,
 			"easeType",
 			"easeOutElastic",
 			"loopType",
@@ -574,37 +568,36 @@ public class GBombs : GElement
 			return;
 		}
 		int taskId = this.GetTaskId();
-		int num = -1;
+		int taskIndex = -1;
 		int numberNeed = 0;
-		bool flag = false;
+		bool isTask = false;
 		if (taskId == SaUIMgr.Current.lBaseData.taskId1)
 		{
-			num = 0;
+			taskIndex = 0;
 			numberNeed = SaUIMgr.Current.lBaseData.taskNeedNum1;
-			flag = true;
+			isTask = true;
 		}
 		else if (taskId == SaUIMgr.Current.lBaseData.taskId2)
 		{
-			num = 1;
+			taskIndex = 1;
 			numberNeed = SaUIMgr.Current.lBaseData.taskNeedNum2;
-			flag = true;
+			isTask = true;
 		}
-		if (!flag || MrgGameTask.Instance.getTaskElementNum[num] >= numberNeed)
+		if (!isTask || MrgGameTask.Instance.getTaskElementNum[taskIndex] >= numberNeed)
 		{
 			return;
 		}
 		Vector3 position = base.gameObject.transform.position;
 		Vector2 uiPos = GUtils.GetUiPos(position);
-		GameObject @object = MgrGame.Instance.collectPool.GetObject();
-		RectTransform component = @object.GetComponent<RectTransform>();
-		component.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, false);
-		component.anchoredPosition = uiPos;
-		@object.GetComponent<ElememtUi>().InitUiElementPic(this.GetTaskUiIconId(), this.collectIndex);
-		int playNo = 1;
-		@object.GetComponent<ElememtUi>().UiElementDoAnimate(num, playNo);
-		if (flag)
+		GameObject uiObj = MgrGame.Instance.collectPool.GetObject();
+		RectTransform rect = uiObj.GetComponent<RectTransform>();
+		rect.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, false);
+		rect.anchoredPosition = uiPos;
+		uiObj.GetComponent<ElememtUi>().InitUiElementPic(this.GetTaskUiIconId(), this.collectIndex);
+		uiObj.GetComponent<ElememtUi>().UiElementDoAnimate(taskIndex, (int)GameDefine.AnimateAction.MoveTo);
+		if (isTask)
 		{
-			GUtils.CreateHitGermBullet(this, num, 1);
+			GUtils.CreateHitGermBullet(this, taskIndex, 1);
 		}
 	}
 
@@ -628,34 +621,34 @@ public class GBombs : GElement
 
 	private void CreateBombScoreEffect()
 	{
-		GIElement component = base.gameObject.GetComponent<GIElement>();
-		GameObject gameObject = GUtils.CreateSocreOrComboEffect(7, component);
-		gameObject.GetComponentInChildren<ScoreEffectCtrl>().InitEffect(ScoreEffectType.bomb, this.singleScore);
-		GUtils.CreateScoreParticle(component, 6, this.singleScore);
+		GIElement element = base.gameObject.GetComponent<GIElement>();
+		GameObject scoreEffect = GUtils.CreateSocreOrComboEffect(7, element);
+		scoreEffect.GetComponentInChildren<ScoreEffectCtrl>().InitEffect(ScoreEffectType.bomb, this.singleScore);
+		GUtils.CreateScoreParticle(element, 6, this.singleScore);
 		if (this.typeIndex <= 2 || (this.typeIndex == 3 && this.isTouchMagicBottle))
 		{
 			if (this.vanishList.Count > 0)
 			{
-				float num = 1.5f;
+				float scoreRate = 1.5f;
 				if (this.typeIndex == 1)
 				{
-					num = 2f;
+					scoreRate = 2f;
 				}
 				else if (this.typeIndex == 2)
 				{
-					num = 2.5f;
+					scoreRate = 2.5f;
 				}
 				else if (this.typeIndex == 3)
 				{
-					num = 5f;
+					scoreRate = 5f;
 				}
 				for (int i = 0; i < this.vanishList.Count; i++)
 				{
 					GIElement gielement = this.vanishList[i];
 					if (gielement && gielement.gElement && gielement != base.gameObject.GetComponent<GIElement>())
 					{
-						int num2 = (int)((float)gielement.gElement.singleScore * num);
-						GUtils.CreateNormalScoreEffect(gielement, num2, this.vanishList.Count);
+						int score = (int)((float)gielement.gElement.singleScore * scoreRate);
+						GUtils.CreateNormalScoreEffect(gielement, score, this.vanishList.Count);
 					}
 				}
 			}
