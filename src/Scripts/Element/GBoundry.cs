@@ -14,8 +14,8 @@ public class GBoundry : MonoBehaviour
 
 	public void InitBoundry(int index)
 	{
-		SpriteRenderer component = base.gameObject.GetComponent<SpriteRenderer>();
-		component.sprite = this.boundrySprite[index];
+		SpriteRenderer spr = base.gameObject.GetComponent<SpriteRenderer>();
+		spr.sprite = this.boundrySprite[index];
 		this.bIndex = index;
 	}
 
@@ -25,20 +25,20 @@ public class GBoundry : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int shineIndex = 0;
 		if (this.bIndex == 4 || this.bIndex == 5 || this.bIndex == 6 || this.bIndex == 8 || this.bIndex == 14 || this.bIndex == 15 || this.bIndex == 16)
 		{
-			num = 1;
+			shineIndex = 1;
 		}
 		else if (this.bIndex == 3 || this.bIndex == 9 || this.bIndex == 10)
 		{
-			num = 2;
+			shineIndex = 2;
 		}
 		else if (this.bIndex == 17 || this.bIndex == 18 || this.bIndex == 19)
 		{
-			num = 3;
+			shineIndex = 3;
 		}
-		this.shineSpr = UnityEngine.Object.Instantiate<GameObject>(MgrGame.Instance.shineP[num]);
+		this.shineSpr = UnityEngine.Object.Instantiate<GameObject>(MgrGame.Instance.shineP[shineIndex]);
 		this.shineSpr.transform.SetParent(base.transform, false);
 		this.shineSpr.SetActive(false);
 		float time = (float)UnityEngine.Random.Range(1, 10) / 10f;

@@ -29,16 +29,16 @@ public class GButterfly : GElement
 	private int GetMinRow()
 	{
 		bool flag = true;
-		int num = this.row;
+		int minRow = this.row;
 		while (flag)
 		{
-			num--;
-			if (num < 0 || MgrGame.Instance.seats[num][this.column] == null)
+			minRow--;
+			if (minRow < 0 || MgrGame.Instance.seats[minRow][this.column] == null)
 			{
 				break;
 			}
 		}
-		return num;
+		return minRow;
 	}
 
 	private void ResetLadybirdAnimation()
@@ -48,38 +48,37 @@ public class GButterfly : GElement
 
 	public void RiseUp()
 	{
-		int num = this.row - 1;
+		int upRow = this.row - 1;
 		int minRow = this.GetMinRow();
-		if (num > minRow)
+		if (upRow > minRow)
 		{
 			GSeatProperty seatProperty = MgrGame.Instance.GetSeatProperty(this.row, this.column);
 			GSeatPass seatPass = seatProperty.SeatPass;
-			GSeatProperty seatProperty2 = MgrGame.Instance.GetSeatProperty(num, this.column);
+			GSeatProperty seatProperty2 = MgrGame.Instance.GetSeatProperty(upRow, this.column);
 			GSeatPass seatPass2 = seatProperty2.SeatPass;
 			float time = 0.2f;
-			bool flag = GUtils.canBlankThrough(seatPass, seatPass2, GSeatPass.Up);
-			if (flag)
+			if (GUtils.canBlankThrough(seatPass, seatPass2, GSeatPass.Up))
 			{
-				System.Collections.Generic.List<GIElement> list = MgrGame.Instance.elements[num][this.column];
+				System.Collections.Generic.List<GIElement> list = MgrGame.Instance.elements[upRow][this.column];
 				if (list != null)
 				{
 					if (list.Count == 0)
 					{
 						this.DeleteElement();
-						MgrGame.Instance.AddGElement(num, this.column, this);
-						this.MoveToProcess(num, this.column, time, false);
+						MgrGame.Instance.AddGElement(upRow, this.column, this);
+						this.MoveToProcess(upRow, this.column, time, false);
 					}
 					else if (list[0].GetMoveElement() == list[0] && this)
 					{
 						GIElement gielement = this;
 						gielement.DeleteElement();
 						int row = this.row;
-						GIElement gielement2 = list[0];
-						gielement2.DeleteElement();
-						MgrGame.Instance.AddGElement(row, this.column, gielement2);
-						gielement2.MoveToProcess(row, this.column, time, false);
-						MgrGame.Instance.AddGElement(num, this.column, gielement);
-						gielement.MoveToProcess(num, this.column, time, false);
+						GIElement upElement = list[0];
+						upElement.DeleteElement();
+						MgrGame.Instance.AddGElement(row, this.column, upElement);
+						upElement.MoveToProcess(row, this.column, time, false);
+						MgrGame.Instance.AddGElement(upRow, this.column, gielement);
+						gielement.MoveToProcess(upRow, this.column, time, false);
 					}
 					this.animatorCtrl.PlayAnimation("ladybirdWalk", "animation/LadyBirdWalk");
 					base.Invoke("ResetLadybirdAnimation", time);
@@ -89,12 +88,12 @@ public class GButterfly : GElement
 		else
 		{
 			Vector3 position = base.transform.position;
-			Vector3 vector = new Vector3(position.x, position.y + 0.64f, position.z);
+			Vector3 toPos = new Vector3(position.x, position.y + 0.64f, position.z);
 			float time2 = 0.3f;
 			iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
 			{
 				"position",
-				vector,
+				toPos,
 				"time",
 				time2,
 				"easeType",
@@ -140,30 +139,30 @@ public class GButterfly : GElement
 	private void CollectLadyBirdProcess()
 	{
 		int taskId = this.GetTaskId();
-		int num = -1;
+		int taskIndex = -1;
 		int numberNeed = 0;
 		if (taskId == SaUIMgr.Current.lBaseData.taskId1)
 		{
-			num = 0;
+			taskIndex = 0;
 			numberNeed = SaUIMgr.Current.lBaseData.taskNeedNum1;
 		}
 		else if (taskId == SaUIMgr.Current.lBaseData.taskId2)
 		{
-			num = 1;
+			taskIndex = 1;
 			numberNeed = SaUIMgr.Current.lBaseData.taskNeedNum2;
 		}
-		bool flag = false;
-		if (num >= 0)
+		bool isTaskDone = false;
+		if (taskIndex >= 0)
 		{
-			flag = (MrgGameTask.Instance.getTaskElementNum[num] >= numberNeed);
+			isTaskDone = (MrgGameTask.Instance.getTaskElementNum[taskIndex] >= numberNeed);
 		}
-		if (!flag)
+		if (!isTaskDone)
 		{
 			Vector2 uiPos = GUtils.GetUiPos(base.transform.position);
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ladybirdp);
-			gameObject.transform.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, true);
-			gameObject.transform.localPosition = uiPos;
-			gameObject.GetComponent<LadyBirdUi>().UiElementDoAnimate(num, 1, this.typeIndex);
+			GameObject ladybirdUi = UnityEngine.Object.Instantiate<GameObject>(this.ladybirdp);
+			ladybirdUi.transform.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, true);
+			ladybirdUi.transform.localPosition = uiPos;
+			ladybirdUi.GetComponent<LadyBirdUi>().UiElementDoAnimate(taskIndex, 1, this.typeIndex);
 		}
 		UnityEngine.Object.Destroy(base.gameObject);
 	}

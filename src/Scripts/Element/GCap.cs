@@ -25,8 +25,8 @@ public class GCap : GIElement
 
 	private void setNumPic()
 	{
-		SpriteRenderer component = this.numObj.GetComponent<SpriteRenderer>();
-		component.sprite = this.numSprite[this.life - 1];
+		SpriteRenderer spr = this.numObj.GetComponent<SpriteRenderer>();
+		spr.sprite = this.numSprite[this.life - 1];
 	}
 
 	public override void TouchMoveProcess(GIElement element, GSeatPass dir, int cRow, int cColumn)
@@ -42,12 +42,12 @@ public class GCap : GIElement
 			MgrGame.Instance.exchangeTouch = element;
 			MgrGame.Instance.exchangeTo = moveTouchElement;
 			GIElement gielement = element;
-			bool flag = this.moveBombProcess(moveTouchElement, gielement);
-			if (!flag)
+			bool moveBomb = this.moveBombProcess(moveTouchElement, gielement);
+			if (!moveBomb)
 			{
 				moveTouchElement.BombLevelUp();
 			}
-			base.ChangeElemProcess(moveTouchElement, gielement, flag, dir);
+			base.ChangeElemProcess(moveTouchElement, gielement, moveBomb, dir);
 			MgrGame.Instance.BeginVanish();
 		}
 	}

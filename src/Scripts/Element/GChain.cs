@@ -12,8 +12,8 @@ public class GChain : GIElement
 		this.transed = false;
 		if (this.life == 1)
 		{
-			GameObject gameObject = base.transform.Find("child").gameObject;
-			UnityEngine.Object.Destroy(gameObject);
+			GameObject child = base.transform.Find("child").gameObject;
+			UnityEngine.Object.Destroy(child);
 		}
 		this.singleScore = 200;
 	}
@@ -40,8 +40,8 @@ public class GChain : GIElement
 		}
 		else
 		{
-			GameObject gameObject = base.transform.Find("child").gameObject;
-			UnityEngine.Object.Destroy(gameObject);
+			GameObject child = base.transform.Find("child").gameObject;
+			UnityEngine.Object.Destroy(child);
 		}
 	}
 
@@ -68,8 +68,8 @@ public class GChain : GIElement
 		this.animatorCtrl.PlayAnimation("tielian", "animation/tielian");
 		if (this.life == 2)
 		{
-			GameObject gameObject = base.transform.Find("child").gameObject;
-			gameObject.GetComponent<ElementAniCtrl>().PlayAnimation("tielian", "animation/tielian");
+			GameObject child = base.transform.Find("child").gameObject;
+			child.GetComponent<ElementAniCtrl>().PlayAnimation("tielian", "animation/tielian");
 		}
 	}
 }
