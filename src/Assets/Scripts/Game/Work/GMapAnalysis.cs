@@ -178,15 +178,15 @@ public class GMapReset
                 if(element1 != null && !element1.isBrokenFrozen) {
 
                     GIElement element2 = null;
-                    int randonRowa = 0;
-                    int randonRowb = 0;
+                    int randomRow = 0;
+                    int randomColumn = 0;
                     int times = 0;
                     while(element2 == null) {
-                        randonRowa = Random.Range(0, 10);
-                        randonRowb = Random.Range(0, 9);
+                        randomRow = Random.Range(0, 10);
+                        randomColumn = Random.Range(0, 9);
 
-                        if(randonRowa != a && randonRowb != b) {
-                            element2 = GetChangeElement(randonRowa, randonRowb);
+                        if(randomRow != a && randomColumn != b) {
+                            element2 = GetChangeElement(randomRow, randomColumn);
                         }
                         times++;
                         if (times >= 500) {
@@ -201,7 +201,7 @@ public class GMapReset
                     element2.DeleteElement();
                     element1.DeleteElement();
                     MgrGame.Instance.AddGElement(a, b, element2);
-                    MgrGame.Instance.AddGElement(randonRowa, randonRowb, element1);
+                    MgrGame.Instance.AddGElement(randomRow, randomColumn, element1);
 
                     GMapAnalysis.Instance.DoAnalysis(3);
                     List<List<GIElement>> vanishElement= GMapAnalysis.Instance.GetVanishElementByNum(3);
@@ -209,11 +209,11 @@ public class GMapReset
                         element2.DeleteElement();
                         element1.DeleteElement();
                         MgrGame.Instance.AddGElement(a, b, element1);
-                        MgrGame.Instance.AddGElement(randonRowa, randonRowb, element2);
+                        MgrGame.Instance.AddGElement(randomRow, randomColumn, element2);
                     }
                     else {
                         element2.BrokenFrozenMove(a, b, speed);
-                        element1.BrokenFrozenMove(randonRowa, randonRowb, speed);
+                        element1.BrokenFrozenMove(randomRow, randomColumn, speed);
                         isReset = true;
                     }
                 }
@@ -258,9 +258,9 @@ public class GMapReset
             int needNum = enough - mostNum;
         int tries = 0;
         while (needNum > 0 && tries++ < 1000) {
-            int randonRowa = Random.Range(0, 10);
-            int randonRowb = Random.Range(0, 9);
-            GIElement element1 = GetChangeElement(randonRowa, randonRowb);
+            int randomRow = Random.Range(0, 10);
+            int randomColumn = Random.Range(0, 9);
+            GIElement element1 = GetChangeElement(randomRow, randomColumn);
             if (element1 != null && !element1.isLock && element1.gElement != null) {
                 int oldIndex = element1.gElement.typeIndex;
                 if (oldIndex != mostIndex) {
@@ -657,22 +657,22 @@ public class GVanishMagicBottle : GIVanish
 {
     public override bool Vanish()
     {
-        bool isVangoudId = false;
+        bool isVanished = false;
         for (int r = 0; r < 10; r++) {
             for (int c = 0; c < 9; c++) {
                 List<GIElement> eList = MgrGame.Instance.elements[r][c];
                 if (eList != null && eList.Count > 0 && eList[0].isBomb && eList[0].transform.GetComponent<GBombs>().typeIndex > 1 && eList[0].transform.GetComponent<GBombs>().isbombing) {
                     eList[0].transform.GetComponent<GBombs>().BombProcess();
-                    isVangoudId = true;
+                    isVanished = true;
                 }
             }
         }
-        if (isVangoudId) {
+        if (isVanished) {
             MgrGame.Instance.isElementVanished = true;
             MgrGame.Instance.exchangeTouch = null;
             MgrGame.Instance.exchangeTo = null;
         }
-        return isVangoudId;
+        return isVanished;
     }
 }
 
