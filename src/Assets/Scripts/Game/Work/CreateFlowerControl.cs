@@ -63,26 +63,24 @@ public class CreateFlowerControl : MonoBehaviour
         Vector3 pos = MgrGame.Instance.seats[r][c].position;
         GameObject elemLayerObj = GameObject.Find("elementLayer");
 
-        GameObject oYes = GameObject.Instantiate(flowerP);
-        oYes.transform.position = pos;
-        oYes.transform.parent = elemLayerObj.transform;
-        oYes.GetComponent<GElement>().InitElement(5);
+        GameObject flowerObj = GameObject.Instantiate(flowerP);
+        flowerObj.transform.position = pos;
+        flowerObj.transform.parent = elemLayerObj.transform;
+        flowerObj.GetComponent<GElement>().InitElement(5);
 
         if (eList.Count > 0) {
-            GIElement element10 = eList[0];
+            GIElement oldElement = eList[0];
 
-            element10.DeleteElement();
+            oldElement.DeleteElement();
 
-            GameObject.Destroy(element10.gameObject);
+            GameObject.Destroy(oldElement.gameObject);
         }
 
-        this.element = oYes.GetComponent<GIElement>();
+        this.element = flowerObj.GetComponent<GIElement>();
         MgrGame.Instance.AddGElement(r, c, element);
-        oYes.gameObject.GetComponent<SpriteRenderer>().enabled = false;
+        flowerObj.gameObject.GetComponent<SpriteRenderer>().enabled = false;
 
-        float a1 = 0.3f;
-
-        GAniMoveTo ani = new GAniMoveTo(r,c,this.gameObject, a1);
+        GAniMoveTo ani = new GAniMoveTo(r,c,this.gameObject, 0.3f);
         ani.execute(this.gameObject, "MoveToDone");
     }
 
@@ -122,9 +120,9 @@ public class CreateFlowerControl : MonoBehaviour
         }
     }
 
-    void RunSpineAnimation(SkeletonAnimation deerAnim, string animation)
+    void RunSpineAnimation(SkeletonAnimation spineAnim, string animation)
     {
-        deerAnim.state.ClearTracks();
-        deerAnim.skeleton.SetToSetupPose();
-        deerAnim.state.SetAnimation(0, animation, false);    }
+        spineAnim.state.ClearTracks();
+        spineAnim.skeleton.SetToSetupPose();
+        spineAnim.state.SetAnimation(0, animation, false);    }
 }
