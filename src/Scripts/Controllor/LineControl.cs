@@ -192,12 +192,12 @@ public class LineControl : MonoBehaviour {
 			return;
 		}
 
-		GIElement name = gList [0];
+		GIElement cellElement = gList [0];
 		if (gList [0].GetComponent<GWall> () != null && gList.Count > 1 && gList [1]) {
 			if (gList [1].GetComponent<GChain> () != null
 				|| (gList [1].GetComponent<GWoodIceSoil> () != null
 					&& gList [1].GetComponent<GWoodIceSoil> ().type == 1)) {
-				name = gList [1];
+				cellElement = gList [1];
 			}
 		}
 		GIElement moveEle = GUtils.AddBombAnimation (linkElement, 0,true);
@@ -208,10 +208,10 @@ public class LineControl : MonoBehaviour {
 			linkElement.DeleteElement ();
 			linkElement.animatorCtrl.PlayAnimation ("vanish", "animation/Vanish");
 		}
-		if (linkElement != name) {
-			if (name.vanished) {
-				name.DeleteElement ();
-				GameObject.Destroy (name.gameObject);
+		if (linkElement != cellElement) {
+			if (cellElement.vanished) {
+				cellElement.DeleteElement ();
+				GameObject.Destroy (cellElement.gameObject);
 			}
 		}
 

@@ -18,7 +18,7 @@ public class SpinePoolMgr : MonoBehaviour {
 		return -1;
 	}
 
-	bool GetIndex (string path) {
+	bool IsLevelSpine (string path) {
 		for (int i = 0; i < MgrGame.Instance.levelElementSpines.Count; i++) {
 			if (MgrGame.Instance.levelElementSpines [i] == path) {
 				return true;
@@ -31,8 +31,7 @@ public class SpinePoolMgr : MonoBehaviour {
 	{
 		pools = new List<GameObject>[capacities.Length];
 		for (int j = 0; j < spinePath.Length; j++) {
-			bool index = GetIndex (spinePath [j]);
-			if (!index) {
+			if (!IsLevelSpine (spinePath [j])) {
 				capacities [j] = 0;
 			}
 		}
