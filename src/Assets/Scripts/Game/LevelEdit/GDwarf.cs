@@ -161,27 +161,27 @@ public class GDwarf : GIElement
             taskType = 1;
             taskNum = SaUIMgr.Current.lBaseData.taskNeedNum2;
         }
-        int dwarf = 0;
+        int animateId = 0;
       
         Vector3 elepos = this.gameObject.transform.position;
         
-        Vector2 v45 = GUtils.GetUiPos(elepos);
-        GameObject obj2 = MgrGame.Instance.collectPool.GetObject();
-        RectTransform rCast2 = obj2.GetComponent<RectTransform>();
-        rCast2.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, false);
-        rCast2.anchoredPosition = v45;
-        obj2.GetComponent<ElememtUi>().InitUiToothElementPic(this.collectPicIndex, this.collectIndex);
+        Vector2 uiPos = GUtils.GetUiPos(elepos);
+        GameObject uiObj = MgrGame.Instance.collectPool.GetObject();
+        RectTransform rect = uiObj.GetComponent<RectTransform>();
+        rect.SetParent(MrgGameTask.Instance.taskbg.rectTransform.parent, false);
+        rect.anchoredPosition = uiPos;
+        uiObj.GetComponent<ElememtUi>().InitUiToothElementPic(this.collectPicIndex, this.collectIndex);
         if (isShow && taskType >= 0 && MrgGameTask.Instance.getTaskElementNum[taskType] < taskNum)
         {
-            dwarf = 1;
+            animateId = 1;
         }
         else
         {
-            dwarf = 0;
+            animateId = 0;
             // it only scales away: its collect animation ends here
             MgrGame.Instance.RemoveCollectAnimate();
         }
-        obj2.GetComponent<ElememtUi>().UiElementDoAnimate(taskType, dwarf);
+        uiObj.GetComponent<ElememtUi>().UiElementDoAnimate(taskType, animateId);
         
         //Destroy
         Destroy(this.gameObject);

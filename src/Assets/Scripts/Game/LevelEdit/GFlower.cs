@@ -48,8 +48,8 @@ public class GFlower : GIElement
         {
             string prefPath = "BaseElementSpine/" + "cFlower";
             string animateName = "basket_hua_1";
-            UnityEngine.Object material = Resources.Load(prefPath, typeof(GameObject)); 
-            GameObject obj = (GameObject)GameObject.Instantiate(material);
+            UnityEngine.Object prefab = Resources.Load(prefPath, typeof(GameObject)); 
+            GameObject obj = (GameObject)GameObject.Instantiate(prefab);
             obj.transform.position = elementpos;
             obj.transform.parent = controlLayer.transform;
 

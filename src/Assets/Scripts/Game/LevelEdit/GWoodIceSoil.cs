@@ -68,8 +68,8 @@ public class GWoodIceSoil : GIElement
             string animateName = "element_peanut_s_1_idle";
             if (this.life == 1)
                 animateName = "element_peanut_s_2_idle";
-            UnityEngine.Object material = Resources.Load(prefPath, typeof(GameObject));
-            GameObject obj = (GameObject)GameObject.Instantiate(material);
+            UnityEngine.Object prefab = Resources.Load(prefPath, typeof(GameObject));
+            GameObject obj = (GameObject)GameObject.Instantiate(prefab);
 
             obj.transform.position = this.transform.position;
             obj.transform.parent = base.transform;
