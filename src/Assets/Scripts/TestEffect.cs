@@ -18,7 +18,7 @@ public class TestEffect : MonoBehaviour {
 	}
 	
 	GameObject CreateGameObject(GameObject objectP) {
-		GameObject obj = (GameObject)Instantiate(objectP);
+		GameObject obj = Instantiate(objectP);
 		obj.transform.position = Vector3.zero;
 		obj.transform.parent = transform;
 		return obj;
@@ -30,7 +30,7 @@ public class TestEffect : MonoBehaviour {
 		
 		int typeIndex = Random.Range(0,6);
 		for(int i = 0; i < effTran.childCount; ++i) {
-			GameObject child = ((Transform)effTran.GetChild (i)).gameObject;
+			GameObject child = effTran.GetChild (i).gameObject;
 			if (child.name == "E_bomb_candy_D") {
 				child.GetComponent<Renderer>().material.mainTexture = materialD[typeIndex];
 			}

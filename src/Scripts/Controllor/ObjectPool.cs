@@ -20,7 +20,7 @@ public class ObjectPool : MonoBehaviour
                 return go;
             }
         }
-        GameObject obj = (GameObject)Instantiate(prefab);
+        GameObject obj = Instantiate(prefab);
         obj.SetActive(true);
         return obj;
     }

@@ -32,7 +32,7 @@ public class ObjectPools : MonoBehaviour
         }
         if (go == null)
         {
-            go = (GameObject)Instantiate(prefabs[kind]);
+            go = Instantiate(prefabs[kind]);
         }
         PoolIndex pi = go.GetComponent<PoolIndex>();
         if (pi == null)

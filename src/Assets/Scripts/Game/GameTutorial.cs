@@ -289,28 +289,28 @@ public class GameTutorial : SaDialog {
 		
 		GameObject mCanvas = GameObject.Find("Canvas");
 
-        GameObject semiBlacks = GameObject.Instantiate(prefabSemiBlacks) as GameObject;
+        GameObject semiBlacks = GameObject.Instantiate(prefabSemiBlacks);
 		semiBlacks.transform.SetParent(mCanvas.transform, false);
 
-        GameObject semiBlackT = GameObject.Instantiate(prefabSemiBlackT) as GameObject;
+        GameObject semiBlackT = GameObject.Instantiate(prefabSemiBlackT);
 		semiBlackT.transform.SetParent(semiBlacks.transform, false);
 		semiBlackT.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(
 			RectTransform.Axis.Vertical, topOffset);
 
 
-        GameObject semiBlackB = GameObject.Instantiate(prefabSemiBlackB) as GameObject;
+        GameObject semiBlackB = GameObject.Instantiate(prefabSemiBlackB);
 		semiBlackB.transform.SetParent(semiBlacks.transform, false);
 		semiBlackB.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(
 			RectTransform.Axis.Vertical, bottomOffset);
 
-        GameObject semiBlackL = GameObject.Instantiate(prefabSemiBlackL) as GameObject;
+        GameObject semiBlackL = GameObject.Instantiate(prefabSemiBlackL);
 		semiBlackL.transform.SetParent(semiBlacks.transform, false);
 		RectTransform rectL = semiBlackL.GetComponent<RectTransform>();
 		rectL.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, leftOffset);
 		rectL.offsetMin = new Vector2(rectL.offsetMin.x, bottomOffset);
 		rectL.offsetMax = new Vector2(rectL.offsetMax.x, -topOffset);
 
-        GameObject semiBlackR = GameObject.Instantiate(prefabSemiBlackR) as GameObject;
+        GameObject semiBlackR = GameObject.Instantiate(prefabSemiBlackR);
 		semiBlackR.transform.SetParent(semiBlacks.transform, false);
 		RectTransform rectR = semiBlackR.GetComponent<RectTransform>();
 		rectR.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, rightOffset);

@@ -25,7 +25,7 @@ public class GColorBox : GIElement
     private void setElePic()
     {
         SpriteRenderer spr = base.gameObject.GetComponent<SpriteRenderer>();
-        spr.sprite = eleSprite[(int)(this.life-1)];
+        spr.sprite = eleSprite[this.life-1];
     }
 
     private void ColorBoxLifeUpdate(GIElement element)

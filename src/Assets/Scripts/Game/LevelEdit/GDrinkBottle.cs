@@ -69,7 +69,7 @@ public class GDrinkBottle : GIElement
         MgrGame.Instance.exchangeTouch = element;
         MgrGame.Instance.exchangeTo = moveTo;
 
-        GIElement elem = element as GIElement;
+        GIElement elem = element;
         bool moveBomb = moveBombProcess(moveTo, elem);
 
         ChangeElemProcess(moveTo, elem, moveBomb, dir);

@@ -52,7 +52,7 @@ public class GElement : GIElement
 		this.animatorCtrl.PlayAnimation("Idle", "animation/Idle");
         if (spr != null && spr.sprite != null)
         {
-            spr.sprite = eleSprite[(int)typeIndex];
+            spr.sprite = eleSprite[typeIndex];
         }
         else
         {
@@ -144,7 +144,7 @@ public class GElement : GIElement
 		{
 			moveTo.milk.isChange = true;
 		}
-		GIElement elem = element as GIElement;
+		GIElement elem = element;
 		bool moveBomb = moveBombProcess(moveTo,elem);
 
 		if (!moveBomb) {

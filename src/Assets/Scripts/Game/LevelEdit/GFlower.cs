@@ -34,9 +34,8 @@ public class GFlower : GIElement
     {
         if (life>2)
             return;
-        int lifenum = (int)(life);
         SpriteRenderer spr = base.gameObject.GetComponent<SpriteRenderer>();
-        spr.sprite = eleSprite[lifenum];
+        spr.sprite = eleSprite[life];
     }
 
     public void CreateFlower()

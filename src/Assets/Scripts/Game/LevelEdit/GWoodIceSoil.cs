@@ -48,7 +48,7 @@ public class GWoodIceSoil : GIElement
 
     void setElePic()
     {
-        int spridx = (int)(life - 1);
+        int spridx = life - 1;
         SpriteRenderer spr = base.gameObject.GetComponent<SpriteRenderer>();
         spr.sprite = eleSprite[spridx];
 

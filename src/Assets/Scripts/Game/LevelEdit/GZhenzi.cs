@@ -56,7 +56,7 @@ public class GZhenzi : GIElement
          }
          MgrGame.Instance.exchangeTouch = element;
          MgrGame.Instance.exchangeTo = moveTo;
-         GIElement elem = element as GIElement;
+         GIElement elem = element;
          bool moveBomb = moveBombProcess(moveTo, elem);
 
          if (!moveBomb)
