@@ -34,7 +34,7 @@ public static partial class Views
         // Local position of the cell in the level (MgrGame.InitBasePos).
         public Vector3 Pos
         {
-            get { return new Vector3(-2.56f + 0.64f * column, 3.2f - 0.64f * row, 0); }
+            get { return new Vector3(-2.56f + GData.eleLength * column, 3.2f - GData.eleLength * row, 0); }
         }
 
         // An element object placed on this cell.
@@ -49,7 +49,7 @@ public static partial class Views
     public class LevelLayout
     {
         public Dictionary<string, string[]> keys = new Dictionary<string, string[]>();
-        public string[][] grid = new string[10][];
+        public string[][] grid = new string[GData.rows][];
         public List<string[]> tutorial = new List<string[]>();
         public List<Transform> fill = new List<Transform>();
         // The level root: codes of elements that need rule components or layers of their own add them here.
@@ -200,9 +200,9 @@ public static partial class Views
         Go("maskLayer", root.transform);
         Go("boundaryLayer", root.transform);
         Dictionary<string, LevelCell> cells = new Dictionary<string, LevelCell>();
-        for (int r = 0; r < 10; r++)
+        for (int r = 0; r < GData.rows; r++)
         {
-            for (int c = 0; c < 9; c++)
+            for (int c = 0; c < GData.columns; c++)
             {
                 string code = layout.grid[r][c];
                 if (code == "-")
@@ -226,9 +226,9 @@ public static partial class Views
         }
         if (layout.fill.Count == 0)
         {
-            for (int c = 0; c < 9; c++)
+            for (int c = 0; c < GData.columns; c++)
             {
-                for (int r = 0; r < 10; r++)
+                for (int r = 0; r < GData.rows; r++)
                 {
                     if (cells.TryGetValue(r + "," + c, out LevelCell top))
                     {

@@ -155,11 +155,11 @@ public class GBombs : GElement
 	public void NormalBombProcess()
 	{
 		this.vanishList.Clear();
-		float radius = (float)(this.typeIndex + 1) * 0.64f + 0.1f;
+		float radius = (float)(this.typeIndex + 1) * GData.eleLength + 0.1f;
 		int serialNum = 0;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < GData.rows; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < GData.columns; j++)
 			{
 				List<GIElement> list = MgrGame.Instance.elements[i][j];
 				if (list != null && list.Count > 0)
@@ -236,9 +236,9 @@ public class GBombs : GElement
 	{
 		this.vanishList.Clear();
 		int serialNum = 0;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < GData.rows; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < GData.columns; j++)
 			{
 				if (i == this.row || j == this.column)
 				{
@@ -303,9 +303,9 @@ public class GBombs : GElement
 	{
 		this.vanishList.Clear();
 		int typeIndex = this.changeEle.gElement.typeIndex;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < GData.rows; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < GData.columns; j++)
 			{
 				Transform seat = MgrGame.Instance.seats[i][j];
 				if (seat != null)
@@ -372,9 +372,9 @@ public class GBombs : GElement
 		if (this.isTouchMagicBottle)
 		{
 			MgrGame.Instance.magicBottleBombs = new List<GBombs>();
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < GData.rows; i++)
 			{
-				for (int j = 0; j < 9; j++)
+				for (int j = 0; j < GData.columns; j++)
 				{
 					Transform seat = MgrGame.Instance.seats[i][j];
 					if (seat != null)
@@ -415,13 +415,13 @@ public class GBombs : GElement
 
 	private void AddNormalBombEffect()
 	{
-		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[3], null, 1f);
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundBomb1], null, 1f);
 		this.CreatEffectBasePerfabIndex(0);
 	}
 
 	private void AddCrossBombEffect()
 	{
-		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[4], null, 1f);
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundBomb2], null, 1f);
 		this.CreatEffectBasePerfabIndex(1).GetComponentInChildren<CrossBombAniCtrl>().InitCtrl(this);
 	}
 
@@ -430,7 +430,7 @@ public class GBombs : GElement
 		GameObject effect = MgrGame.Instance.bombEffectPools.GetObject(8);
 		effect.transform.position = base.transform.position;
 		effect.transform.parent = base.transform.parent.transform;
-		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[7], null, 1f);
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundMagicBomb], null, 1f);
 		MgrGame.Instance.DFAKCtrl = effect.GetComponentInChildren<DoubleFAKBombCtrl>();
 		MgrGame.Instance.DFAKCtrl.InitCtrl(this);
 		this.changeEle.DeleteElement();
@@ -458,7 +458,7 @@ public class GBombs : GElement
 		{
 			pIndex2 = 7;
 		}
-		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[5], null, 1f);
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundBomb3], null, 1f);
 		this.maxDis = 0f;
 		for (int i = 0; i < this.vanishList.Count; i++)
 		{
@@ -535,7 +535,7 @@ public class GBombs : GElement
 
 	public void DoMoveAfterResultCreateBomb(Vector3 pos, string oncomplete)
 	{
-		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[23], null, 1f);
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundEndCreateBombFly], null, 1f);
 		new GAniMoveToPos(pos, base.gameObject, 0.3f, "easeInCubic").execute(base.gameObject, oncomplete);
 	}
 

@@ -88,7 +88,7 @@ public class GButterfly : GElement
 		else
 		{
 			Vector3 position = base.transform.position;
-			Vector3 toPos = new Vector3(position.x, position.y + 0.64f, position.z);
+			Vector3 toPos = new Vector3(position.x, position.y + GData.eleLength, position.z);
 			float time2 = 0.3f;
 			iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
 			{
@@ -174,12 +174,12 @@ public class GButterfly : GElement
 
 	public override int GetTaskId()
 	{
-		return 13;
+		return GData.ButterflyTaskID;
 	}
 
 	public override int GetTaskUiIconId()
 	{
-		return 16 + this.typeIndex;
+		return GData.ButterflyTaskID_UI + this.typeIndex;
 	}
 
 	private void Update()

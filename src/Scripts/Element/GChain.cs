@@ -29,7 +29,7 @@ public class GChain : GIElement
 		{
 			return;
 		}
-		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[9], null, 1f);
+		SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundLockBroken], null, 1f);
 		string resPath = "ActionPrefab/E_tielian";
 		base.AddLifeChangeAnimation(resPath, this);
 		this.life--;

@@ -116,7 +116,7 @@ public class GameTutorial : SaDialog {
         GDwarf g = GUtils.DwarfTutorial(drgonHorseRow, drgonHorseColumn);
         if (g != null)
         {
-            g.GetComponent<Renderer>().sortingOrder += 82;
+            g.GetComponent<Renderer>().sortingOrder += GData.orderAdd;
             drgonHorse = g;
         }
     }
@@ -132,9 +132,9 @@ public class GameTutorial : SaDialog {
                 {
                     Transform doorTr = door.transform.GetChild(i);
                     Transform toDoor = doorTr.GetComponent<GTrDoor>().to;
-                    toDoor.GetComponent<Renderer>().sortingOrder -= 82;
+                    toDoor.GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                     Transform fromDoor = doorTr.GetComponent<GTrDoor>().from;
-                    fromDoor.GetComponent<Renderer>().sortingOrder -= 82;
+                    fromDoor.GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                 }
             }
         }
@@ -155,7 +155,7 @@ public class GameTutorial : SaDialog {
             {
                 if (eList[j].isBomb)
                 {
-                    eList[j].GetComponent<Renderer>().sortingOrder -= 82;
+                    eList[j].GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                 }
                 else
                 {
@@ -164,13 +164,13 @@ public class GameTutorial : SaDialog {
                     {
                         if (eList[j].GetComponent<GButterfly>() != null)
                         {
-                            eList[j].GetComponent<Renderer>().sortingOrder -= 82;
-                            eList[j].transform.Find("jiakeL/chong1_2").GetComponent<Renderer>().sortingOrder -= 82;
-                            eList[j].transform.Find("jiakeR/chong1_2").GetComponent<Renderer>().sortingOrder -= 82;
+                            eList[j].GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
+                            eList[j].transform.Find("jiakeL/chong1_2").GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
+                            eList[j].transform.Find("jiakeR/chong1_2").GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                         }
                         else
                         {
-                            tutorialE.candy.GetComponent<Renderer>().sortingOrder -= 82;
+                            tutorialE.candy.GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                         }
 
                     }
@@ -181,11 +181,11 @@ public class GameTutorial : SaDialog {
                             if(eList[j].GetComponent<GZhenzi>() != null)
                             {
                                 SpriteRenderer spRender = eList[j].GetComponentInChildren<SpriteRenderer>();
-                                spRender.sortingOrder -= 82;
+                                spRender.sortingOrder -= GData.orderAdd;
                             }
                             else
                             {
-                                eList[j].GetComponent<Renderer>().sortingOrder -= 82;
+                                eList[j].GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                             }
                             
                         }
@@ -198,7 +198,7 @@ public class GameTutorial : SaDialog {
                     Transform child = eList[j].transform.GetChild(k);
                     if (child.GetComponent<Renderer>())
                     {
-                        child.GetComponent<Renderer>().sortingOrder -= 82;
+                        child.GetComponent<Renderer>().sortingOrder -= GData.orderAdd;
                     }
                 }
             }
@@ -212,7 +212,7 @@ public class GameTutorial : SaDialog {
         if (drgonHorse != null)
         {
             Renderer dwarfSp = drgonHorse.transform.GetComponent<Renderer>();
-            dwarfSp.sortingOrder -= 82;
+            dwarfSp.sortingOrder -= GData.orderAdd;
         }
 
 

@@ -62,7 +62,7 @@ public class GColorBox : GIElement
     public override int GetTaskId()
     {
         if (this.cType == 1)
-            return 12;
+            return GData.ColorBoxTaskID;
         return base.GetTaskId();
     }
 
@@ -70,7 +70,7 @@ public class GColorBox : GIElement
     {
         if (this.cType == 1)
         {
-            return 11 + this.cIndex;
+            return GData.ColorBoxTaskID_UI + this.cIndex;
         }
         return base.GetTaskUiIconId();
     }

@@ -79,7 +79,7 @@ public class GDrinkBottle : GIElement
 
     public override int GetTaskId()
     {
-        return 8;
+        return GData.DrinkTaskID;
     }
 
     public override int GetTaskUiIconId()

@@ -100,7 +100,7 @@ public class GDwarf : GIElement
         }
         if (isExpose)
         {
-            SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[12], null, 1f);
+            SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundShowTeeth], null, 1f);
             MgrGame.Instance.dwarfList.Remove(this.transform.GetComponent<GDwarf>());
             DeleteElement();
             DwarfOutProcess();
@@ -109,7 +109,7 @@ public class GDwarf : GIElement
 
     public override int GetTaskId()
     {
-        return 9;
+        return GData.DwarfTaskID;
     }
 
     public override int GetTaskUiIconId()
@@ -173,11 +173,11 @@ public class GDwarf : GIElement
         uiObj.GetComponent<ElememtUi>().InitUiToothElementPic(this.collectPicIndex, this.collectIndex);
         if (isShow && taskType >= 0 && MrgGameTask.Instance.getTaskElementNum[taskType] < taskNum)
         {
-            animateId = 1;
+            animateId = (int)GameDefine.AnimateAction.MoveTo;
         }
         else
         {
-            animateId = 0;
+            animateId = (int)GameDefine.AnimateAction.ScaleTo;
             // it only scales away: its collect animation ends here
             MgrGame.Instance.RemoveCollectAnimate();
         }

@@ -42,12 +42,12 @@ public class GHoney : GIElement
 
     public override int GetTaskId()
     {
-        return 14;
+        return GData.HoneyTaskID;
     }
 
     public override int GetTaskUiIconId()
     {
-        return 21;
+        return GData.HoneyTaskID_UI;
     }
 
 }

@@ -118,11 +118,11 @@ public class GWoodIceSoil : GIElement
 
         if (type == 0)
         {
-            SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[10], null, 1f);
+            SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundWoodBroken], null, 1f);
         }
         else if (type == 1)
         {
-            SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[8], null, 1f);
+            SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundIceBroken], null, 1f);
         }
     }
 
@@ -206,7 +206,7 @@ public class GWoodIceSoil : GIElement
     {
         if (this.type == 3)
         {
-            return 10;
+            return GData.GreenStoneTaskID;
         }
         return base.GetTaskId();
     }

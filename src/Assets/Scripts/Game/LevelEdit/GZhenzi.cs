@@ -69,7 +69,7 @@ public class GZhenzi : GIElement
 
      public override int GetTaskId()
      {
-         return 7;
+         return GData.ZhenZiTaskID;
      }
 
      public override int GetTaskUiIconId()

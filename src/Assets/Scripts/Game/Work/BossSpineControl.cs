@@ -41,10 +41,10 @@ public class BossSpineControl : MonoBehaviour
             BossAnimationDone();
         };
         bossRestTimeDis = UnityEngine.Random.Range(3, 5)/1f;
-        if (SaUIMgr.Current.lBaseData.taskId1 == 8) {
+        if (SaUIMgr.Current.lBaseData.taskId1 == GData.DrinkTaskID) {
             totolBlood = MrgGameTask.Instance.needNum[0] * bloodPlus;
         }
-        else if(SaUIMgr.Current.lBaseData.taskId2 == 8) {
+        else if(SaUIMgr.Current.lBaseData.taskId2 == GData.DrinkTaskID) {
             totolBlood = MrgGameTask.Instance.needNum[1] * bloodPlus;
         }
 

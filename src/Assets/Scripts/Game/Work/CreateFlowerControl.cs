@@ -40,8 +40,8 @@ public class CreateFlowerControl : MonoBehaviour
                 MoveToDone();
                 return;
             }
-            r = Random.Range(0, 10);
-            c = Random.Range(0, 9);
+            r = Random.Range(0, GData.rows);
+            c = Random.Range(0, GData.columns);
             Transform seat = MgrGame.Instance.seats[r][c];
 
             bool isOpen = GUtils.IsCanFillInPos(r, c);

@@ -63,7 +63,7 @@ public class GMapReset
             if (bDown)
             {
                 r = row + w;
-                if (r < 10)
+                if (r < GData.rows)
                 {
                     GIElement el1 = GUtils.chenckElemCanAddVanisList(element, r, column);
                     if (el1 == null)
@@ -105,7 +105,7 @@ public class GMapReset
             if (bRight)
             {
                 c = column + w;
-                if (c < 9)
+                if (c < GData.columns)
                 {
                     GIElement el = GUtils.chenckElemCanAddVanisList(element, row, c);
                     if (el == null)
@@ -172,8 +172,8 @@ public class GMapReset
     {
         bool isReset = false;
 
-        for (int a=0;a<10;a++) {
-            for(int b=0;b<9;b++) {
+        for (int a=0;a<GData.rows;a++) {
+            for(int b=0;b<GData.columns;b++) {
                 GIElement element1 = GetChangeElement(a, b);
                 if(element1 != null && !element1.isBrokenFrozen) {
 
@@ -182,8 +182,8 @@ public class GMapReset
                     int randomColumn = 0;
                     int times = 0;
                     while(element2 == null) {
-                        randomRow = Random.Range(0, 10);
-                        randomColumn = Random.Range(0, 9);
+                        randomRow = Random.Range(0, GData.rows);
+                        randomColumn = Random.Range(0, GData.columns);
 
                         if(randomRow != a && randomColumn != b) {
                             element2 = GetChangeElement(randomRow, randomColumn);
@@ -225,8 +225,8 @@ public class GMapReset
     public void CountAndSetElementNumBeforeRandom()
     {
         int[] indexNum = new int[8];
-        for (int a = 0; a < 10; a++) {
-            for (int b = 0; b < 9; b++) {
+        for (int a = 0; a < GData.rows; a++) {
+            for (int b = 0; b < GData.columns; b++) {
                 GIElement element1 = GetChangeElement(a, b);
                 if (element1 != null && !element1.isLock && element1.gElement != null) {
                     indexNum[element1.gElement.typeIndex]++;
@@ -258,8 +258,8 @@ public class GMapReset
             int needNum = enough - mostNum;
         int tries = 0;
         while (needNum > 0 && tries++ < 1000) {
-            int randomRow = Random.Range(0, 10);
-            int randomColumn = Random.Range(0, 9);
+            int randomRow = Random.Range(0, GData.rows);
+            int randomColumn = Random.Range(0, GData.columns);
             GIElement element1 = GetChangeElement(randomRow, randomColumn);
             if (element1 != null && !element1.isLock && element1.gElement != null) {
                 int oldIndex = element1.gElement.typeIndex;
@@ -282,8 +282,8 @@ public class GMapReset
 
     public void ResetAllElementChangeStatus()
     {
-        for(int a=0;a<10;a++) {
-            for(int b=0;b<9;b++) {
+        for(int a=0;a<GData.rows;a++) {
+            for(int b=0;b<GData.columns;b++) {
                 GIElement element1 = GetChangeElement(a,b);
                 if (element1 != null ) {
                     if (element1.gElement != null && element1.isBrokenFrozen) {
@@ -328,9 +328,9 @@ public class GMapAnalysis
 
     private void CopyData(out List<GIElement>[,] mapElement)
     {
-        mapElement = new List<GIElement>[10, 9];
-        for (int a = 0; a < 10; a++) {
-            for (int b = 0; b < 9; b++) {
+        mapElement = new List<GIElement>[GData.rows, GData.columns];
+        for (int a = 0; a < GData.rows; a++) {
+            for (int b = 0; b < GData.columns; b++) {
                 mapElement[a,b] = new List<GIElement>();
                 mapElement[a, b]=MgrGame.Instance.elements[a][b];
             }
@@ -344,8 +344,8 @@ public class GMapAnalysis
         List<GIElement>[,]  mapElement;
         CopyData(out mapElement);
 
-        for (int a = 0; a < 10; a++) {
-            for (int b = 0; b < 9; b++) {
+        for (int a = 0; a < GData.rows; a++) {
+            for (int b = 0; b < GData.columns; b++) {
                 List<GIElement> eList = mapElement[a, b];
                 if (eList != null && eList.Count > 0) {
 
@@ -520,7 +520,7 @@ public class GMapAnalysis
             if (bRight)
             {
                 r = element.column + w;
-                if (r < 9)
+                if (r < GData.columns)
                 {
                     GIElement el1 = GUtils.chenckElemCanAddVanisList(element2, element.row, r);
                     if (el1 == null)
@@ -588,7 +588,7 @@ public class GMapAnalysis
             if (bDown)
             {
                 r = element.row + w;
-                if (r < 10)
+                if (r < GData.rows)
                 {
                     GIElement el1 = GUtils.chenckElemCanAddVanisList(element2, r, element.column);
                     if (el1 == null)
@@ -619,8 +619,8 @@ public class GVanishBomb : GIVanish
     public override bool Vanish()
     {
         bool hasExc = false;
-        for (int r = 0; r < 10; r++) {
-            for (int c = 0; c < 9; c++) {
+        for (int r = 0; r < GData.rows; r++) {
+            for (int c = 0; c < GData.columns; c++) {
                 List<GIElement> eList = MgrGame.Instance.elements[r][c];
                 if (eList != null && eList.Count >0 && eList[0].isBomb && eList[0].transform.GetComponent<GBombs>().typeIndex < 2 && eList[0].transform.GetComponent<GBombs>().isbombing) {
                     eList[0].transform.GetComponent<GBombs>().BombProcess();
@@ -658,8 +658,8 @@ public class GVanishMagicBottle : GIVanish
     public override bool Vanish()
     {
         bool isVanished = false;
-        for (int r = 0; r < 10; r++) {
-            for (int c = 0; c < 9; c++) {
+        for (int r = 0; r < GData.rows; r++) {
+            for (int c = 0; c < GData.columns; c++) {
                 List<GIElement> eList = MgrGame.Instance.elements[r][c];
                 if (eList != null && eList.Count > 0 && eList[0].isBomb && eList[0].transform.GetComponent<GBombs>().typeIndex > 1 && eList[0].transform.GetComponent<GBombs>().isbombing) {
                     eList[0].transform.GetComponent<GBombs>().BombProcess();
