@@ -148,8 +148,8 @@ public class ElememtUi : UiGameObjectMoveCtrl
             if (bombE != null)
             {
                 Vector3 toPos = bombE.gameObject.transform.position;
-                GAniMoveToPos tScaleAni = new GAniMoveToPos(toPos, gameObject, time, "linear");
-                tScaleAni.execute(gameObject, "CreateBombAfterMove");
+                GAniMoveToPos tMoveAni = new GAniMoveToPos(toPos, gameObject, time, "linear");
+                tMoveAni.execute(gameObject, "CreateBombAfterMove");
             }
         }
     }
