@@ -292,7 +292,7 @@ public static class GUtils
         int k = UnityEngine.Random.Range(0, cells.Count);
         int row = (int)cells[k].x;
         int column = (int)cells[k].y;
-        GameObject obj = (GameObject)UnityEngine.Object.Instantiate(mgr.fengmiP);
+        GameObject obj = UnityEngine.Object.Instantiate(mgr.fengmiP);
         obj.transform.position = mgr.seats[row][column].position;
         obj.transform.parent = from[k].transform.parent;
         mgr.AddGElement(row, column, obj.GetComponent<GIElement>());
@@ -890,7 +890,7 @@ public static class GUtils
         {
             return;
         }
-        GameObject missile = (GameObject)UnityEngine.Object.Instantiate(mgr.missileObj);
+        GameObject missile = UnityEngine.Object.Instantiate(mgr.missileObj);
         missile.transform.position = elem.transform.position;
         missile.transform.SetParent(mgr.elementLayer.transform, true);
         mgr.AddCollectAnimate();
@@ -1170,7 +1170,7 @@ public static class GUtils
         }
         else if (index >= 0 && index < mgr.elementP.Length && mgr.elementP[index] != null)
         {
-            obj = (GameObject)UnityEngine.Object.Instantiate(mgr.elementP[index]);
+            obj = UnityEngine.Object.Instantiate(mgr.elementP[index]);
             obj.transform.position = mgr.seats[row][column].position;
             obj.transform.parent = parent.transform;
             GIElement gi = obj.GetComponent<GIElement>();
@@ -1205,7 +1205,7 @@ public static class GUtils
     public static GameObject CreateElememtBasePerFabs(GameObject parent, GameObject prefab, int index, int row, int column)
     {
         MgrGame mgr = MgrGame.Instance;
-        GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject obj = UnityEngine.Object.Instantiate(prefab);
         obj.transform.position = mgr.seats[row][column].position;
         obj.transform.parent = parent.transform;
         GIElement gi = obj.GetComponent<GIElement>();

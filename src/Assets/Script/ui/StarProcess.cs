@@ -33,7 +33,7 @@ public class StarProcess : MonoBehaviour
 
     public void ChangeClor()
     {
-        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[20], null, 1f);
+        SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[GData.SoundShowStar], null, 1f);
         float scaleSpeed=0.2f;
         Vector3 changeValue = new Vector3(1.5f, 1.5f, 0f);
         ChangeColorProcess();
