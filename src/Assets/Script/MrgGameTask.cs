@@ -367,7 +367,7 @@ public class MrgGameTask : MonoBehaviour
 
     void SetBossInfo()
     {
-        bool isBossTask = (SaUIMgr.Current.lBaseData.taskId1 == 8) || (SaUIMgr.Current.lBaseData.taskId2 == 8);
+        bool isBossTask = (SaUIMgr.Current.lBaseData.taskId1 == GData.DrinkTaskID) || (SaUIMgr.Current.lBaseData.taskId2 == GData.DrinkTaskID);
 
         if(isBossTask)
         {
